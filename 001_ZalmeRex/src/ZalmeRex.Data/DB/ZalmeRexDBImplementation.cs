@@ -1,0 +1,9 @@
+namespace ZalmeRex.Data.DB
+{
+    public class ZalmeRexDBImplementation : IZalmeRexDB
+    {
+        public ZalmeRexDBImplementation()
+        {
+        }
+    }
+}

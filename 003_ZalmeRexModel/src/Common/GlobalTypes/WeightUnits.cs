@@ -1,0 +1,12 @@
+namespace ZalmeRex.Model.Common.GlobalTypes
+{
+    /// <summary>
+    /// Summary description for WeightUnits
+    /// </summary>
+    public enum WeightUnits
+    {
+        KG = 0,
+        LB = 1,
+        GM = 2
+    }
+}

@@ -1,0 +1,9 @@
+namespace ZalmeRex.Model.Common.GlobalTypes
+{
+    public enum wsNotificationType
+    {
+        FAILED,
+        SUCCESS,
+        WARNING
+    }
+}

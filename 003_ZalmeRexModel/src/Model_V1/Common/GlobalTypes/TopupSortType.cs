@@ -1,0 +1,7 @@
+namespace ZalmeRex.Model.Common.GlobalTypes
+{
+    public struct TopupSortType
+    {
+        public const string TRANS_DATE_DESC = "transaction_date desc";
+    }
+}

@@ -1,0 +1,8 @@
+namespace ZalmeRex.Model.Common.GlobalTypes
+{
+    public enum TrackHistorySender
+    {
+        ShipmentHistory,
+        ShipmentWatchList
+    }
+}

@@ -1,0 +1,7 @@
+namespace ZalmeRex.Model.Customer.Shared
+{
+    public class NumberOfPackageListDTO
+    {
+        public int Value { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace ZalmeRex.Model.Customer.Shared
+{
+    public class TransportationPayorDTO
+    {
+        public string Name { get; set; }
+        public string Code { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace ZalmeRex.Model.Common.GlobalTypes
+{
+    public enum AddressTypes
+    {
+        Shipping = 0,
+        Billing = 1,
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace ZalmeRex.Model.Common
+{
+    public class Holiday
+    {
+        public DateTime Date { get; set; }
+        public string StateCode { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace ZalmeRex.Model.Customer.BookingHistory
+{
+    public class BookCollectionOutputModel
+    {
+        public string Scheduled { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+using ZalmeRex.Model.DBTables;
+
+namespace ZalmeRex.Model.Customer.BookingHistory
+{
+    public class CreditNotesByTrackingNumberOutputModel
+    {
+        public List<PortalInvoice> PortalInvoices { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+
+namespace ZalmeRex.Model.Customer.BookingHistory
+{
+    public class EODManifestOutputModel
+    {
+        public bool IsDisplayPrintDialog { get; set; }
+        public List<ManifestSummaryModel> ManifestSummary { get; set; }
+    }
+}

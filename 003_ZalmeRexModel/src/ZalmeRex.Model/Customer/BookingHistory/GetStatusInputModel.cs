@@ -1,0 +1,7 @@
+namespace ZalmeRex.Model.Customer.BookingHistory
+{
+  public  class GetStatusInputModel
+    {
+        public string TrackingIds { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using DortaRen.TopUpCreditSystem;
+
+namespace ZalmeRex.Model.NetworkModels
+{
+    public class StripeGetChargeResDTO
+    {
+        public GetChargeResponse ChargeResponse { get; set; }
+    }
+}

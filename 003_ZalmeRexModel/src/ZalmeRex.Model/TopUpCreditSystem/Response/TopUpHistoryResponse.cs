@@ -1,0 +1,7 @@
+namespace DortaRen.TopUpCreditSystem.Response
+{
+    public class TopUpHistoryResponse
+    {
+        public int CustomerId { get; set; }
+    }
+}

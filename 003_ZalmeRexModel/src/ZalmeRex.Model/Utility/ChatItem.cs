@@ -1,0 +1,15 @@
+namespace ZalmeRex.Model.Utility
+{
+    public abstract class ChatItem
+    {
+        public const int TYPE_GROUP = 0;
+        public const int TYPE_RECEIVER = 1;
+        public const int TYPE_SENDER = 2;
+
+        public abstract int GetChatItemType();
+
+        public string DownloadedFilePath { get; set; }
+
+        public bool ShowProgress { get; set; } = false;
+    }
+}

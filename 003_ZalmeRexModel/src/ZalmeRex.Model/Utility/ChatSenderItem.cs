@@ -1,0 +1,14 @@
+using DortaRen.Admin;
+
+namespace ZalmeRex.Model.Utility
+{
+    public class ChatSenderItem : ChatItem
+    {
+        public TicketNotes TicketNote { get; set; }
+
+        public override int GetChatItemType()
+        {
+            return TYPE_SENDER;
+        }
+    }
+}

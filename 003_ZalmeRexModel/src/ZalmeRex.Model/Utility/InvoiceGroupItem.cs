@@ -1,0 +1,12 @@
+namespace ZalmeRex.Model.Utility
+{
+    public class InvoiceGroupItem : InvoiceItem
+    {
+        public string ItemGroupName { get; set; }
+
+        public override int GetInvoiceItemType()
+        {
+            return TYPE_GROUP;
+        }
+    }
+}

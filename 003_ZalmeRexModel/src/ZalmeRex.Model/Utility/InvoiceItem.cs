@@ -1,0 +1,11 @@
+namespace ZalmeRex.Model.Utility
+{
+    public abstract class InvoiceItem
+    {
+        public const int TYPE_GROUP = 0;
+
+        public const int TYPE_GENERAL = 1;
+
+        public abstract int GetInvoiceItemType();
+    }
+}
