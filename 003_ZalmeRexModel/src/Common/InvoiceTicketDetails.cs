@@ -184,7 +184,7 @@ namespace DortaRen
         public string ReturnUrl { get; set; }
         public string InvoiceNumber { get; set; }
         public bool IsInvoicePayment { get; set; }
-        public PaymentGateway PaymentGateway { get; set; }
+        public GlobalTypes.PaymentGateway PaymentGateway { get; set; }
         public PaymentMode? PaymentMode { get; set; }
         public ShipmentMode? ShipmentMode { get; set; }
     }

@@ -8,5 +8,6 @@ namespace ZalmeRex.Model.DBTables
         public decimal? franchise_cost { get; set; }
         public decimal? customer_cost { get; set; }
         public int? charge_type_master_id { get; set; }
+        public string charge_name { get; set; }
     }
 }

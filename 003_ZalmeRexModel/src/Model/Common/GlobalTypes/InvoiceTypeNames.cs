@@ -95,7 +95,7 @@ namespace ZalmeRex.Model.Common.GlobalTypes
 
         public static string[] PackageTypes =
         {
-            Common.PackageType.UPSEnvelope
+            UPSPackageTypes.UPS_Envelope
         };
     }
 
@@ -109,7 +109,7 @@ namespace ZalmeRex.Model.Common.GlobalTypes
 
         public static string[] PackageTypes =
         {
-            Common.PackageType.UPSEnvelope
+            UPSPackageTypes.UPS_Envelope
         };
     }
 }

@@ -32,7 +32,7 @@ namespace  DortaRen.TopUpCreditSystem
         /// <summary>
         /// payment gate way like payapal adn stripe
         /// </summary>
-        public PaymentGateway PaymentGateway { get; set; }
+        public GlobalTypes.PaymentGateway PaymentGateway { get; set; }
         /// <summary>
         /// payment mode online cash, wallet
         /// </summary>

@@ -10,7 +10,7 @@ namespace ZalmeRex.Model.Customer.ShipManager
         public ShipManagerLoadInfoDTO()
         {
             DimensionUnit = System.Convert.ToString(GlobalSettings.RegionDetail != null && GlobalSettings.RegionDetail.IsMetric ? DimensionUnits.CM : DimensionUnits.IN);
-            WeightUnit = System.Convert.ToString(GlobalSettings.RegionDetail != null && GlobalSettings.RegionDetail.IsMetric ? WeightUnits.KG : WeightUnits.LBS);
+            WeightUnit = System.Convert.ToString(GlobalSettings.RegionDetail != null && GlobalSettings.RegionDetail.IsMetric ? WeightUnits.KG : WeightUnits.LB);
             CurrencySymbol = GlobalSettings.RegionDetail != null ? GlobalSettings.RegionDetail.CurrencySymbol : "";
             CurrencyList = new List<ShipManagerCurencyItem>();
         }

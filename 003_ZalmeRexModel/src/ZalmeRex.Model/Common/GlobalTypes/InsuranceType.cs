@@ -1,0 +1,9 @@
+namespace ZalmeRex.Model.Common.GlobalTypes
+{
+    public enum InsuranceType
+    {
+        WorldOptionInsurance = 0,
+        TransportInsurance = 1,
+        AllRiskCargoInsurance = 2
+    }
+}

@@ -1,0 +1,9 @@
+namespace ZalmeRex.Model.Common.GlobalTypes
+{
+    public enum PaymentGateway
+    {
+        PAYPAL = 1,
+        SAGEPAY = 2,
+        STRIPE = 3
+    }
+}
