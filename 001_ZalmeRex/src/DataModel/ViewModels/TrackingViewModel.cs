@@ -610,9 +610,9 @@ namespace ZalmeRex.ViewModels
         /// </summary>
         /// <param name="activityDetails">The activityDetails<see cref="List{ActivityDetail}"/></param>
         /// <returns>The <see cref="List{TrackingItem}"/></returns>
-        public List<TrackingItem> InitTrackingStatusItems(List<TrackStatusDetail.TrackStatusDetail.ActivityDetail> activityDetails)
+        public List<TrackingItem> InitTrackingStatusItems(List<Model.Common.TrackStatusDetail.TrackStatusDetail.ActivityDetail> activityDetails)
         {
-            List<List<TrackStatusDetail.TrackStatusDetail.ActivityDetail>> groupedList = activityDetails
+            List<List<Model.Common.TrackStatusDetail.TrackStatusDetail.ActivityDetail>> groupedList = activityDetails
                 .GroupBy(u => string.IsNullOrEmpty(u.Dt) ? ApplicationUtility.GetCurrentDateTimeOfUnspecifiedKind().Date : ApplicationUtility.GetDateTimeObjectFromDateTimeStr(u.Dt, "dd/MM/yyyy HH:mm:ss").Date)
                 .Select(grp => grp.ToList())
                 .ToList();

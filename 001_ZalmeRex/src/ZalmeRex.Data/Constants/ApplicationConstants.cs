@@ -2,6 +2,11 @@ namespace ZalmeRex.Constants
 {
     public class ApplicationConstants
     {
+        /// <summary>
+        /// The ZalmeRex server: the environment variable ZALMEREX_SERVER_URL, or this machine
+        /// </summary>
+        public static string ServerUrl => (System.Environment.GetEnvironmentVariable("ZALMEREX_SERVER_URL") ?? "http://127.0.0.1:5080").TrimEnd('/');
+
         public static readonly long ATTACHMENT_MAX_FILE_SIZE_ALLOWED = 8388608; // 8 * 1048576 bytes, i.e. 8 MB
         public static readonly string[] ATTACHMENT_SUPPORTED_FILE_TYPES
             = { "gif", "png", "jpg", "jpeg", "doc", "docx", "pdf", "xls", "xlsx", "txt", "csv", "msword" };

@@ -7,6 +7,12 @@ namespace ZalmeRex.Model.Common.GlobalTypes
     {
         KG = 0,
         LB = 1,
-        GM = 2
+        GM = 2,
+        Kilogram = KG,
+        Kilograms = KG,
+        Kg = KG,
+        Pound = LB,
+        Pounds = LB,
+        Gram = GM
     }
 }

@@ -33,6 +33,8 @@ namespace DortaRen.Admin
         Image = 3,
         Link = 4,
         Gif = 5,
+        FileWithText = 6,
+        ImageFileWithText = 7,
     }
     public struct ReminderVariants
     {

@@ -632,7 +632,12 @@ namespace ZalmeRex.Model.Common
         public enum DimensionUnits
         {
             CM = 0,
-            IN
+            IN,
+            Centimeter = CM,
+            Centimeters = CM,
+            Cm = CM,
+            Inch = IN,
+            Inches = IN
         }
 
         public struct DocumentTypes

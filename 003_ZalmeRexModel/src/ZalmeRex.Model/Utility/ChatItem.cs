@@ -8,6 +8,12 @@ namespace ZalmeRex.Model.Utility
 
         public abstract int GetChatItemType();
 
+        public static class ItemType
+        {
+            public const int GroupItemView = TYPE_GROUP;
+            public const int SenderItemView = TYPE_SENDER;
+        }
+
         public string DownloadedFilePath { get; set; }
 
         public bool ShowProgress { get; set; } = false;

@@ -20,7 +20,6 @@ using ZalmeRex.Model.Customer.ShippingOrder;
 using ZalmeRex.Model.Customer.ShippingOrder.ShippingOrderModel;
 using ZalmeRex.Model.Enums;
 using ZalmeRex.Model.NetworkModels;
-using ZalmeRex.Model.Request;
 using ZalmeRex.Model.Utility;
 using ZalmeRex.Resources;
 using ZalmeRex.SharedUtilities;
@@ -1303,8 +1302,8 @@ namespace ZalmeRex.ViewModels
             {
                 validationErrorMsg = ZalmeRexStringResource.ShipmentBillAndCollDetailsSelectDutiesTypeValidationMsg;
             }
-            else if (shippingOrderModel.shippingOrder.BillingDetails.TransportationPayor.Equals(((int)GlobalTypes.TransportationPayor.Thirdparty).ToString())
-                || shippingOrderModel.shippingOrder.BillingDetails.TransportationPayor.Equals(((int)GlobalTypes.TransportationPayor.Thirdparty_or_Recipient).ToString()))
+            else if (shippingOrderModel.shippingOrder.BillingDetails.TransportationPayor.Equals(((int)GlobalTypes.TransportationPayorTypes.Bill_To_3rdParty).ToString())
+                || shippingOrderModel.shippingOrder.BillingDetails.TransportationPayor.Equals(((int)GlobalTypes.TransportationPayorTypes.Bill_To_Receiver).ToString()))
             {
                 if (string.IsNullOrEmpty(shippingOrderModel.shippingOrder.BillingDetails.TransportationAcNo))
                 {

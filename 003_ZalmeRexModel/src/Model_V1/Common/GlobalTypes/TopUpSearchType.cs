@@ -9,6 +9,8 @@ namespace ZalmeRex.Model.Common.GlobalTypes
     {
         All = -1,
         Reference = 1,
-        Type = 2
+        Type = 2,
+        Credit = 3,
+        Debit = 4
     }
 }

@@ -313,7 +313,9 @@ namespace ZalmeRex.Model.Common.GlobalTypes
         Documents = 0,
         Products = 1,
         Both = 2,
-        Pallet = 3
+        Pallet = 3,
+        Documentation = Documents,
+        NonDocumentation = Products
     }
     /// <summary>
     /// Enumeration used in the collection, which associates each option to an
@@ -345,7 +347,9 @@ namespace ZalmeRex.Model.Common.GlobalTypes
         [EnumMember]
         Help_Me_Generate = 0,
         [EnumMember]
-        I_Already_Have_One = 1
+        I_Already_Have_One = 1,
+        Paper = 2,
+        PaperLess = 3
     }
     public struct CustomerInvoiceBucket
     {

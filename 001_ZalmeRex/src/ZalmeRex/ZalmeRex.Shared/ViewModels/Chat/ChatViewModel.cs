@@ -456,7 +456,7 @@ namespace ZalmeRex.ViewModels
         /// <returns></returns>
         private string GetTicketApiBaseURL()
         {
-            return "https://tickets.example/api";
+            return ApplicationConstants.ServerUrl + "/api";
         }
 
         /// <summary>
@@ -465,7 +465,7 @@ namespace ZalmeRex.ViewModels
         /// <returns></returns>
         private string GetSignalRHubBaseURL()
         {
-            return "https://tickets.example";
+            return ApplicationConstants.ServerUrl;
         }
         #endregion
 

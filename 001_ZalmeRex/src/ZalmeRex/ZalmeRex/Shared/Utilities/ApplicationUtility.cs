@@ -6,7 +6,6 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Xamarin.Essentials;
 using ZalmeRex.Model.Customer.Shared;
-using Stripe;
 using ZalmeRex.Resources;
 using ZalmeRex.Model.Common;
 

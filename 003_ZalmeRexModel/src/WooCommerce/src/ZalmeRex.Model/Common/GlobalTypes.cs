@@ -474,7 +474,9 @@ namespace ZalmeRex.Model.Common.GlobalTypes
         Pallet,
         PalletwaysDirect,
         Palletways3Party,
-        MailsPackets
+        MailsPackets,
+        LTL = Pallet,
+        Express = MailsPackets
     }
 
     public enum ShipmentModeType

@@ -13,10 +13,7 @@ using ZalmeRex.Model.Customer.Quote;
 using ZalmeRex.Model.Customer.ShippingOrder.ShippingOrderModel;
 using ZalmeRex.Model.Customer.Shared;
 using ZalmeRex.Model.Enums;
-using ZalmeRex.Model.ErrorManagement;
 using ZalmeRex.Model.NetworkModels;
-using ZalmeRex.Model.Pickup.Request;
-using ZalmeRex.Model.User.Registration;
 using ZalmeRex.Resources;
 using ZalmeRex.SharedUtilities;
 

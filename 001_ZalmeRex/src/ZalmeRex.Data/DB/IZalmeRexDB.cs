@@ -1,0 +1,6 @@
+namespace ZalmeRex.Data.DB
+{
+    public interface IZalmeRexDB
+    {
+    }
+}
