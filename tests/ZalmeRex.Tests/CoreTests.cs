@@ -30,17 +30,17 @@ namespace ZalmeRex.Tests
             await data.SetAuthTokenSecurelyInPreference("token-1");
             data.SetBaseUrlInPreference("http://127.0.0.1:5999");
             data.SetLoggedInUserIdInPreference(42);
-            data.SetIsUserLoggedInFirstTime(false);
+            data.SetIsUserLoggedInFirstTime(true);
 
             var again = new ZalmeRexDataImplementation();
             Assert.Equal("token-1", await again.GetAuthTokenFromPreference());
             Assert.Equal("http://127.0.0.1:5999", new BaseViewModel(again).GetApiBaseURL());
             Assert.Equal(42, new BaseViewModel(again).GetLoggedInUserIDFromPreference());
-            Assert.False(again.GetIsUserLoggedInFirstTime());
+            Assert.True(again.GetIsUserLoggedInFirstTime());
 
             again.ClearAllSharedPreferences();
             Assert.Null(await new ZalmeRexDataImplementation().GetAuthTokenFromPreference());
-            Assert.True(again.GetIsUserLoggedInFirstTime());
+            Assert.False(again.GetIsUserLoggedInFirstTime());
         }
 
         [Fact]

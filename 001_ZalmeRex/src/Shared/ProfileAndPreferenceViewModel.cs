@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using System.IO;
 using Newtonsoft.Json;
 using Refit;
+using ZalmeRex.Constants;
 using ZalmeRex.Data;
 using ZalmeRex.Resources;
 using ZalmeRex.SharedUtilities;
@@ -483,6 +484,50 @@ namespace ZalmeRex.ViewModels
                 errorMessage = ZalmeRexStringResource.ChangePasswordConfirmAndNewPasswordNotEqualValidationMsg;
             }
             return errorMessage;
+        }
+
+        public string GetLoggedInUserProfilePicURLFromPreference()
+        {
+            return _data.GetLoggedInUserProfilePicURLFromPreference();
+        }
+
+        public string GetLoggedInUserSignatureFilePathFromPreference()
+        {
+            return _data.GetLoggedInUserSignatureFilePathFromPreference();
+        }
+
+        /// <summary>
+        /// After an upload, copies the uploaded picture into the app's folder as the profile picture and keeps its
+        /// file path and its URL (without the AWS token) in the preferences; false when the copy fails
+        /// </summary>
+        public async Task<bool> CopyUpdatedProfilePicInWODirAndSavePrefdata(string profilePicUrl, string uploadedFilePath, string folderPath)
+        {
+            try
+            {
+                if (string.IsNullOrEmpty(uploadedFilePath) || !File.Exists(uploadedFilePath))
+                {
+                    return false;
+                }
+
+                Directory.CreateDirectory(folderPath);
+                string profilePicFilePath = Path.Combine(folderPath, ApplicationConstants.ZALMEREX_LOCAL_PROFILE_PIC_FILE_NAME);
+                if (!Path.GetFullPath(uploadedFilePath).Equals(Path.GetFullPath(profilePicFilePath)))
+                {
+                    using (FileStream source = new FileStream(uploadedFilePath, FileMode.Open, FileAccess.Read))
+                    using (FileStream destination = new FileStream(profilePicFilePath, FileMode.Create, FileAccess.Write))
+                    {
+                        await source.CopyToAsync(destination);
+                    }
+                }
+
+                _data.SetLoggedInUserProfilePicFilePathInPreference(profilePicFilePath);
+                _data.SetLoggedInUserProfilePicURLInPreference(ApplicationUtility.GetProfilePicURLWithoutAWSToken(profilePicUrl));
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
         }
     }
 }

@@ -353,6 +353,47 @@ namespace ZalmeRex.ViewModels
         }
 
 
+        /// <summary>
+        /// The GetTrackingPODDetailsApiCall: the proof of delivery of a shipment
+        /// </summary>
+        /// <param name="trackingID">The trackingID<see cref="int"/></param>
+        /// <param name="cancellationToken">The cancellationToken<see cref="CancellationToken"/></param>
+        /// <returns>The <see cref="Task{ResponseDTO{TrackingPOD}}"/></returns>
+        public async Task<ResponseDTO<DortaRen.Admin.TrackingPOD>> GetTrackingPODDetailsApiCall(int trackingID, CancellationToken cancellationToken)
+        {
+            var response = new ResponseDTO<DortaRen.Admin.TrackingPOD>();
+            try
+            {
+                if (!ApplicationUtility.IsNetworkConnectivityAvailable())
+                {
+                    return PrepareNoInternetAvailableResponse<DortaRen.Admin.TrackingPOD>(response);
+                }
+
+                var authToken = await GetAuthTokenFromPreference();
+                response = await _data.GetZalmeRexRefitAPIInstance(GetApiBaseURL())
+                    .GetTrackingPODDetailsApiCall(trackingID, authToken, cancellationToken);
+
+                if (response != null && response.Data != null)
+                {
+                    return response;
+                }
+                else
+                {
+                    if (response != null && response.Status == ResponseStatusEnum.SUCCESS)
+                    {
+                        response.Status = ResponseStatusEnum.InvalidData;
+                        response.Message = ZalmeRexStringResource.ApiCallGetTrackingPODNoDataMsg;
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                response = HandleError(ex, ZalmeRexStringResource.ApiCallGetTrackingPODErrorMsg, response);
+            }
+
+            return response;
+        }
+
         public async Task<ResponseDTO<RebookShipmentResDTO>> RebookShipmentApiCall(int trackingID, CancellationToken cancellationToken)
         {
             var response = new ResponseDTO<RebookShipmentResDTO>();

@@ -32,5 +32,19 @@ namespace ZalmeRex.Constants
         public const string ZALMEREX_FILES_DIR_NAME = "ZalmeRex";
         public const string ZALMEREX_LOCAL_PROFILE_PIC_FILE_NAME = "WOCustomerProfilePic.jpg";
         public const string ZALMEREX_LOCAL_PROFILE_SIGN_FILE_NAME = "WOCustomerSignature.jpg";
+
+        /// <summary>
+        /// Service names of the GetTermsUrl route; the country bound ones end with "_" and the country code, e.g. "TermsAndConditions_GB"
+        /// </summary>
+        public const string TERMS_SERVICE_TERMS_AND_CONDITIONS = "TermsAndConditions";
+        public const string TERMS_SERVICE_PRIVACY_POLICY = "PrivacyPolicy";
+        public const string TERMS_SERVICE_ENHANCED_COVER = "EnhancedCover";
+        public const string TERMS_SERVICE_ALL_RISK_CARGO = "AllRiskCargo";
+        public const string TERMS_SERVICE_INSURANCE = "Insurance";
+
+        /// <summary>
+        /// The page a web payment (SagePay) comes back to, under the API base URL, with the query keys Status and StatusDetail
+        /// </summary>
+        public const string PAYMENT_RESPONSE_PAGE_PATH = "/PaymentGateway/PaymentResponse";
     }
 }

@@ -28,7 +28,7 @@ namespace ZalmeRex.Data.SharedPreferences
         public string GetLoggedInUserNameFromPreference() => Preferences.Get("LoggedInUserName", "");
         public void SetLoggedInUserNameInPreference(string value) => Preferences.Set("LoggedInUserName", value);
 
-        public bool GetIsUserLoggedInFirstTime() => Preferences.Get("IsUserLoggedInFirstTime", true);
+        public bool GetIsUserLoggedInFirstTime() => Preferences.Get("IsUserLoggedInFirstTime", false);
         public void SetIsUserLoggedInFirstTime(bool vlaue) => Preferences.Set("IsUserLoggedInFirstTime", vlaue);
 
         public string GetDeviceFCMToken() => Preferences.Get("DeviceFCMToken", "");

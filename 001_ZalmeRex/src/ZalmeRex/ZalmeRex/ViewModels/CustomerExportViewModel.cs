@@ -7,6 +7,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
+using ZalmeRex.Constants;
 using ZalmeRex.Data;
 using ZalmeRex.Model.Common;
 using ZalmeRex.Model.Common.AddlShipmentDetail;
@@ -379,7 +380,82 @@ namespace ZalmeRex.ViewModels
             return response;
         }
 
+        public async Task<ResponseDTO<PrintViewLabelOutputModel>> PrintViewLabelApiCall(int trackingId, CancellationToken token)
+        {
+            var response = new ResponseDTO<PrintViewLabelOutputModel>();
+            try
+            {
+                if (!ApplicationUtility.IsNetworkConnectivityAvailable())
+                {
+                    return PrepareNoInternetAvailableResponse(response);
+                }
+                string authToken = await GetAuthTokenFromPreference();
+                response = await _data.GetZalmeRexRefitAPIInstance(GetApiBaseURL()).PrintViewLabelApiCall(trackingId, authToken, token);
+                if (response != null && response.Data != null && !string.IsNullOrEmpty(response.Data.FilePath))
+                {
+                    return response;
+                }
+                else
+                {
+                    if (response != null && response.Status == ResponseStatusEnum.SUCCESS)
+                    {
+                        response.Status = ResponseStatusEnum.NoDataFound;
+                        response.Message = ZalmeRexStringResource.ApiCallViewLabelNoDataMsg;
+                    }
+                }
+            }
+            catch (Exception exception)
+            {
+                response = HandleError(exception, ZalmeRexStringResource.ApiCallViewLabelErrorMsg, response);
+            }
+            return response;
+        }
+
+        /// <summary>
+        /// The terms of the enhanced cover in the logged-in user's country
+        /// </summary>
+        public async Task<ResponseDTO<string>> GetWOEnhanceTermsUrlApiCall(CancellationToken token)
+        {
+            return await GetTermsUrlApiCall(GetCountryTermsServiceName(ApplicationConstants.TERMS_SERVICE_ENHANCED_COVER, GetCountryCodeFromPreference()), token);
+        }
+
+        /// <summary>
+        /// The terms of the all risk cargo insurance in the logged-in user's country
+        /// </summary>
+        public async Task<ResponseDTO<string>> GetWOAllCargoTermsUrlApiCall(CancellationToken token)
+        {
+            return await GetTermsUrlApiCall(GetCountryTermsServiceName(ApplicationConstants.TERMS_SERVICE_ALL_RISK_CARGO, GetCountryCodeFromPreference()), token);
+        }
+
+        /// <summary>
+        /// The terms of the insurance in the logged-in user's country
+        /// </summary>
+        public async Task<ResponseDTO<string>> GetWOInsuranceTermsUrlApiCall(CancellationToken token)
+        {
+            return await GetTermsUrlApiCall(GetCountryTermsServiceName(ApplicationConstants.TERMS_SERVICE_INSURANCE, GetCountryCodeFromPreference()), token);
+        }
+
         #endregion
+
+        /// <summary>
+        /// The shipping order to load: the model as it is, with the logged-in customer and, when it has none, the shipping detail of an export
+        /// </summary>
+        public ShippingOrderModel CreateLoadCustomerShippingOrderApiCallRequest(ShippingOrderModel shippingOrderModel)
+        {
+            if (shippingOrderModel == null)
+            {
+                shippingOrderModel = new ShippingOrderModel();
+            }
+            if (shippingOrderModel.shippingDetail == null)
+            {
+                shippingOrderModel.shippingDetail = new ShippingDetail { ShipmentMode = GlobalTypes.ShipmentMode.Export };
+            }
+            if (shippingOrderModel.customerId <= 0)
+            {
+                shippingOrderModel.customerId = GetLoggedInUserIDFromPreference();
+            }
+            return shippingOrderModel;
+        }
 
         public void HandleLoadCustomerShippingOrderApiCallResponse(ResponseDTO<ShippingOrderModel> response, ref ShippingOrderModel shippingOrderModel)
         {
@@ -2473,6 +2549,14 @@ namespace ZalmeRex.ViewModels
                 }
             }
             return true;
+        }
+
+        /// <summary>
+        /// Whether the service is one of CitySprint's (its name holds "CitySprint", spaces aside)
+        /// </summary>
+        public bool IsCitySprintCarrier(string serviceName)
+        {
+            return !string.IsNullOrEmpty(serviceName) && serviceName.Replace(" ", "").IndexOf("citysprint", StringComparison.OrdinalIgnoreCase) >= 0;
         }
     }
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
@@ -14,6 +15,12 @@ using System;
 using static ZalmeRex.ViewModels.MyShipmentsViewModel;
 using ZalmeRex.Model.Common;
 using ZalmeRex.Model.Enums;
+using ZalmeRex.Model.Customer.Shared;
+using ZalmeRex.Constants;
+using DortaRen;
+using DortaRen.PaymentGateway;
+using DortaRen.TopUpCreditSystem;
+using GarroLix.Customer.PaymentGateway;
 
 namespace ZalmeRex.ViewModels
 {
@@ -250,5 +257,349 @@ namespace ZalmeRex.ViewModels
 
             return false;
         }
+
+        #region Payment
+
+        // An answer without data keeps the server's own status and message when it reports a failure
+
+        public async Task<ResponseDTO<StripeDetails>> GetStripeFormApiCall(PaymentFormRequest paymentFormRequest, CancellationToken token)
+        {
+            var response = new ResponseDTO<StripeDetails>();
+            try
+            {
+                if (!ApplicationUtility.IsNetworkConnectivityAvailable())
+                {
+                    return PrepareNoInternetAvailableResponse(response);
+                }
+
+                var authToken = await GetAuthTokenFromPreference();
+
+                response = await _data.GetZalmeRexRefitAPIInstance(GetApiBaseURL()).GetStripeFormApiCall(paymentFormRequest, authToken, token);
+                if (response != null && (response.Data != null))
+                {
+                    return response;
+                }
+                else if (response != null && response.Status == ResponseStatusEnum.SUCCESS)
+                {
+                    response.Status = ResponseStatusEnum.NoData;
+                    response.Message = ZalmeRexStringResource.ApiCallStripeFormNoDataMsg;
+                }
+            }
+            catch (Exception exp)
+            {
+                response = HandleError(exp, ZalmeRexStringResource.ApiCallStripeFormErroMsg, response);
+            }
+
+            return response;
+        }
+
+        public async Task<ResponseDTO<TopupPayPalResDTO>> TopupPayPalApiCall(PaymentFormRequest paymentFormRequest, CancellationToken token)
+        {
+            var response = new ResponseDTO<TopupPayPalResDTO>();
+            try
+            {
+                if (!ApplicationUtility.IsNetworkConnectivityAvailable())
+                {
+                    return PrepareNoInternetAvailableResponse(response);
+                }
+
+                var authToken = await GetAuthTokenFromPreference();
+
+                response = await _data.GetZalmeRexRefitAPIInstance(GetApiBaseURL()).TopupPayPalApiCall(paymentFormRequest, authToken, token);
+                if (response != null && (response.Data != null))
+                {
+                    return response;
+                }
+                else if (response != null && response.Status == ResponseStatusEnum.SUCCESS)
+                {
+                    response.Status = ResponseStatusEnum.NoData;
+                    response.Message = ZalmeRexStringResource.ApiCallTopupPayPalNoDataMsg;
+                }
+            }
+            catch (Exception exp)
+            {
+                response = HandleError(exp, ZalmeRexStringResource.ApiCallTopupPayPalErrorMsg, response);
+            }
+
+            return response;
+        }
+
+        public async Task<ResponseDTO<TopupSAGEPayResDTO>> TopupSAGEPayApiCall(PaymentFormRequest paymentFormRequest, CancellationToken token)
+        {
+            var response = new ResponseDTO<TopupSAGEPayResDTO>();
+            try
+            {
+                if (!ApplicationUtility.IsNetworkConnectivityAvailable())
+                {
+                    return PrepareNoInternetAvailableResponse(response);
+                }
+
+                var authToken = await GetAuthTokenFromPreference();
+
+                response = await _data.GetZalmeRexRefitAPIInstance(GetApiBaseURL()).TopupSAGEPayApiCall(paymentFormRequest, authToken, token);
+                if (response != null && (response.Data != null))
+                {
+                    return response;
+                }
+                else if (response != null && response.Status == ResponseStatusEnum.SUCCESS)
+                {
+                    response.Status = ResponseStatusEnum.NoData;
+                    response.Message = ZalmeRexStringResource.ApiCallTopupSagePayNoDataMsg;
+                }
+            }
+            catch (Exception exp)
+            {
+                response = HandleError(exp, ZalmeRexStringResource.ApiCallTopupSagePayErrorMsg, response);
+            }
+
+            return response;
+        }
+
+        public async Task<ResponseDTO<bool?>> UpdatePayPalApiCall(PayPalDTO payPalDTO, CancellationToken token)
+        {
+            var response = new ResponseDTO<bool?>();
+            try
+            {
+                if (!ApplicationUtility.IsNetworkConnectivityAvailable())
+                {
+                    return PrepareNoInternetAvailableResponse(response);
+                }
+
+                var authToken = await GetAuthTokenFromPreference();
+
+                response = await _data.GetZalmeRexRefitAPIInstance(GetApiBaseURL()).UpdatePayPalApiCall(payPalDTO, authToken, token);
+                if (response != null && (response.Data != null))
+                {
+                    return response;
+                }
+                else if (response != null && response.Status == ResponseStatusEnum.SUCCESS)
+                {
+                    response.Status = ResponseStatusEnum.NoData;
+                    response.Message = ZalmeRexStringResource.ApiCallUpdatePayPalNoDataMsg;
+                }
+            }
+            catch (Exception exp)
+            {
+                response = HandleError(exp, ZalmeRexStringResource.ApiCallTopupPayPalErrorMsg, response);
+            }
+
+            return response;
+        }
+
+        public async Task<ResponseDTO<bool?>> UpdateSagePayApiCall(SagePayDetails sagePayDetails, CancellationToken token)
+        {
+            var response = new ResponseDTO<bool?>();
+            try
+            {
+                if (!ApplicationUtility.IsNetworkConnectivityAvailable())
+                {
+                    return PrepareNoInternetAvailableResponse(response);
+                }
+
+                var authToken = await GetAuthTokenFromPreference();
+
+                response = await _data.GetZalmeRexRefitAPIInstance(GetApiBaseURL()).UpdateSagePayApiCall(sagePayDetails, authToken, token);
+                if (response != null && (response.Data != null))
+                {
+                    return response;
+                }
+                else if (response != null && response.Status == ResponseStatusEnum.SUCCESS)
+                {
+                    response.Status = ResponseStatusEnum.NoData;
+                    response.Message = ZalmeRexStringResource.ApiCallUpdateSagePayNoDataMsg;
+                }
+            }
+            catch (Exception exp)
+            {
+                response = HandleError(exp, ZalmeRexStringResource.ApiCallTopupSagePayErrorMsg, response);
+            }
+
+            return response;
+        }
+
+        public async Task<ResponseDTO<bool?>> UpdateStripeApiCall(StripeDetails stripeDetails, CancellationToken token)
+        {
+            var response = new ResponseDTO<bool?>();
+            try
+            {
+                if (!ApplicationUtility.IsNetworkConnectivityAvailable())
+                {
+                    return PrepareNoInternetAvailableResponse(response);
+                }
+
+                var authToken = await GetAuthTokenFromPreference();
+
+                response = await _data.GetZalmeRexRefitAPIInstance(GetApiBaseURL()).UpdateStripeApiCall(stripeDetails, authToken, token);
+                if (response != null && (response.Data != null))
+                {
+                    return response;
+                }
+                else if (response != null && response.Status == ResponseStatusEnum.SUCCESS)
+                {
+                    response.Status = ResponseStatusEnum.NoData;
+                    response.Message = ZalmeRexStringResource.ApiCallUpdateStripeNoDataMsg;
+                }
+            }
+            catch (Exception exp)
+            {
+                response = HandleError(exp, ZalmeRexStringResource.ApiCallStripeFormErroMsg, response);
+            }
+
+            return response;
+        }
+
+        /// <summary>
+        /// The payment form request of the selected unpaid invoices: their total with VAT, their numbers (comma separated),
+        /// a new return code, the gateway and the customer's payment mode; the web payment comes back to the payment
+        /// response page under the API base URL. Null when no unpaid invoice is selected.
+        /// </summary>
+        public PaymentFormRequest CreatePaymentFormRequestForInvoice(List<InvoiceItem> invoiceItems, GlobalTypes.PaymentGateway paymentGateway)
+        {
+            List<ExportedCustomerInvoice> unpaidInvoices = invoiceItems == null ? new List<ExportedCustomerInvoice>()
+                : invoiceItems.OfType<InvoiceGeneralItem>().Select(i => i.ExportedCustomerInvoice).Where(ShouldAllowSelectInvoiceForPayment).ToList();
+            if (unpaidInvoices.Count == 0)
+            {
+                return null;
+            }
+
+            string apiBaseURL = GetApiBaseURL().TrimEnd('/');
+            return new PaymentFormRequest
+            {
+                TotalPayableAmont = GetRoundedTwoDecimalDigitalValue(unpaidInvoices.Sum(i => i.total_amount_with_vat ?? i.adjusted_billed_total ?? 0)),
+                ReturnCode = Guid.NewGuid().ToString("N"),
+                RequestUrl = apiBaseURL,
+                ReturnUrl = apiBaseURL + ApplicationConstants.PAYMENT_RESPONSE_PAGE_PATH,
+                InvoiceNumber = string.Join(",", unpaidInvoices.Select(i => i.document_number)),
+                IsInvoicePayment = true,
+                PaymentGateway = paymentGateway,
+                PaymentMode = Enum.TryParse(_data.GetPaymentModeFromPreference(), true, out GlobalTypes.PaymentMode paymentMode) ? paymentMode : (GlobalTypes.PaymentMode?)null,
+                ShipmentMode = null
+            };
+        }
+
+        /// <summary>
+        /// The Stripe details of the form the server gave, completed with the payment form request
+        /// </summary>
+        public StripeDetails CreateStripeDetailsFromGetStripeFormRes(StripeDetails stripeDetails, PaymentFormRequest paymentFormRequest)
+        {
+            if (stripeDetails == null)
+            {
+                stripeDetails = new StripeDetails();
+            }
+            if (paymentFormRequest == null)
+            {
+                return stripeDetails;
+            }
+
+            stripeDetails.Amount = stripeDetails.Amount > 0 ? stripeDetails.Amount : paymentFormRequest.TotalPayableAmont;
+            stripeDetails.ReturnCode = !string.IsNullOrEmpty(stripeDetails.ReturnCode) ? stripeDetails.ReturnCode : paymentFormRequest.ReturnCode;
+            stripeDetails.RequestUrl = !string.IsNullOrEmpty(stripeDetails.RequestUrl) ? stripeDetails.RequestUrl : paymentFormRequest.RequestUrl;
+            stripeDetails.ReturnUrl = !string.IsNullOrEmpty(stripeDetails.ReturnUrl) ? stripeDetails.ReturnUrl : paymentFormRequest.ReturnUrl;
+            stripeDetails.CallbackURL = !string.IsNullOrEmpty(stripeDetails.CallbackURL) ? stripeDetails.CallbackURL : paymentFormRequest.ReturnUrl;
+            stripeDetails.InvoiceNumber = !string.IsNullOrEmpty(stripeDetails.InvoiceNumber) ? stripeDetails.InvoiceNumber : paymentFormRequest.InvoiceNumber;
+            stripeDetails.IsInvoicePayment = paymentFormRequest.IsInvoicePayment;
+            stripeDetails.PaymentGateway = paymentFormRequest.PaymentGateway;
+            stripeDetails.PaymentMode = paymentFormRequest.PaymentMode;
+            stripeDetails.ShipmentMode = paymentFormRequest.ShipmentMode;
+            return stripeDetails;
+        }
+
+        /// <summary>
+        /// The PayPal details of the server's top-up answer, completed with the payment form request
+        /// </summary>
+        public PayPalDTO CreatePayPalDTOFromTopupPayPalRes(TopupPayPalResDTO topupPayPalResDTO, PaymentFormRequest paymentFormRequest)
+        {
+            PayPalDTO payPalDTO = topupPayPalResDTO != null && topupPayPalResDTO.PayPalDTO != null ? topupPayPalResDTO.PayPalDTO : new PayPalDTO();
+            if (paymentFormRequest == null)
+            {
+                return payPalDTO;
+            }
+
+            payPalDTO.TransactionAmount = topupPayPalResDTO != null && topupPayPalResDTO.PaymentRequest != null && topupPayPalResDTO.PaymentRequest.Amount > 0
+                ? topupPayPalResDTO.PaymentRequest.Amount : paymentFormRequest.TotalPayableAmont;
+            payPalDTO.RequestUrl = paymentFormRequest.RequestUrl;
+            payPalDTO.ReturnUrl = paymentFormRequest.ReturnUrl;
+            payPalDTO.InvoiceNumber = paymentFormRequest.InvoiceNumber;
+            payPalDTO.IsInvoicePayment = paymentFormRequest.IsInvoicePayment;
+            payPalDTO.PaymentGateway = paymentFormRequest.PaymentGateway;
+            payPalDTO.PaymentMode = paymentFormRequest.PaymentMode;
+            payPalDTO.ShipmentMode = paymentFormRequest.ShipmentMode;
+            return payPalDTO;
+        }
+
+        /// <summary>
+        /// The SagePay details of the server's top-up answer, completed with the payment form request; SagePay comes
+        /// back to the payment response page of the request's return URL
+        /// </summary>
+        public SagePayDetails CreateSagePayDetailsFromTopupSagePayRes(TopupSAGEPayResDTO topupSAGEPayResDTO, PaymentFormRequest paymentFormRequest)
+        {
+            PaymentRequestDTO paymentRequest = topupSAGEPayResDTO != null ? topupSAGEPayResDTO.PaymentRequest : null;
+            string paymentResponsePagePath = ApplicationConstants.PAYMENT_RESPONSE_PAGE_PATH;
+            SagePayDetails sagePayDetails = new SagePayDetails
+            {
+                TransactionId = topupSAGEPayResDTO != null ? topupSAGEPayResDTO.CustomTransactionId : null,
+                PaymentGatewayTransactionId = paymentRequest != null ? paymentRequest.PaymentTransactionId : null,
+                Amount = paymentRequest != null && paymentRequest.Amount > 0 ? paymentRequest.Amount : (paymentFormRequest != null ? paymentFormRequest.TotalPayableAmont : 0),
+                ReturnCode = paymentRequest != null && !string.IsNullOrEmpty(paymentRequest.ReturnCode) ? paymentRequest.ReturnCode : paymentFormRequest?.ReturnCode,
+                RedirectPageName = paymentResponsePagePath.Substring(paymentResponsePagePath.LastIndexOf('/') + 1)
+            };
+            if (paymentFormRequest == null)
+            {
+                return sagePayDetails;
+            }
+
+            sagePayDetails.CallbackURL = paymentFormRequest.ReturnUrl;
+            sagePayDetails.RequestUrl = paymentFormRequest.RequestUrl;
+            sagePayDetails.ReturnUrl = paymentFormRequest.ReturnUrl;
+            sagePayDetails.InvoiceNumber = paymentRequest != null && !string.IsNullOrEmpty(paymentRequest.InvoiceNumber) ? paymentRequest.InvoiceNumber : paymentFormRequest.InvoiceNumber;
+            sagePayDetails.IsInvoicePayment = paymentFormRequest.IsInvoicePayment;
+            sagePayDetails.PaymentGateway = paymentFormRequest.PaymentGateway;
+            sagePayDetails.PaymentMode = paymentFormRequest.PaymentMode;
+            sagePayDetails.ShipmentMode = paymentFormRequest.ShipmentMode;
+            return sagePayDetails;
+        }
+
+        /// <summary>
+        /// The PayPal Payments Standard page of the top-up: the PayPal URL with the form's fields as its query
+        /// (the booking cart items when the server gave them, or else the invoice numbers as the item and the amount)
+        /// </summary>
+        public string CreatePayPalPaymentURL(TopupPayPalResDTO topupPayPalResDTO)
+        {
+            PayPalDTO payPalDTO = topupPayPalResDTO != null ? topupPayPalResDTO.PayPalDTO : null;
+            if (payPalDTO == null || string.IsNullOrEmpty(payPalDTO.URL))
+            {
+                return "";
+            }
+
+            decimal amount = topupPayPalResDTO.PaymentRequest != null && topupPayPalResDTO.PaymentRequest.Amount > 0 ? topupPayPalResDTO.PaymentRequest.Amount : payPalDTO.TransactionAmount;
+            string invoiceNumber = topupPayPalResDTO.PaymentRequest != null && !string.IsNullOrEmpty(topupPayPalResDTO.PaymentRequest.InvoiceNumber) ? topupPayPalResDTO.PaymentRequest.InvoiceNumber : payPalDTO.InvoiceNumber;
+
+            List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>
+            {
+                new KeyValuePair<string, string>("cmd", payPalDTO.cmd),
+                new KeyValuePair<string, string>("business", payPalDTO.business),
+                new KeyValuePair<string, string>("currency_code", payPalDTO.currency_code),
+                new KeyValuePair<string, string>("return", payPalDTO.@return),
+                new KeyValuePair<string, string>("cancel_return", payPalDTO.cancel_return),
+                new KeyValuePair<string, string>("notify_url", payPalDTO.notify_url),
+                new KeyValuePair<string, string>("no_shipping", payPalDTO.no_shipping),
+                new KeyValuePair<string, string>("rm", payPalDTO.rm),
+                new KeyValuePair<string, string>("custom", payPalDTO.custom)
+            };
+            if (payPalDTO.bookingCartItem == null || payPalDTO.bookingCartItem.Length == 0)
+            {
+                fields.Add(new KeyValuePair<string, string>("item_name", invoiceNumber));
+                fields.Add(new KeyValuePair<string, string>("amount", GetRoundedTwoDecimalDigitalValue(amount).ToString("0.00", CultureInfo.InvariantCulture)));
+            }
+
+            string query = string.Join("&", fields.Where(f => !string.IsNullOrEmpty(f.Value)).Select(f => f.Key + "=" + Uri.EscapeDataString(f.Value)));
+            if (payPalDTO.bookingCartItem != null && payPalDTO.bookingCartItem.Length > 0)
+            {
+                query += "&" + payPalDTO.bookingCartItem.ToString().TrimStart('&');
+            }
+            return payPalDTO.URL + (payPalDTO.URL.Contains("?") ? "&" : "?") + query;
+        }
+
+        #endregion
     }
 }
