@@ -50,7 +50,7 @@ namespace ZalmeRex.Server
     public static class Api
     {
         // One request at a time: the handlers change the in-memory data without locks of their own.
-        private static readonly SemaphoreSlim Gate = new SemaphoreSlim(1, 1);
+        internal static readonly SemaphoreSlim Gate = new SemaphoreSlim(1, 1);
 
         /// <summary>Maps a route whose handler returns a DTO (written as JSON) or an IResult. With auth, a missing or unknown token gets HTTP 401.</summary>
         public static void Map(WebApplication app, Store store, string verb, string path, Func<Call, Task<object>> handler, bool auth = true)

@@ -42,6 +42,16 @@ namespace ZalmeRex.Server
             AccountRoutes.Map(app, store);
             ProfileRoutes.Map(app, store);
             DashboardRoutes.Map(app, store);
+            TicketRoutes.Map(app, store);
+            TicketHub.Map(app, store);
+            InvoiceRoutes.Map(app, store);
+            PaymentRoutes.Map(app, store);
+            WalletRoutes.Map(app, store);
+            ProductRoutes.Map(app, store);
+            SignatureRoutes.Map(app, store);
+            QuoteRoutes.Map(app, store);
+            ShippingRoutes.Map(app, store);
+            TrackingRoutes.Map(app, store);
             return app;
         }
 

@@ -48,7 +48,7 @@ namespace ZalmeRex.Server
     }
 
     /// <summary>A booked shipment (the booking history's shape) with its tracking events; dates are days before today.</summary>
-    public class Shipment : TrackingsHistoryData
+    public partial class Shipment : TrackingsHistoryData
     {
         public int days_ago { get; set; }
         public bool exception_handled { get; set; }
@@ -75,11 +75,15 @@ namespace ZalmeRex.Server
         public string TicketType { get; set; }
         public int TicketStatus { get; set; }
         public bool IsHidden { get; set; }
+        /// <summary>The ticket type's detail (TicketTypeDetails.Id and Name) and the invoice an invoice query is about.</summary>
+        public int SubTypeId { get; set; }
+        public string SubTypeName { get; set; }
+        public long ExportedCustomerInvoiceId { get; set; }
         public List<TicketNotes> Notes { get; set; } = new List<TicketNotes>();
     }
 
     /// <summary>A price line: base + per kg, plus fuel, for a carrier's service into a zone (domestic, europe, world).</summary>
-    public class Rate
+    public partial class Rate
     {
         public string Carrier { get; set; }
         public string ServiceCode { get; set; }
@@ -111,17 +115,17 @@ namespace ZalmeRex.Server
         public Dictionary<string, string[]> Terms { get; set; } = new Dictionary<string, string[]>();
     }
 
-    public class Seed
+    public partial class Seed
     {
         public List<Account> Accounts { get; set; } = new List<Account>();
         public List<SeedCountry> Countries { get; set; } = new List<SeedCountry>();
         public Catalogue Catalogue { get; set; } = new Catalogue();
         public List<RecipientDTO> Recipients { get; set; } = new List<RecipientDTO>();
         public List<Shipment> Shipments { get; set; } = new List<Shipment>();
-        public List<ExportedCustomerInvoice> Invoices { get; set; } = new List<ExportedCustomerInvoice>();
+        public List<Invoice> Invoices { get; set; } = new List<Invoice>();
         public List<Ticket> Tickets { get; set; } = new List<Ticket>();
         public List<TicketNotes> Notifications { get; set; } = new List<TicketNotes>();
-        public List<CommodityProduct> Products { get; set; } = new List<CommodityProduct>();
+        public List<Product> Products { get; set; } = new List<Product>();
         public List<GetTopUpHistoryResult> Wallet { get; set; } = new List<GetTopUpHistoryResult>();
         public List<Rate> Rates { get; set; } = new List<Rate>();
         public List<DropOffDetail> DropOffPoints { get; set; } = new List<DropOffDetail>();
@@ -136,7 +140,7 @@ namespace ZalmeRex.Server
     }
 
     /// <summary>Everything the server knows: the seed, the tokens it issued, the codes it mailed, the files uploaded to it.</summary>
-    public class Store
+    public partial class Store
     {
         private readonly Dictionary<string, int> _tokens = new Dictionary<string, int>();
         private readonly Dictionary<int, string> _codes = new Dictionary<int, string>();
@@ -152,6 +156,7 @@ namespace ZalmeRex.Server
                 foreach (ShipmentEvent e in shipment.events)
                     e.date = today.AddDays(-e.days_ago).Add(TimeSpan.TryParse(e.time, out TimeSpan t) ? t : TimeSpan.FromHours(12));
             }
+            PrepareInvoices();
         }
 
         public Seed Data { get; }

@@ -529,5 +529,39 @@ namespace ZalmeRex.ViewModels
                 return false;
             }
         }
+
+        /// <summary>
+        /// After an upload, copies the uploaded signature into the app's folder as the stored signature and keeps its
+        /// file path and its URL (without the AWS token) in the preferences; false when the copy fails
+        /// </summary>
+        public async Task<bool> CopyUploadedSignatureInWODirAndSavePrefdata(string signatureUrl, string uploadedFilePath, string folderPath)
+        {
+            try
+            {
+                if (string.IsNullOrEmpty(uploadedFilePath) || !File.Exists(uploadedFilePath))
+                {
+                    return false;
+                }
+
+                Directory.CreateDirectory(folderPath);
+                string signatureFilePath = Path.Combine(folderPath, ApplicationConstants.ZALMEREX_LOCAL_PROFILE_SIGN_FILE_NAME);
+                if (!Path.GetFullPath(uploadedFilePath).Equals(Path.GetFullPath(signatureFilePath)))
+                {
+                    using (FileStream source = new FileStream(uploadedFilePath, FileMode.Open, FileAccess.Read))
+                    using (FileStream destination = new FileStream(signatureFilePath, FileMode.Create, FileAccess.Write))
+                    {
+                        await source.CopyToAsync(destination);
+                    }
+                }
+
+                _data.SetLoggedInUserSignatureFilePathInPreference(signatureFilePath);
+                _data.SetLoggedInUserSignatureURLInPreference(ApplicationUtility.GetProfilePicURLWithoutAWSToken(signatureUrl));
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
     }
 }

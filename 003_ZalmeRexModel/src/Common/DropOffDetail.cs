@@ -16,6 +16,9 @@ namespace DortaRen
         public string City { get; set; }
         public string Latitude { get; set; }
         public string Longitude { get; set; }
+        public string PhoneNumber { get; set; }
+        public decimal Distance { get; set; }
+        public string DistanceUnit { get; set; }
         public List<DropOffBusinessHours> BusinessHours { get; set; }
     }
 }

@@ -30,7 +30,7 @@ namespace ZalmeRex.Droid.Source.Utilities
     {
         public static void SetFragment(Android.Support.V4.App.FragmentManager fragmentManager,
             Android.Support.V4.App.Fragment fragment, string fragmentTagName, string backStackFragmentName,
-            Bundle extras, bool addFragment, bool showAnimationWhileTransition)
+            Bundle extras = null, bool addFragment = true, bool showAnimationWhileTransition = true)
         {
             try
             {

@@ -15,7 +15,10 @@ namespace DortaRen.Admin
         IT_Support = 3,
         Franchise_Support = 4,
         Credit_Controller = 5,
-        Directors = 6
+        Directors = 6,
+        ExceptionalCase = 0,
+        CustomerCare = Customer_Service,
+        CustomerServiceOption = Customer_Service
     }
     public enum TicketStatus
     {
@@ -32,6 +35,7 @@ namespace DortaRen.Admin
         File = 2,
         Image = 3,
         Link = 4,
+        LinkUrl = Link,
         Gif = 5,
         FileWithText = 6,
         ImageFileWithText = 7,
@@ -46,7 +50,7 @@ namespace DortaRen.Admin
 
     public enum NotificationStatus
     {
-        New = 0, Seen = 1, Opened = 2
+        New = 0, Seen = 1, Opened = 2, Read = Seen, ReadButNotYetCleared = Seen
     }
 
     public enum TicketNotificationType

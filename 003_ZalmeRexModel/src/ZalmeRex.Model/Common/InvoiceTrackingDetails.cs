@@ -8,6 +8,8 @@ namespace ZalmeRex.Model.Common
     public class InvoiceTrackingDetails
     {
         public int TrackingId { get; set; }
+        public int ServiceId { get; set; }
+        public bool isTicketExists { get; set; }
         public string TrackingNumber { get; set; }
         public DateTime ShipmentDate { get; set; }
         public string Carrier { get; set; }

@@ -35,12 +35,18 @@ namespace ZalmeRex.Model.Common
         public string paymentmode { get; set; }
         public string payment_method_used { get; set; }
         public string origin_address { get; set; }
+        public string origin_address1 { get; set; }
+        public string origin_address2 { get; set; }
+        public string origin_address3 { get; set; }
         public string origin_city { get; set; }
         public string origin_state { get; set; }
         public string origin_country { get; set; }
         public string origin_phone { get; set; }
         public string origin_email { get; set; }
         public string destination_address { get; set; }
+        public string destination_address1 { get; set; }
+        public string destination_address2 { get; set; }
+        public string destination_address3 { get; set; }
         public string destination_city { get; set; }
         public string destination_state { get; set; }
         public string destination_country { get; set; }

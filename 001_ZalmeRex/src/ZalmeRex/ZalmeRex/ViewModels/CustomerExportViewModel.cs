@@ -1390,6 +1390,92 @@ namespace ZalmeRex.ViewModels
             #endregion
         }
 
+        /// <summary>
+        /// Checks the sold to address of a commercial invoice as the shipment addresses are checked: the messages of what is missing or too long, one a line, or null
+        /// </summary>
+        public string ValidateSoldToAddressInputs(ShippingAddressDTO soldToAddress)
+        {
+            #region
+
+            var validationErrorMsgs = new List<string>();
+            string addressName = ZalmeRexStringResource.SoldToText;
+
+            if (string.IsNullOrEmpty(soldToAddress.Company))
+            {
+                validationErrorMsgs.Add(string.Format(ZalmeRexStringResource.PleaseEnterCompanyNameForAddressValidationMsg, addressName));
+            }
+            else if (soldToAddress.Company.Length > 32)
+            {
+                validationErrorMsgs.Add(string.Format(ZalmeRexStringResource.CompanyNameLengthShouldBeBelow32ForAddressValidationMsg, addressName));
+            }
+            if (string.IsNullOrEmpty(soldToAddress.ContactName))
+            {
+                validationErrorMsgs.Add(string.Format(ZalmeRexStringResource.PleaseEnterContactNameForAddressValidationMsg, addressName));
+            }
+            else if (soldToAddress.ContactName.Length > 32)
+            {
+                validationErrorMsgs.Add(string.Format(ZalmeRexStringResource.ContactNameLengthShouldBeBelow32ForAddressValidationMsg, addressName));
+            }
+            if (string.IsNullOrEmpty(soldToAddress.Address1))
+            {
+                validationErrorMsgs.Add(string.Format(ZalmeRexStringResource.PleaseEnterAddress1ForAddressValidationMsg, addressName));
+            }
+            else if (soldToAddress.Address1.Length > 32)
+            {
+                validationErrorMsgs.Add(string.Format(ZalmeRexStringResource.Address1LengthShouldBeBelow32ForAddressValidationMsg, addressName));
+            }
+            if (!string.IsNullOrEmpty(soldToAddress.Address2) && soldToAddress.Address2.Length > 32)
+            {
+                validationErrorMsgs.Add(string.Format(ZalmeRexStringResource.Address2LengthShouldBeBelow32ForAddressValidationMsg, addressName));
+            }
+            if (!string.IsNullOrEmpty(soldToAddress.Address3) && soldToAddress.Address3.Length > 32)
+            {
+                validationErrorMsgs.Add(string.Format(ZalmeRexStringResource.Address3LengthShouldBeBelow32ForAddressValidationMsg, addressName));
+            }
+            if (string.IsNullOrEmpty(soldToAddress.City))
+            {
+                validationErrorMsgs.Add(string.Format(ZalmeRexStringResource.PleaseEnterCityForAddressValidationMsg, addressName));
+            }
+            else if (soldToAddress.City.Length > 32)
+            {
+                validationErrorMsgs.Add(string.Format(ZalmeRexStringResource.CityLengthShouldBeBelow32ForAddressValidationMsg, addressName));
+            }
+            if (string.IsNullOrEmpty(soldToAddress.CountryCode))
+            {
+                validationErrorMsgs.Add(string.Format(ZalmeRexStringResource.PleaseProvideCountryForAddressValidationMsg, addressName));
+            }
+            else
+            {
+                if (ShouldShowState(soldToAddress.CountryCode) && string.IsNullOrEmpty(soldToAddress.StateCode))
+                {
+                    validationErrorMsgs.Add(string.Format(ZalmeRexStringResource.PleaseProvideStateForAddressValidationMsg, addressName));
+                }
+                if (ShouldShowPostcode(soldToAddress.CountryCode) && string.IsNullOrEmpty(soldToAddress.PostalCode))
+                {
+                    validationErrorMsgs.Add(string.Format(ZalmeRexStringResource.PleaseEnterPostcodeForAddressValidationMsg, addressName));
+                }
+            }
+            if (!string.IsNullOrEmpty(soldToAddress.PostalCode) && soldToAddress.PostalCode.Length > 32)
+            {
+                validationErrorMsgs.Add(string.Format(ZalmeRexStringResource.PostcodeLengthShouldBeBelow32ForAddressValidationMsg, addressName));
+            }
+            if (!string.IsNullOrEmpty(soldToAddress.PhoneDialCode) && soldToAddress.PhoneDialCode.Length > 32)
+            {
+                validationErrorMsgs.Add(string.Format(ZalmeRexStringResource.PleaseProvideValidPhoneDialCodeForAddressValidationMsg, addressName));
+            }
+            if (!string.IsNullOrEmpty(soldToAddress.Phone) && (soldToAddress.Phone.Length > 32 || !ApplicationUtility.IsValidPhoneNumber(soldToAddress.Phone.Replace(" ", ""))))
+            {
+                validationErrorMsgs.Add(string.Format(ZalmeRexStringResource.PleaseProvideValidPhoneNumberForAddressValidationMsg, addressName));
+            }
+            if (!string.IsNullOrEmpty(soldToAddress.Email) && (soldToAddress.Email.Length > 32 || !ApplicationUtility.IsValidEmail(soldToAddress.Email)))
+            {
+                validationErrorMsgs.Add(string.Format(ZalmeRexStringResource.PleaseProvideValidEmailForAddressValidationMsg, addressName));
+            }
+            return validationErrorMsgs.Count > 0 ? string.Join("\r\n", validationErrorMsgs) : null;
+
+            #endregion
+        }
+
         public bool GetCustomValueVisibility(PackageShipmentDetailDTO packageShipmentDetailDTO, ShippingAddressDTO delModel, string cultureCode, string countryCode)
         {
             #region

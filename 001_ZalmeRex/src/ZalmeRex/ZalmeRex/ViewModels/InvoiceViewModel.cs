@@ -20,6 +20,7 @@ using ZalmeRex.Constants;
 using DortaRen;
 using DortaRen.PaymentGateway;
 using DortaRen.TopUpCreditSystem;
+using DortaRen.TopUpCreditSystem.Response;
 using GarroLix.Customer.PaymentGateway;
 
 namespace ZalmeRex.ViewModels
@@ -258,6 +259,22 @@ namespace ZalmeRex.ViewModels
             return false;
         }
 
+        /// <summary>
+        /// The message of a date filter whose from date is later than its to date; empty when the dates are fine
+        /// </summary>
+        public string ValidateDateFilterInputs(DateTime fromDate, DateTime toDate)
+        {
+            string errorMsg = "";
+
+            //From > To Validation
+            if (DateTime.Compare(fromDate.Date, toDate.Date) > 0)
+            {
+                errorMsg = ZalmeRexStringResource.FromToDateValidationMsg;
+            }
+
+            return errorMsg;
+        }
+
         #region Payment
 
         // An answer without data keeps the server's own status and message when it reports a failure
@@ -448,6 +465,37 @@ namespace ZalmeRex.ViewModels
             return response;
         }
 
+        public async Task<ResponseDTO<StripeGetChargeResDTO>> GetChargeApiCall(StripeTokenResponse stripeTokenResponse, CancellationToken token)
+        {
+            var response = new ResponseDTO<StripeGetChargeResDTO>();
+            try
+            {
+                if (!ApplicationUtility.IsNetworkConnectivityAvailable())
+                {
+                    return PrepareNoInternetAvailableResponse(response);
+                }
+
+                var authToken = await GetAuthTokenFromPreference();
+
+                response = await _data.GetZalmeRexRefitAPIInstance(GetApiBaseURL()).GetChargeApiCall(stripeTokenResponse, authToken, token);
+                if (response != null && (response.Data != null))
+                {
+                    return response;
+                }
+                else if (response != null && response.Status == ResponseStatusEnum.SUCCESS)
+                {
+                    response.Status = ResponseStatusEnum.NoData;
+                    response.Message = ZalmeRexStringResource.ApiCallGetChargeNoDataMsg;
+                }
+            }
+            catch (Exception exp)
+            {
+                response = HandleError(exp, ZalmeRexStringResource.ApiCallGetChargeErrorMsg, response);
+            }
+
+            return response;
+        }
+
         /// <summary>
         /// The payment form request of the selected unpaid invoices: their total with VAT, their numbers (comma separated),
         /// a new return code, the gateway and the customer's payment mode; the web payment comes back to the payment
@@ -502,6 +550,38 @@ namespace ZalmeRex.ViewModels
             stripeDetails.PaymentMode = paymentFormRequest.PaymentMode;
             stripeDetails.ShipmentMode = paymentFormRequest.ShipmentMode;
             return stripeDetails;
+        }
+
+        /// <summary>
+        /// The card's token for the charge of a Stripe payment: it names the payment (its transaction id, else its return
+        /// code) and carries the card's last four digits, brand and expiry, never the whole number or the CVV
+        /// </summary>
+        public StripeTokenResponse CreateStripeTokenResponse(StripeDetails stripeDetails, string cardNumber, int expiryMonth, int expiryYear)
+        {
+            string digits = new string((cardNumber ?? "").Where(char.IsDigit).ToArray());
+            string brand = digits.StartsWith("4") ? "Visa"
+                : digits.StartsWith("5") || digits.StartsWith("2") ? "MasterCard"
+                : digits.StartsWith("34") || digits.StartsWith("37") ? "American Express"
+                : "Unknown";
+
+            return new StripeTokenResponse
+            {
+                id = stripeDetails != null ? (!string.IsNullOrEmpty(stripeDetails.TransactionId) ? stripeDetails.TransactionId : stripeDetails.ReturnCode) : null,
+                objectType = "token",
+                type = "card",
+                created = DateTimeOffset.UtcNow.ToUnixTimeSeconds(),
+                livemode = false,
+                used = false,
+                card = new Card
+                {
+                    objectType = "card",
+                    brand = brand,
+                    funding = "credit",
+                    last4 = digits.Length >= 4 ? digits.Substring(digits.Length - 4) : digits,
+                    exp_month = expiryMonth,
+                    exp_year = expiryYear
+                }
+            };
         }
 
         /// <summary>

@@ -9,10 +9,8 @@ using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using ZalmeRex.Droid.Source.App;
-using ZalmeRex.Droid.Source.SensativeData;
 using ZalmeRex.Droid.Source.Utilities;
 using ZalmeRex.Droid.Source.Views.Activities;
-using ZalmeRex.Droid.Source.WebServices;
 using ZalmeRex.Model.Common;
 using ZalmeRex.Model.Common.CommodityProduct;
 using ZalmeRex.Model.NetworkModels;
@@ -282,7 +280,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
             ShownProgress(false);
             if (response != null)
             {
-                if (response.Status != ZalmeRexNetworkContant.ResponseSuccessStatusJsonType || !response.IsSuccess)
+                if (response.Status != ResponseStatus.Success || !response.IsSuccess)
                 {
                     UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallSaveProductErrorMsg);
                     return;
@@ -306,7 +304,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
             ShownProgress(false);
             if (response != null)
             {
-                if (response.Status != ZalmeRexNetworkContant.ResponseSuccessStatusJsonType || !response.IsSuccess)
+                if (response.Status != ResponseStatus.Success || !response.IsSuccess)
                 {
                     UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallGetCountriesErrorMsg);
                     return;

@@ -609,7 +609,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
 
             ShownProgress(false);
 
-            if (response != null && response.Status != ZalmeRex.Model.NetworkModels.ApiStatus.Success)
+            if (response != null && response.Status != ResponseStatus.Success)
             {
                 SetContentShown(true);
                 SetEmptyText(!string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallGetAdditionalShipmentDetailErrorMsg);
@@ -640,7 +640,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
 
             ShownProgress(false);
 
-            if (response != null && response.Status != ZalmeRex.Model.NetworkModels.ApiStatus.Success)
+            if (response != null && response.Status != ResponseStatus.Success)
             {
                 UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallNextFromAddlShipmentDetailErrorMsg);
                 return;
@@ -667,7 +667,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
 
             ShownProgress(false);
 
-            if (response != null && ((response.Status != ZalmeRex.Model.NetworkModels.ApiStatus.Success) || !response.IsSuccess || (response.Data != null && response.Data.IsError)))
+            if (response != null && ((response.Status != ResponseStatus.Success) || !response.IsSuccess || (response.Data != null && response.Data.IsError)))
             {
                 var message = response != null && !string.IsNullOrEmpty(response.Message) ? response.Message : response.Data != null && !string.IsNullOrEmpty(response.Data.ErrorMsg) ? response.Data.ErrorMsg : ZalmeRexStringResource.ApiCallNextFromAddlShipmentDetailErrorMsg;
                 UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, message);

@@ -4,6 +4,8 @@ namespace ZalmeRex.Model.Common.GlobalTypes
     {
         WorldOptionInsurance = 0,
         TransportInsurance = 1,
-        AllRiskCargoInsurance = 2
+        AllRiskCargoInsurance = 2,
+        enhance = WorldOptionInsurance,
+        allCargo = AllRiskCargoInsurance
     }
 }

@@ -4,6 +4,12 @@ namespace ZalmeRex.Model.Common.GlobalTypes
     {
         PAYPAL = 1,
         SAGEPAY = 2,
-        STRIPE = 3
+        STRIPE = 3,
+        Sagepay_Gateway = SAGEPAY,
+        PayPal_Payments_Standard = PAYPAL,
+        StripeCards_Gateway = STRIPE,
+        OnlineBank = SAGEPAY,
+        Paypal = PAYPAL,
+        Card = STRIPE
     }
 }

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using DortaRen.TopUpCreditSystem;
+using ZalmeRex.Constants;
 using ZalmeRex.Data;
 using ZalmeRex.Model.Common.GlobalTypes;
 using ZalmeRex.Model.DBTables;
@@ -230,6 +231,33 @@ namespace ZalmeRex.ViewModels
                 searchType = (short)TopUpSearchType.Debit;
             }
             return searchType;
+        }
+
+        /// <summary>
+        /// The payment form request of a wallet top-up of the amount: the return code the top-up info gave (a new one
+        /// when it gave none), the gateway and the customer's payment mode; the web payment comes back to the payment
+        /// response page under the API base URL. Null when the amount is not above zero.
+        /// </summary>
+        public PaymentFormRequest CreatePaymentFormRequestForTopUp(decimal amount, string returnCode, GlobalTypes.PaymentGateway paymentGateway)
+        {
+            if (amount <= 0)
+            {
+                return null;
+            }
+
+            string apiBaseURL = GetApiBaseURL().TrimEnd('/');
+            return new PaymentFormRequest
+            {
+                TotalPayableAmont = GetRoundedTwoDecimalDigitalValue(amount),
+                ReturnCode = !string.IsNullOrEmpty(returnCode) ? returnCode : Guid.NewGuid().ToString("N"),
+                RequestUrl = apiBaseURL,
+                ReturnUrl = apiBaseURL + ApplicationConstants.PAYMENT_RESPONSE_PAGE_PATH,
+                InvoiceNumber = "",
+                IsInvoicePayment = false,
+                PaymentGateway = paymentGateway,
+                PaymentMode = Enum.TryParse(_data.GetPaymentModeFromPreference(), true, out GlobalTypes.PaymentMode paymentMode) ? paymentMode : (GlobalTypes.PaymentMode?)null,
+                ShipmentMode = null
+            };
         }
 
         public string GetWalletAddInfoText(string currency)

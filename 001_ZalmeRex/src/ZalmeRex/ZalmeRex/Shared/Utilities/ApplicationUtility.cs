@@ -11,7 +11,7 @@ using ZalmeRex.Model.Common;
 
 namespace ZalmeRex.SharedUtilities
 {
-    public class ApplicationUtility
+    public static class ApplicationUtility
     {
         public static DateTime GetCurrentDateTimeOfUnspecifiedKind()
         {
@@ -309,6 +309,11 @@ namespace ZalmeRex.SharedUtilities
             }
         }
 
+        public static bool IsNull(this object value)
+        {
+            return value == null;
+        }
+
         public static double ParserStringToDouble(string value)
         {
             double valueDouble = 0;
@@ -329,7 +334,7 @@ namespace ZalmeRex.SharedUtilities
             return valueLong;
         }
 
-        public static decimal ParserStringToDecimal(string value)
+        public static decimal ParserStringToDecimal(this string value)
         {
             decimal valueDecimal = 0;
             if (!string.IsNullOrEmpty(value))

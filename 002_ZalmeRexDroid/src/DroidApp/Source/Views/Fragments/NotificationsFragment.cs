@@ -182,7 +182,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
                     ticketType = TicketTypes.ExceptionalCase;
                 }
 
-                var fragment = ChatFragment.NewInstance(selectedTicketNotification.TicketId, false, (int)ticketType, selectedTicketNotification.SubTypeId, selectedTicketNotification.TrackingId, serviceType: "", tyreType: "", techType: "", vehicleTypeId: -1, serviceFlowNodes: null);
+                var fragment = ChatFragment.NewInstance(selectedTicketNotification.TicketId, false, (int)ticketType, selectedTicketNotification.SubTypeId, selectedTicketNotification.TrackingId, "", "", "", -1, null);
                 Utilities.UtilityDroid.SetFragment(Activity.SupportFragmentManager, fragment, fragment.Class.Name, Class.Name, null, true, true);
             }
         }

@@ -244,7 +244,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
             }
             ShownProgress(false);
 
-            if (response != null && response.Status != Model.SharedConstants.SharedEnum.ApiCallResponseStatus.Success)
+            if (response != null && response.Status != ResponseStatus.Success)
             {
                 UtilityDroid.ShowAlertDialog(Activity, ZalmeRex.Resources.ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRex.Resources.ZalmeRexStringResource.ApiCallGetQuoteReferenceListErrorMsg);
             }
@@ -277,7 +277,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
             }
             ShownProgress(false);
 
-            if (response != null && response.Status != Model.SharedConstants.SharedEnum.ApiCallResponseStatus.Success)
+            if (response != null && response.Status != ResponseStatus.Success)
             {
                 UtilityDroid.ShowAlertDialog(Activity, ZalmeRex.Resources.ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRex.Resources.ZalmeRexStringResource.ApiCallGetSavedQuoteDetailErrorMsg);
             }
@@ -300,7 +300,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
             }
             ShownProgress(false);
 
-            if (response != null && response.Status != Model.SharedConstants.SharedEnum.ApiCallResponseStatus.Success)
+            if (response != null && response.Status != ResponseStatus.Success)
             {
                 UtilityDroid.ShowAlertDialog(Activity, ZalmeRex.Resources.ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRex.Resources.ZalmeRexStringResource.ApiCallBookNowErrorMsg);
                 return;

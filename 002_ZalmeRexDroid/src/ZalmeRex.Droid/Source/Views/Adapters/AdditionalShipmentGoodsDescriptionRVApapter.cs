@@ -13,12 +13,10 @@ using Object = Java.Lang.Object;
 using Android.Support.V7.Util;
 using ZalmeRex.Droid.Source.Views.Fragments;
 using ZalmeRex.Model.Common;
-using ZalmeRex.Model.Customer.Profile;
 using ZalmeRex.Model.Customer.Shared;
 using ZalmeRex.Model.Customer.ShippingOrder;
 using ZalmeRex.Resources;
 using ZalmeRex.SharedUtilities;
-using ZalmeRex.SharedUtilities.Resources;
 using ZalmeRex.Model.Common.GlobalTypes;
 
 namespace ZalmeRex.Droid.Source.Views.Adapters

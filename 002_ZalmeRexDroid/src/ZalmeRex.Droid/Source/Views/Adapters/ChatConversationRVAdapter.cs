@@ -15,7 +15,6 @@ using Java.Lang;
 using System;
 using System.Collections.Generic;
 using DortaRen.Admin;
-using ZalmeRex.Droid.Source.SharedUtilities;
 using ZalmeRex.Droid.Source.Views.CustomViews;
 using ZalmeRex.Model.Utility;
 using ZalmeRex.SharedUtilities;
@@ -27,6 +26,13 @@ namespace ZalmeRex.Droid.Source.Views.Adapters
 {
     public class ChatConversationRVAdapter : RecyclerView.Adapter
     {
+        enum ViewTypes
+        {
+            Group = ChatItem.TYPE_GROUP,
+            ReceiverItem = ChatItem.TYPE_RECEIVER,
+            SenderItem = ChatItem.TYPE_SENDER
+        }
+
         Android.Content.Context _context;
         public ChatViewModel _chatViewModel;
         List<ChatItem> _chatItems;

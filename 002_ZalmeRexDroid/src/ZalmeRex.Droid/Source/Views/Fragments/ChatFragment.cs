@@ -548,7 +548,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
             public ChatViewpagerAdapter(FragmentManager fm, HubConnection hubConnection, int trackingId, long ticketId, int ticketSubTypeId, TicketResponseModel ticketResponseModel, Action onChatStart, Action<TicketNotes> onChatMessageSend, Action onAddAttachment) : base(fm)
             {
                 _fragments = new List<Fragment>();
-                _fragments.Add(ChatConversionFragment.NewInstance(hubConnection, trackingId, ticketId, ticketSubTypeId, ticketResponseModel, onChatStart: onChatStart, onChatMessageSend: onChatMessageSend));
+                _fragments.Add(ChatConversionFragment.NewInstance(hubConnection, trackingId, ticketId, ticketSubTypeId, ticketResponseModel, onChatStartAction: onChatStart, onChatMessageSendAction: onChatMessageSend));
             }
 
             public override int Count { get { return _fragments.Count(); } }

@@ -34,10 +34,6 @@ using ZalmeRex.Droid.Source.Views.Adapters;
 
 using Ninject;
 using Newtonsoft.Json;
-using SignaturePad;
-using ZXing;
-using ZXing.QrCode;
-using ZXing.Mobile;
 
 namespace ZalmeRex.Droid.Source.Views.Fragments
 {

@@ -20,7 +20,6 @@ using ZalmeRex.Model.NetworkModels;
 using ZalmeRex.Resources;
 using ZalmeRex.ViewModels;
 using AlertDialog = Android.App.AlertDialog;
-using Color = Android.Graphics.Color;
 
 namespace ZalmeRex.Droid.Source.Views.Fragments
 {
@@ -399,9 +398,8 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
             _customerExportViewModel.HandleShipmetnAddressOnAddressSelect(id, reference, address1, address2, address3, name, company, phoneDialCode, phoneNumber, email, state, stateName, stateCode,
                                                                           country, countryName, countryCode, isResidential, city, postCode,
                                                                           false, _countries,
-                                                                          out bool shouldGetState, out bool shouldSelectState, out bool isAddressChanged, out string errorMsg,
                                                                           ref _shippingOrderModel, ref _selectedCollectionCountry, ref _selectedCollectionState, 
-                                                                          ref _collectionAddressRecipient);
+                                                                          ref _collectionAddressRecipient, out bool isAddressChanged, out bool shouldGetState, out string errorMsg);
             if (!string.IsNullOrEmpty(errorMsg))
             {
                 UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.AlertText, ZalmeRexStringResource.SelectedShipmentAddressCountryDiffFromPreAddressCountryMsg);
@@ -425,9 +423,8 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
             _customerExportViewModel.HandleShipmetnAddressOnAddressSelect(id, reference, address1, address2, address3, name, company, phoneDialCode, phoneNumber, email, state, stateName, stateCode,
                                                                           country, countryName, countryCode, isResidential, city, postCode,
                                                                           true, _countries,
-                                                                          out bool shouldGetState, out bool shouldSelectState, out bool isAddressChanged, out string errorMsg,
                                                                           ref _shippingOrderModel, ref _selectedDeliveryCountry, ref _selectedDeliveryState, 
-                                                                          ref _deliveryAddressRecipient);
+                                                                          ref _deliveryAddressRecipient, out bool isAddressChanged, out bool shouldGetState, out string errorMsg);
             if (!string.IsNullOrEmpty(errorMsg))
             {
                 UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.AlertText, ZalmeRexStringResource.SelectedShipmentAddressCountryDiffFromPreAddressCountryMsg);
@@ -521,7 +518,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
 
             ShownProgress(false);
 
-            if (response != null && response.Status != (int)ResponseDTO<string>.ResponseStatus.Success)
+            if (response != null && response.Status != ResponseStatus.Success)
             {
                 UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response.Message) ? response.Message : "Error while get states");
                 return;
@@ -546,7 +543,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
 
             ShownProgress(false);
 
-            if (response != null && response.Status != (int)ResponseDTO<string>.ResponseStatus.Success)
+            if (response != null && response.Status != ResponseStatus.Success)
             {
                 UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallGetCountriesErrorMsg);
                 return;
@@ -580,7 +577,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
 
             ShownProgress(false);
 
-            if (response != null && response.Status != (int)ResponseDTO<ShippingOrderModel>.ResponseStatus.Success && _shippingOrderModel == null)
+            if (response != null && response.Status != ResponseStatus.Success && _shippingOrderModel == null)
             {
                 SetContentShown(true);
                 SetEmptyText(!string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallLoadCustomerShippingOrderErrorMsg);

@@ -187,7 +187,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments {
                 return;
             }
             // API Failure check
-            if (response != null && response.Status != 1001) {
+            if (response != null && (int)response.Status != 1001) {
                 ShownProgress(false);
                 ShownProgress(false);
                 SetContentShown(true);
@@ -212,7 +212,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments {
                 return;
             }
             // API Failure check
-            if (response != null && response.Status != 1001) {
+            if (response != null && (int)response.Status != 1001) {
                 ShownProgress(false);
                 SetContentShown(true);
                 SetEmptyText(!string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallIsTrackingExistErrorMsg);
@@ -237,7 +237,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments {
             }
             ShownProgress(false);
             // API Failure check
-            if (response != null && response.Status != 1001) {
+            if (response != null && (int)response.Status != 1001) {
                 SetContentShown(true);
                 SetEmptyText(!string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallGetTrackingStatusErrorMsg);
                 SetContentEmpty(true);

@@ -34,7 +34,7 @@ using ZalmeRex.Resources;
 using ZalmeRex.SharedUtilities;
 using ZalmeRex.ViewModels;
 using static Android.Text.Style.ClickableSpan;
-using static ZalmeRex.Model.Common.GlobalTypes;
+using ZalmeRex.Model.Common.GlobalTypes;
 using static ZalmeRex.Model.Customer.Shared.PackageDetailDTO;
 using static ZalmeRex.Model.NetworkModels.ShipmentOnContinueResDTO;
 using Environment = Android.OS.Environment;
@@ -512,12 +512,12 @@ namespace ZalmeRex.Droid.Source.Views.Fragments {
 
     private void SetShipmentBillingAndCollectionDetailsFragment() {
       ShipmentBillingAndCollectionDetailsFragment fragment = ShipmentBillingAndCollectionDetailsFragment.NewInstance(_shippingOrderModel, _shippingQuoteDTO, false, _availableServicesAndRates);
-      UtilityDroid.SetFragment(Activity.SupportFragmentManager, fragment, fragment.Class.Name, this.Class.Name, null, addToStack: true);
+      UtilityDroid.SetFragment(Activity.SupportFragmentManager, fragment, fragment.Class.Name, this.Class.Name, null, addFragment: true);
     }
 
     private void SetShipmentAdditionalShipmentDetailsFragment() {
       ShipmentAdditionalShipmentDetailsFragment fragment = ShipmentAdditionalShipmentDetailsFragment.NewInstance(_shippingOrderModel, _shippingQuoteDTO, _availableServicesAndRates);
-      UtilityDroid.SetFragment(Activity.SupportFragmentManager, fragment, fragment.Class.Name, this.Class.Name, null, addToStack: true);
+      UtilityDroid.SetFragment(Activity.SupportFragmentManager, fragment, fragment.Class.Name, this.Class.Name, null, addFragment: true);
     }
 
     #endregion
@@ -546,11 +546,11 @@ namespace ZalmeRex.Droid.Source.Views.Fragments {
         _cancellationTokenSource.CancelAfter(120000);
         var token = _cancellationTokenSource.Token;
 
-        if (insuranceType == (int)GlobalTypes.ShipmentPackagingInsuranceType.enhance) {
+        if (insuranceType == (int)GlobalTypes.InsuranceType.enhance) {
           var response = await _customerExportViewModel.GetWOEnhanceTermsUrlApiCall(token);
           return response;
         }
-        if (insuranceType == (int)GlobalTypes.ShipmentPackagingInsuranceType.allCargo) {
+        if (insuranceType == (int)GlobalTypes.InsuranceType.allCargo) {
           var response = await _customerExportViewModel.GetWOAllCargoTermsUrlApiCall(token);
           return response;
         }
@@ -598,7 +598,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments {
         RequestPermissions(_permissionsStorage, StoragePermissionRequestId);
         return;
       }
-      GetWOInsuranceOrEnhanceTermsUrlApiCall((int)GlobalTypes.ShipmentPackagingInsuranceType.enhance);
+      GetWOInsuranceOrEnhanceTermsUrlApiCall((int)GlobalTypes.InsuranceType.enhance);
     }
     #endregion
 
@@ -608,7 +608,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments {
       if (IsActivityNullOrFinishing())
         return;
       ShownProgress(false);
-      if ((response != null && response.Status != (int)StatusCodeDTO.StatusCode.OK)) {
+      if ((response != null && response.Status != ResponseStatus.OK)) {
         var errMsg = _shippingOrderModel.shippingDetail.ShipmentMode == GlobalTypes.ShipmentMode.Import ? ZalmeRexStringResource.ApiCallImportOnContinueOrderErrorMsg : ZalmeRexStringResource.ApiCallExportOnContinueOrderErrorMsg;
         UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response.Message) ? response.Message : errMsg);
         return;
@@ -648,7 +648,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments {
       if (IsActivityNullOrFinishing())
         return;
       ShownProgress(false);
-      if ((response != null && response.Status != (int)StatusCodeDTO.StatusCode.OK)) {
+      if ((response != null && response.Status != ResponseStatus.OK)) {
         ShownProgress(false);
         UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallGetTermsUrlErrorMsg);
         return;
@@ -678,7 +678,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments {
         return;
       ShownProgress(false);
 
-      if ((response != null && response.Status != (int)StatusCodeDTO.StatusCode.OK)) {
+      if ((response != null && response.Status != ResponseStatus.OK)) {
         UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, ZalmeRexStringResource.ApiCallDownloadFileErrorMsg);
         return;
       }
@@ -687,7 +687,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments {
         return;
       }
       var downloadedMsg = "";
-      if (insuranceType == (int)GlobalTypes.ShipmentPackagingInsuranceType.enhance) {
+      if (insuranceType == (int)GlobalTypes.InsuranceType.enhance) {
         downloadedMsg = ZalmeRexStringResource.EnhanceCoverTerms + " Downloaded at " + localPath;
       } else {
         downloadedMsg = ZalmeRexStringResource.InsuranceTerms + " Downloaded at " + localPath;

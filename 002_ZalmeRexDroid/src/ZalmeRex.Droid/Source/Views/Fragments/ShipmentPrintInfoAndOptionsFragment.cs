@@ -17,11 +17,9 @@ using Android.Views;
 using Android.Widget;
 using Ninject;
 using ZalmeRex.Droid.Source.App;
-using ZalmeRex.Droid.Source.Helper;
 using ZalmeRex.Droid.Source.Utilities;
 using ZalmeRex.Droid.Source.Views.Activities;
 using ZalmeRex.Droid.Source.Views.CustomViews;
-using ZalmeRex.Droid.Source.Views.Listbox.Adapter;
 using ZalmeRex.Model.Common;
 using ZalmeRex.Model.Customer.BookingHistory;
 using ZalmeRex.Model.Customer.Shared;
@@ -623,7 +621,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
                     SelectedShipmentMode = 0,
                     BatchShipmentIndex = 0,
                     addlShipmentDetail = null,
-                    Type = GlobalTypes.ShippingCompletedShipmentType.local,
+                    Type = GlobalTypes.ShippingCompletedShipmentType.Manual,
                     TrackingIds = _doAccountShipmentRes.TrackingIds
                 };
 

@@ -74,7 +74,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
         {
             _newConversationBtnContainer.Click += (sender, e) =>
             {
-                var fragment = ChatFragment.NewInstance(-1, false, (int)ConversationType.CustomerCare, 0, 0, "", "", "", -1);
+                var fragment = ChatFragment.NewInstance(-1, false, (int)ConversationType.CustomerCare, 0, 0, "", "", "", -1, null);
                 UtilityDroid.SetFragment(Activity.SupportFragmentManager, fragment, fragment.Class.Name, this.Class.Name);
             };
 

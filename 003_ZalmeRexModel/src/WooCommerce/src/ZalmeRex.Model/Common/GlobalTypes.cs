@@ -476,7 +476,8 @@ namespace ZalmeRex.Model.Common.GlobalTypes
         Palletways3Party,
         MailsPackets,
         LTL = Pallet,
-        Express = MailsPackets
+        Express = MailsPackets,
+        Collection = Import
     }
 
     public enum ShipmentModeType

@@ -15,7 +15,6 @@ using System.Linq;
 using Android.Content;
 using Android.Support.V4.Content;
 using Android.Widget;
-using DortaRen.Common;
 using DortaRen.Admin;
 using ZalmeRex.Droid.Source.Utilities;
 using ZalmeRex.Resources;

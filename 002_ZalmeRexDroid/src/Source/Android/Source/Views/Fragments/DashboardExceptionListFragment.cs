@@ -19,7 +19,6 @@ using ZalmeRex.Droid.Source.Views.Adapters;
 using ZalmeRex.Model.Common;
 using ZalmeRex.Model.NetworkModels;
 using ZalmeRex.Resources;
-using ZalmeRex.Utilities;
 using ZalmeRex.ViewModels;
 
 namespace ZalmeRex.Droid.Source.Views.Fragments
@@ -205,7 +204,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
             ShownProgress(false);
 
             if (response != null && 
-                (int)response.Status != (int)ServerResponseStatusEnum.AccessToken) 
+                (int)response.Status != (int)ResponseStatus.Success) 
             {
                 UtilityDroid.ShowAlertDialog(Activity, 
                                              ZalmeRexStringResource.ErrorText,

@@ -10,7 +10,6 @@ using Android.OS;
 using ZalmeRex.Droid.Source.Utilities;
 using ZalmeRex.Droid.Source.Views.Activities;
 using ZalmeRex.Resources;
-using ZalmeRex.Utilities;
 
 namespace ZalmeRex.Droid.Source.Views.Fragments
 {

@@ -155,10 +155,10 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
                 return;
             }
             String errorMsg = "";
-            if (_invoiceViewModel.ShouldAllowInvoiceQuery(_exportedCustomerInvoice, invoiceTrackingDetail, _invoiceLoadInitialDataResDTO, ref errorMsg))
+            if (_invoiceViewModel.ShouldAllowInvoiceQuery(_exportedCustomerInvoice, invoiceTrackingDetail, _invoiceLoadInitialDataResDTO, out errorMsg))
             {
-                TicketTypeSelectFragment fragment = TicketTypeSelectFragment.NewInstance((int)invoiceTrackingDetail.TrackingId, invoiceTrackingDetail.TrackingNumber, invoiceTrackingDetail.Carrier, TicketTypeSelectFragment.FragmentComingFrom.InvoiceQuery, invoiceTrackingDetail.ServiceId, true);
-                UtilityDroid.SetFragment(Activity.SupportFragmentManager, fragment, fragment.Class.Name, Class.Name, null, doNotAddInBackStack: true, doClearBackStack: true);
+                TicketTypeSelectFragment fragment = TicketTypeSelectFragment.NewInstance((int)invoiceTrackingDetail.TrackingId, invoiceTrackingDetail.TrackingNumber, invoiceTrackingDetail.Carrier, (int)DortaRen.Admin.TicketTypes.Invoice_Queries, invoiceTrackingDetail.ServiceId, true);
+                UtilityDroid.SetFragment(Activity.SupportFragmentManager, fragment, fragment.Class.Name, Class.Name, null);
             }
             else
             {

@@ -10,6 +10,7 @@ using Android.Runtime;
 using Android.Support.V7.Widget;
 using Android.Views;
 using Android.Widget;
+using Ninject;
 using ZalmeRex.Droid.Source.App;
 using ZalmeRex.Droid.Source.Views.Activities;
 using ZalmeRex.Droid.Source.Views.Adapters;
@@ -57,7 +58,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
             SetContentView(_contentView);
             SetEmptyText(_context.GetString(Resource.String.NoProductsMsg));
             SetContentShown(show: true);
-            SetContentEmpty(isEmpty: false);
+            SetContentEmpty(empty: false);
 
             #region Set Toolbar
             SetTitle();
@@ -146,7 +147,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
             {
                 ProductAddEditFragment fragment = ProductAddEditFragment.NewInstance(null, OnNewProductAdd);
 
-                UtilityDroid.SetFragment(Activity.SupportFragmentManager, fragment, fragment.Class.Name, this.Class.Name, null, true, isToAddToBackStack: true);
+                UtilityDroid.SetFragment(Activity.SupportFragmentManager, fragment, fragment.Class.Name, this.Class.Name, null, true);
             };
         }
 
@@ -208,7 +209,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
         {
             ProductAddEditFragment fragment = ProductAddEditFragment.NewInstance(_productsRVAdapter.GetItems()[position], OnNewProductAdd);
 
-            UtilityDroid.SetFragment(Activity.SupportFragmentManager, fragment, fragment.Class.Name, this.Class.Name, null, true, isToAddToBackStack: true);
+            UtilityDroid.SetFragment(Activity.SupportFragmentManager, fragment, fragment.Class.Name, this.Class.Name, null, true);
         }
 
         private void OnTradeTarrifBtnClick(object sender, int position)
@@ -264,7 +265,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
             }
             ShownProgress(false);
 
-            if (response != null && response.Status != ZalmeRex.Model.Constants.ResponseStatus.OK)
+            if (response != null && response.Status != ResponseStatus.OK)
             {
                 UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallGetProductListErrorMsg);
                 return;
@@ -289,7 +290,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
 
             if (response != null)
             {
-                if (response.Status != ZalmeRex.Model.Constants.ResponseStatus.OK || !response.IsSuccess)
+                if (response.Status != ResponseStatus.OK || !response.IsSuccess)
                 {
                     UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallDeleteProductErrorMsg);
                     return;

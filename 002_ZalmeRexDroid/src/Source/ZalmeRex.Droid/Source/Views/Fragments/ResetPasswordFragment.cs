@@ -15,7 +15,6 @@ using ZalmeRex.Droid.Source.Views.Activities;
 using ZalmeRex.Droid.Source.Views.Adapters;
 using ZalmeRex.Droid.Source.Views.CustomViews;
 using ZalmeRex.Model.Common;
-using ZalmeRex.Model.Customer.Alert;
 using ZalmeRex.Model.Customer.ForgotPassword;
 using ZalmeRex.Model.Customer.Preference;
 using ZalmeRex.Model.Customer.Shared;

@@ -14,7 +14,6 @@ using Android.Support.V4.Content;
 
 using Ninject;
 
-using ZalmeRex.Droid.Source.Adapters;
 using ZalmeRex.Droid.Source.App;
 using ZalmeRex.Droid.Source.Fragments.DialogFragments;
 using ZalmeRex.Droid.Source.Utilities;

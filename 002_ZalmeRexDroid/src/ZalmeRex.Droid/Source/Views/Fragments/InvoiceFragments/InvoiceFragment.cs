@@ -25,8 +25,6 @@ using ZalmeRex.Model.Common;
 using ZalmeRex.Model.Customer.Shared;
 using ZalmeRex.Model.DBTables;
 using ZalmeRex.Model.NetworkModels;
-using ZalmeRex.Model.PaymentGateways;
-using ZalmeRex.Model.PaymentgatewayTable;
 using ZalmeRex.Model.Utility;
 using ZalmeRex.Resources;
 using ZalmeRex.SharedUtilities;
@@ -505,7 +503,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
             List<InvoiceItem> selectedInvoiceItems = new List<InvoiceItem>();
             if (!_openPaymentOptionDialogUsingPayBtn)
             {
-                if ((_invoiceRVAdapter != null) && (_invoiceRVAdapter.SwipeOpenItemPosition > -1) && (_invoiceRVAdapter.GetItems().Count > _invoiceRVAdapter.SwipeOpenItemPosition) && (_invoiceRVAdapter.GetItems()[_invoiceRVAdapter.SwipeOpenItemPosition].GetInvoiceItemType() == (int)InvoiceItemTypeEnum.INVOICE))
+                if ((_invoiceRVAdapter != null) && (_invoiceRVAdapter.SwipeOpenItemPosition > -1) && (_invoiceRVAdapter.GetItems().Count > _invoiceRVAdapter.SwipeOpenItemPosition) && (_invoiceRVAdapter.GetItems()[_invoiceRVAdapter.SwipeOpenItemPosition].GetInvoiceItemType() == InvoiceItem.TYPE_GENERAL))
                 {
                     selectedInvoiceItems.Add(_invoiceRVAdapter.GetItems()[_invoiceRVAdapter.SwipeOpenItemPosition]);
                 }
@@ -516,7 +514,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
                 {
                     foreach (var item in _invoiceRVAdapter.GetItems())
                     {
-                        if (_invoiceRVAdapter.SelectedItems.Contains(_invoiceRVAdapter.GetItems().IndexOf(item)) && (item.GetInvoiceItemType() == (int)InvoiceItemTypeEnum.INVOICE))
+                        if (_invoiceRVAdapter.SelectedItems.Contains(_invoiceRVAdapter.GetItems().IndexOf(item)) && (item.GetInvoiceItemType() == InvoiceItem.TYPE_GENERAL))
                         {
                             selectedInvoiceItems.Add(item);
                         }

@@ -19,7 +19,6 @@ using ZalmeRex.Model.Customer.ShippingOrder.ShippingOrderModel;
 using ZalmeRex.Model.Customer.Shared;
 using ZalmeRex.Droid.Source.App;
 using ZalmeRex.Droid.Source.Utilities;
-using ZXing.Net.Mobile.Android;
 using Java.Lang;
 using ZalmeRex.ViewModels;
 using Android.Graphics;
@@ -514,7 +513,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
 
             ShownProgress(false);
 
-            if ((!(response == null) && response.Status != (global::ZalmeRex.Model.NetworkModels.StatusCodes)ResponseStatus.success))
+            if ((!(response == null) && response.Status != ResponseStatus.success))
             {
                 UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response.Message) ? response.Message : "Error while shipment");
                 return;
@@ -538,7 +537,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
 
             ShownProgress(false);
 
-            if ((!(response == null) && response.Status != (global::ZalmeRex.Model.NetworkModels.StatusCodes)ResponseStatus.success))
+            if ((!(response == null) && response.Status != ResponseStatus.success))
             {
                 ShownProgress(false);
                 UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallGetTermsUrlErrorMsg);

@@ -402,6 +402,30 @@ namespace ZalmeRex.ViewModels
             catch (Exception) { return ""; }
         }
 
+        /// <summary>
+        /// The package option types of the quote screen, as GetPackageType and SetQuoteModel know them
+        /// </summary>
+        public List<string> GetPackageOptionTypes()
+        {
+            return new List<string>() { "Parcel And Docs", "Mail and Packets", "Pallets And Freight" };
+        }
+
+        /// <summary>
+        /// The package types of a package option type, as GetPackageType knows them
+        /// </summary>
+        public List<string> GetPackageTypes(string selectedPackageOptionType)
+        {
+            if ("Mail and Packets".Equals(selectedPackageOptionType))
+            {
+                return new List<string>() { "Large Letter", "Packet" };
+            }
+            else if ("Pallets And Freight".Equals(selectedPackageOptionType))
+            {
+                return new List<string>() { "Pallet" };
+            }
+            return new List<string>() { "Cardboard Boxes", "Carrier Envelopes", "Other" };
+        }
+
         public PackageDTO GetPackageType(string selectedPackageOptionType, string selctedPackageType)
         {
             PackageDTO packageType = new PackageDTO();

@@ -1016,7 +1016,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
 			}
 			ShownProgress(false);
 
-			if (response != null && response.Status != ResponseDTO.StatusEnum.Success)
+			if (response != null && response.Status != ResponseStatus.Success)
 			{
 				UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText,
 				                             !string.IsNullOrEmpty(response.Message) ? response.Message : "Error while get states");
@@ -1043,7 +1043,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
 			}
 			ShownProgress(false);
 
-			if (response != null && response.Status != ResponseDTO.StatusEnum.Success)
+			if (response != null && response.Status != ResponseStatus.Success)
 			{
 				UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText,
 				                             !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallGetCountriesErrorMsg);
@@ -1080,7 +1080,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
 			}
 			ShownProgress(false);
 
-			if (response != null && response.Status != ResponseDTO.StatusEnum.Success)
+			if (response != null && response.Status != ResponseStatus.Success)
 			{
 				UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText,
 				                             !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallAddEditRecipientErrorMsg);
@@ -1108,7 +1108,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
 
 			ShownProgress(false);
 
-			if (response == null || response.Status != ResponseDTO.StatusEnum.Success)
+			if (response == null || response.Status != ResponseStatus.Success)
 			{
 				return;
 			}
@@ -1161,7 +1161,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
 
 			ShownProgress(false);
 
-			if (response != null && response.Status != ResponseDTO.StatusEnum.Success)
+			if (response != null && response.Status != ResponseStatus.Success)
 			{
 				return;
 			}

@@ -682,7 +682,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
 
                 string key = null, color = null, statusIndicatorColor = null, checkedLineViewColor = null, finalStatusText = null;
                 bool isException = false;
-                _trackingViewModel.SetTrackingStatusInfo(ref _trackingsHistoryData, ref key, ref color, ref statusIndicatorColor, ref checkedLineViewColor, ref finalStatusText, ref isException);
+                _trackingViewModel.SetTrackingStatusInfo(ref _trackingsHistoryData, out key, out color, out statusIndicatorColor, out checkedLineViewColor, out finalStatusText, out isException);
 
                 bool isExceptionMode = key.Equals("EXCEPTION");
                 _infoContainer.Visibility = isExceptionMode ? ViewStates.Visible : ViewStates.Gone;
@@ -1497,7 +1497,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
 
             SetContentShown(true);
 
-            if (response != null && (ResponseConstantDTO)response.Status != ZalmeRex.Model.NetworkModels.ResponseConstantDTO.StatusSuccess)
+            if (response != null && response.Status != ResponseStatus.Success)
             {
                 UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallGetTrackingDetailErrorMsg);
             }
@@ -1520,7 +1520,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
 
             ShownProgress(false);
 
-            if (response != null && (ResponseConstantDTO)response.Status != ZalmeRex.Model.NetworkModels.ResponseConstantDTO.StatusSuccess)
+            if (response != null && response.Status != ResponseStatus.Success)
             {
                 UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallUpdateWatchStatusErrorMsg);
                 _addToWatchListTB.Checked = !shouldAddToWatchList;
@@ -1555,7 +1555,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
 
             ShownProgress(false);
 
-            if (response != null && (ResponseConstantDTO)response.Status != ZalmeRex.Model.NetworkModels.ResponseConstantDTO.StatusSuccess)
+            if (response != null && response.Status != ResponseStatus.Success)
             {
                 UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallRebookShipmentErrorMsg);
                 return;
@@ -1579,7 +1579,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
 
             ShownProgress(false);
 
-            if (response != null && (ResponseConstantDTO)response.Status != ZalmeRex.Model.NetworkModels.ResponseConstantDTO.StatusSuccess)
+            if (response != null && response.Status != ResponseStatus.Success)
             {
                 UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallReturnShipmentErrorMsg);
                 return;
@@ -1603,7 +1603,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
 
             ShownProgress(false);
 
-            if(response != null && (ResponseConstantDTO)response.Status != ZalmeRex.Model.NetworkModels.ResponseConstantDTO.StatusSuccess)
+            if(response != null && response.Status != ResponseStatus.Success)
             {
                 UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallBookingHistoryGetStatusErrorMsg);
                 return;
@@ -1616,7 +1616,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
 
             string status = "", trackStatus = "";
             bool isVoided = false;
-            _trackingViewModel.HandleGetStatusApiCallResponse(response.Data, ref status, ref trackStatus, ref isVoided);
+            _trackingViewModel.HandleGetStatusApiCallResponse(response.Data, out status, out trackStatus, out isVoided);
 
             if (status.Equals("EXCEPTION") || status.Equals("IN TRANSIT") || status.Equals("VOIDED") || status.Equals("DELIVERED") || isVoided)
             {
@@ -1632,7 +1632,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
             if (!ShouldContinueWithSetDataOfFragment(typeof(TrackingDetailsFragment)))
                 return;
 
-            if (response == null || (response != null && (ResponseConstantDTO)response.Status != ResponseConstantDTO.StatusSuccess))
+            if (response == null || (response != null && response.Status != ResponseStatus.Success))
             {
                 ShownProgress(false);
                 UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, response != null && !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallVoidShipmentErrorMsg);
@@ -1678,7 +1678,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
 
             ShownProgress(false);
 
-            if (response != null && (ResponseConstantDTO)response.Status != ZalmeRex.Model.NetworkModels.ResponseConstantDTO.StatusSuccess)
+            if (response != null && response.Status != ResponseStatus.Success)
             {
                 UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallViewLabelErrorMsg);
                 return;
@@ -1699,7 +1699,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
 
             ShownProgress(false);
 
-            if (response != null && (ResponseConstantDTO)response.Status != ZalmeRex.Model.NetworkModels.ResponseConstantDTO.StatusSuccess)
+            if (response != null && response.Status != ResponseStatus.Success)
             {
                 UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallCommercialInvoiceErrorMsg);
                 return;
@@ -1720,7 +1720,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
 
             ShownProgress(false);
 
-            if (response != null && (ResponseConstantDTO)response.Status != ZalmeRex.Model.NetworkModels.ResponseConstantDTO.StatusSuccess)
+            if (response != null && response.Status != ResponseStatus.Success)
             {
                 UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallGenerateReceiptErrorMsg);
                 return;
@@ -1741,7 +1741,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
 
             ShownProgress(false);
 
-            if (response != null && (ResponseConstantDTO)response.Status != ZalmeRex.Model.NetworkModels.ResponseConstantDTO.StatusSuccess)
+            if (response != null && response.Status != ResponseStatus.Success)
             {
                 UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallEODManifestErrorMsg);
                 return;
@@ -1762,7 +1762,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
 
             ShownProgress(false);
 
-            if (response != null && (ResponseConstantDTO)response.Status != ZalmeRex.Model.NetworkModels.ResponseConstantDTO.StatusSuccess)
+            if (response != null && response.Status != ResponseStatus.Success)
             {
                 UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallGetExtendedDescriptionErrorMsg);
                 return;
@@ -1784,7 +1784,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
 
             ShownProgress(false);
 
-            if (response != null && (ResponseConstantDTO)response.Status != ZalmeRex.Model.NetworkModels.ResponseConstantDTO.StatusSuccess)
+            if (response != null && response.Status != ResponseStatus.Success)
             {
                 UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallPrintIndemnityBondErrorMsg);
                 return;
@@ -1806,7 +1806,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
 
             ShownProgress(false);
 
-            if (response != null && (ResponseConstantDTO)response.Status != ZalmeRex.Model.NetworkModels.ResponseConstantDTO.StatusSuccess)
+            if (response != null && response.Status != ResponseStatus.Success)
             {
                 UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, ZalmeRexStringResource.ApiCallDownloadFileErrorMsg);
                 return;

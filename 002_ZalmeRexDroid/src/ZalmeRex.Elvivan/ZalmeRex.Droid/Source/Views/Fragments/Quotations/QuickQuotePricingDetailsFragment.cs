@@ -13,7 +13,6 @@ using Android.Util;
 using Android.Views;
 using Android.Widget;
 using Ninject;
-using DortaRen = ZalmeRex.Model;
 using ZalmeRex.Droid.Source.App;
 using ZalmeRex.Droid.Source.Views.Activities;
 using ZalmeRex.Droid.Source.Views.Adapters;
@@ -137,7 +136,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
             SetContentView(_contentView);
 
             SetEmptyText(_context.GetString(Resource.String.text_no_data_available));
-            SetContentShown(shown: true);
+            SetContentShown(show: true);
             SetContentEmpty(empty: false);
 
             SetTitle();
@@ -538,7 +537,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
                 }
                 else if (!(response.Data.ServiceRateList.IsNull()) && response.Data.ServiceRateList.Count > 0)
                 {
-                    _quickQuotePrice.ServiceRateList.AddRange(response.Data.ServiceRateList);
+                    ((List<AvailableServicesAndRates>)_quickQuotePrice.ServiceRateList).AddRange(response.Data.ServiceRateList);
                 }
 
                 List<AvailableServicesAndRates> expressOptionQuickQuotePricingDetails = GetExpressOptionQuickQuotePricingDetails(_quickQuotePrice);

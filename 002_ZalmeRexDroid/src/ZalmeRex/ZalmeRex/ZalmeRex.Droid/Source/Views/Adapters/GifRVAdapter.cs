@@ -10,6 +10,8 @@ using GiphyDotNet.Model.GiphyImage;
 
 namespace ZalmeRex.Droid.Source.Views.Adapters
 {
+    using Data = GiphyDotNet.Model.GiphyImage.Data;
+
     public class GifRVAdapter : RecyclerView.Adapter
     {
         private const int ViewTypeGeneral = 1;
