@@ -1,0 +1,53 @@
+using System;
+using System.IO;
+using Device;
+using Xunit;
+using ZalmeRex.Droid.Source.Views.Activities;
+using ZalmeRex.Server;
+
+namespace ZalmeRex.Tests
+{
+    /// <summary>
+    /// The server stand-in on a free loopback port and the app on the phone stand-in, pointed at it
+    /// </summary>
+    public sealed class AppSession : IDisposable
+    {
+        public RunningServer Server { get; }
+        public Phone Phone { get; }
+        public string Screen { get; private set; }
+
+        public AppSession()
+        {
+            Server = ServerHost.Start("http://127.0.0.1:0");
+            string deviceData = Directory.CreateTempSubdirectory("zalmerex-phone").FullName;
+            Environment.SetEnvironmentVariable("ZALMEREX_SERVER_URL", Server.Address);
+            Environment.SetEnvironmentVariable("ZALMEREX_DEVICE_DATA", deviceData);
+            Environment.SetEnvironmentVariable("HOME", deviceData);
+            Phone = new Phone(typeof(MainActivity).Assembly);
+            Screen = Phone.Start();
+        }
+
+        /// <summary>Runs the phone's commands one by one; the screen after the last</summary>
+        public string Do(params string[] commands)
+        {
+            foreach (string command in commands)
+            {
+                Screen = Phone.Do(command);
+            }
+            Assert.Empty(Phone.Crashes);
+            return Screen;
+        }
+
+        /// <summary>From the intro to the screen the login lands on</summary>
+        public string LogIn(string userName = "demo", string password = "Demo@123")
+        {
+            return Do("select viewpager 3", "tap nextBtn", "type et_username " + userName, "type et_password " + password, "tap btn_login");
+        }
+
+        public void Dispose()
+        {
+            Phone.Dispose();
+            Server.Dispose();
+        }
+    }
+}
