@@ -21,6 +21,7 @@ namespace ZalmeRex.Server
         public GetTopUpHistoryResult AddWalletEntry(Account account, decimal amount, bool credit, string typeCode, string typeName,
             string serviceCode = null, string serviceName = null, Shipment shipment = null)
         {
+            amount = decimal.Round(amount, 2) + 0.00m; // money is kept with two decimals, as in the seed
             var entry = new GetTopUpHistoryResult
             {
                 id = Data.Wallet.Select(w => w.id).DefaultIfEmpty(600).Max() + 1,

@@ -180,6 +180,7 @@ namespace ZalmeRex.Droid.Source.Views.Adapters
         public void SetItems(List<CommodityProduct> items)
         {
             _commodityProducts = items;
+            _productsFilter._currentList = items;
         }
 
         
@@ -295,7 +296,7 @@ namespace ZalmeRex.Droid.Source.Views.Adapters
 
         public class ProductsFilter : Filter
         {
-            List<CommodityProduct> _currentList;
+            internal List<CommodityProduct> _currentList;
             readonly ProductsRVAdapter _productsRVAdapter;
             public ProductsFilter(List<CommodityProduct> currentList, ProductsRVAdapter adapter)
 
@@ -342,7 +343,7 @@ namespace ZalmeRex.Droid.Source.Views.Adapters
                                        Filter.FilterResults results)
             {
                 var v = (JavaList<CommodityProduct>)results.Values;
-                _productsRVAdapter.SetItems(v.ToList());
+                _productsRVAdapter._commodityProducts = v.ToList();
                 _productsRVAdapter.NotifyDataSetChanged();
                 
             }

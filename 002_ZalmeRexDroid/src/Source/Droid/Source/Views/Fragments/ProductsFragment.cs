@@ -303,6 +303,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
                 return;
             }
 
+            _productsRVAdapter.SetItems(response.Data);
             _productsRVAdapter.GetItems().RemoveAll(x => itemsToDelete.Exists(y => y == x.id));
             _productsRVAdapter.NotifyDataSetChanged();
         }
