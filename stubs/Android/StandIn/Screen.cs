@@ -198,6 +198,8 @@ namespace Android.StandIn
                     if (!string.IsNullOrEmpty(toolbar.Title) && toolbar.ShowTitle) parts.Add(Quote(toolbar.Title));
                     break;
             }
+            // A colour resource the app's code gave the view (a read notification's shade) is part of what the user sees.
+            if (view.Background?.Source?.StartsWith("@color/", StringComparison.Ordinal) == true) { parts.Add("bg=" + view.Background.Source); special = true; }
             if (!view.Enabled) parts.Add("(disabled)");
             if (name == null && parts.Count == 0) return null;
             if (name == null && !special && !(view is TextView) && !(view is ImageView)) return null;

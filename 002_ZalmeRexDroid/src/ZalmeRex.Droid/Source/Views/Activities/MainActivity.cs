@@ -10,6 +10,7 @@ using Android.Views;
 using Android.Widget;
 using Com.Bumptech.Glide;
 using Ninject;
+using ZalmeRex.Data;
 using ZalmeRex.Droid.Source.App;
 using ZalmeRex.Droid.Source.Utilities;
 using ZalmeRex.Droid.Source.Views.CustomViews;
@@ -68,6 +69,7 @@ namespace ZalmeRex.Droid.Source.Views.Activities
             base.OnCreate(savedInstanceState);
             SetContentView(Resource.Layout.activity_main);
             _baseViewModel = ZalmeRexApp.Container.Get<BaseViewModel>();
+            isChatManuVisible = ZalmeRexApp.Container.Get<IData>().GetIsTicketingAllowedStatusFromPreference() == bool.TrueString;
             if (!string.IsNullOrEmpty(_baseViewModel.GetCultureCodeFromPreference()))
             {
                 ApplicationUtility.SetCurrentCulture(_baseViewModel.GetCultureCodeFromPreference());
