@@ -143,7 +143,8 @@ namespace ZalmeRex.Server
                 List<Parcel> parcels = Pricing.Parcels(Shipments.Packages(s), WeightUnits.KG, DimensionUnits.CM);
                 return Ok(new TrackingDetailOutputModel
                 {
-                    FilePath = voided ? null : $"{c.BaseUrl}/BookingHistoryMVC/ViewLabel?id={s.id}&prepareLabel=true",
+                    // The app names the downloaded file after the address's last part: a .pdf name.
+                    FilePath = voided ? null : $"{c.BaseUrl}/BookingHistoryMVC/ViewLabel/label-{s.master_tracking_no}.pdf?id={s.id}&prepareLabel=true",
                     HostName = c.Http.Request.Host.Host,
                     PrinterName = "Label printer",
                     IsVoided = voided,
@@ -260,7 +261,7 @@ namespace ZalmeRex.Server
             // ---------- Documents ----------
 
             // ViewLabelApiCall (no token): ?id&customerId: the label as HTML; with prepareLabel=true the label PDF (what the app downloads).
-            Api.Map(app, store, "GET", "/BookingHistoryMVC/ViewLabel", c =>
+            Func<Call, object> viewLabel = c =>
             {
                 Shipment s = Document(c, true);
                 if (s == null)
@@ -270,7 +271,9 @@ namespace ZalmeRex.Server
                 return c.QueryBool("prepareLabel")
                     ? Results.File(Documents.LabelPdf(c.Store, s), "application/pdf", $"label-{s.master_tracking_no}.pdf")
                     : Html(c, Documents.LabelHtml(c.Store, s), $"label-{s.master_tracking_no}.html");
-            }, auth: false);
+            };
+            Api.Map(app, store, "GET", "/BookingHistoryMVC/ViewLabel", viewLabel, auth: false);
+            Api.Map(app, store, "GET", "/BookingHistoryMVC/ViewLabel/{file}", viewLabel, auth: false);
 
             // CommercialInvoiceApiCall (no token): ?id&isAttachment: the commercial invoice as HTML (goods crossing a border only).
             Api.Map(app, store, "GET", "/BookingHistoryMVC/CommercialInvoice", c =>

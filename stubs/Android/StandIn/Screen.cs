@@ -135,6 +135,7 @@ namespace Android.StandIn
                     else if (!string.IsNullOrEmpty(text.Hint)) parts.Add("hint=" + Quote(text.Hint));
                     else if (text.Editable) parts.Add("\"\"");
                     if (!string.IsNullOrEmpty(text.Error)) parts.Add("error=" + Quote(text.Error));
+                    if (text.Selected) parts.Add("(selected)");
                     var links = text.Spans.Where(s => s.What is Android.Text.Style.ClickableSpan).ToList();
                     if (links.Count > 0 && value.Length > 0)
                         parts.Add("links: " + string.Join(" | ", links.Select((l, i) => i + ":" + Quote(SafeSub(value, l.Start, l.End)))));
@@ -198,6 +199,7 @@ namespace Android.StandIn
                     if (!string.IsNullOrEmpty(toolbar.Title) && toolbar.ShowTitle) parts.Add(Quote(toolbar.Title));
                     break;
             }
+            if (!string.IsNullOrEmpty(view.ContentDescription)) parts.Add("desc=" + Quote(view.ContentDescription));
             if (!view.Enabled) parts.Add("(disabled)");
             if (name == null && parts.Count == 0) return null;
             if (name == null && !special && !(view is TextView) && !(view is ImageView)) return null;

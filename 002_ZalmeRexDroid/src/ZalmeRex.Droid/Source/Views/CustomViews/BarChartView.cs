@@ -7,6 +7,7 @@ using Android.Util;
 using Android.Views;
 using ZalmeRex.Droid.Source.Utilities;
 using ZalmeRex.Model.Common;
+using ZalmeRex.SharedUtilities;
 
 namespace ZalmeRex.Droid.Source.Views.CustomViews
 {
@@ -88,6 +89,9 @@ namespace ZalmeRex.Droid.Source.Views.CustomViews
         {
             _items = items ?? new List<GraphMaker>();
             _isWeekly = isWeekly;
+            // What the bars say, for accessibility: "international/domestic" per week or month
+            ContentDescription = "International/domestic: " + string.Join(", ", _items.Select(g =>
+                (isWeekly ? ApplicationUtility.GetDateTime(g.ShipmentDate, "dd MMM") : g.Month) + " " + g.ShipmentDetails + "/" + g.ShipmentDetailsDomestic));
             Invalidate();
         }
 

@@ -156,6 +156,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
             }
             else
             {
+                _exceptionListInfoRV.SetAdapter(_exceptionListRVAdapter);
                 _exceptionListRVAdapter.SetItems(_dashboardGraphs.ExceptionList);
                 _exceptionListRVAdapter.NotifyDataSetChanged();
             }

@@ -1660,6 +1660,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
             if (response.Message != null && response.Message.Equals("1"))
             {
                 _trackingsHistoryData.voided = true;
+                ShownProgress(false);
                 SetSendShipmentAgainBtnState(false);
                 SetVoidBtnState(false);
                 GetTrackingDetailApiCall();
