@@ -302,6 +302,8 @@ namespace Android.StandIn
                 if (list != null) return list.View;
                 var inItem = byId.FirstOrDefault(m => m.Item == item.Value);
                 if (inItem != null) return inItem.View;
+                var withLinks = byId.FirstOrDefault(m => m.View is TextView t && t.Spans.Any(s => s.What is Android.Text.Style.ClickableSpan));
+                if (withLinks != null) return withLinks.View;
                 error = "no visible view '" + name + "' in item " + item.Value;
                 return null;
             }
