@@ -331,6 +331,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
 
             List<int> noDividerPositions = new List<int>();
             noDividerPositions.Add(1);
+            noDividerPositions.Add(2);
             if (_accountSettingsRVAdapter == null)
             {
                 _accountSettingsRVAdapter = new AccountSettingsRVAdapter(Activity, items, noDividerPositions);
@@ -351,6 +352,11 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
             {
                 PhoneNumberEditFragment phoneNumberEditFragment = PhoneNumberEditFragment.NewInstance(_preferenceDataResDTO.Preference != null ? _preferenceDataResDTO.Preference.PhoneDialCode : "", _preferenceDataResDTO.Preference != null ? _preferenceDataResDTO.Preference.Phone : "", OnPhoneNumberUpdate);
                 UtilityDroid.SetFragment(Activity.SupportFragmentManager, phoneNumberEditFragment, phoneNumberEditFragment.Class.Name, Class.Name, null, true, true);
+            }
+            else if (position == 2)
+            {
+                EmailAddressEditFragment emailAddressEditFragment = EmailAddressEditFragment.NewInstance(_preferenceDataResDTO.Preference?.Email ?? "", OnEmailAddressUpdate);
+                UtilityDroid.SetFragment(Activity.SupportFragmentManager, emailAddressEditFragment, emailAddressEditFragment.Class.Name, Class.Name, null, true, true);
             }
 
         }

@@ -70,7 +70,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
             {
                 var item = menu.GetItem(i);
 
-                if (item.ItemId == Resource.Id.save)
+                if (item.ItemId == Resource.Id.action_save)
                 {
                     var view = item.ActionView;
                     ApplySaveMenuItemClick(view);
@@ -88,7 +88,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
             {
                 var item = menu.GetItem(i);
 
-                if (item.ItemId == Resource.Id.save)
+                if (item.ItemId == Resource.Id.action_save)
                 {
                     var view = item.ActionView;
                     ApplySaveMenuItemClick(view);
