@@ -184,6 +184,8 @@ namespace ZalmeRex.Droid.Source.Views.Activities
         public void SetLoginFrament()
         {
             SetBottomBarVisibilityState(false);
+            // After a logout nobody is logged in: the toolbar no longer shows the user's picture
+            _toolbarProfileImgView.Visibility = ViewStates.Gone;
             SetRootFragment(LoginFragment.NewInstance());
         }
 
