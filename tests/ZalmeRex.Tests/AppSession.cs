@@ -38,10 +38,31 @@ namespace ZalmeRex.Tests
             return Screen;
         }
 
-        /// <summary>From the intro to the screen the login lands on</summary>
+        /// <summary>From the intro or the login screen to the screen the login lands on</summary>
         public string LogIn(string userName = "demo", string password = "Demo@123")
         {
-            return Do("select viewpager 3", "tap nextBtn", "type et_username " + userName, "type et_password " + password, "tap btn_login");
+            if (!Screen.Contains("btn_login"))
+            {
+                Do("select viewpager 3", "tap nextBtn");
+            }
+            return Do("type et_username " + userName, "type et_password " + password, "tap btn_login");
+        }
+
+        /// <summary>Ends the app as if its process were killed and starts it again; the first screen</summary>
+        public string Restart()
+        {
+            Phone.Dispose();
+            Screen = Phone.Start();
+            Assert.Empty(Phone.Crashes);
+            return Screen;
+        }
+
+        /// <summary>A small JPEG file the phone can offer when the app asks for a picture</summary>
+        public static string ImageFile(string name)
+        {
+            string path = Path.Combine(Directory.CreateTempSubdirectory("zalmerex-files").FullName, name);
+            File.WriteAllBytes(path, new byte[] { 0xFF, 0xD8, 0xFF, 0xE0, 0, 0x10, (byte)'J', (byte)'F', (byte)'I', (byte)'F', 0, 1, 1, 0, 0, 1, 0, 1, 0, 0, 0xFF, 0xD9 });
+            return path;
         }
 
         public void Dispose()

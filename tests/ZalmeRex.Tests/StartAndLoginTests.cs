@@ -29,8 +29,7 @@ namespace ZalmeRex.Tests
             app.Do("tap startShippingtBtn");
             Assert.Contains("exceptionsValueTV TextView \"3\"", app.Screen);
 
-            app.Phone.Dispose();
-            Assert.Contains("exceptionsValueTV", app.Phone.Start());
+            Assert.Contains("exceptionsValueTV", app.Restart());
         }
     }
 }

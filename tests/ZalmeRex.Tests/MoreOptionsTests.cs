@@ -1,0 +1,111 @@
+using System.IO;
+using System.Threading.Tasks;
+using Xunit;
+using ZalmeRex.Data;
+using ZalmeRex.Resources;
+
+namespace ZalmeRex.Tests
+{
+    /// <summary>
+    /// The More tab: every entry, change password, the stored signature, log out
+    /// </summary>
+    public class MoreOptionsTests
+    {
+        private static string OpenMore(AppSession app, string userName = "demo", string password = "Demo@123")
+        {
+            app.LogIn(userName, password);
+            return app.Do("tap startShippingtBtn", "tap moreTab");
+        }
+
+        [Fact]
+        public void EveryEntryOpensItsScreen()
+        {
+            using var app = new AppSession();
+            OpenMore(app);
+
+            var entries = new (string Option, string Title, string View)[]
+            {
+                (ZalmeRexStringResource.ContactsOption, ZalmeRexStringResource.ContactSelectScreenTitle, "contactsRV"),
+                (ZalmeRexStringResource.InvoiceOption, ZalmeRexStringResource.InvoiceScreenTitle, "invoiceRV"),
+                (ZalmeRexStringResource.ProductsOption, ZalmeRexStringResource.ProductsScreenTitle, "productsRV"),
+                (ZalmeRexStringResource.SavedQuotesOption, ZalmeRexStringResource.SavedQuotesScreenTitle, "selectQuotationSpinner"),
+                (ZalmeRexStringResource.SendParcelOption, ZalmeRexStringResource.QuickQuoteScreenTitle, "getQuoteBtn"),
+                (ZalmeRexStringResource.WatchListOption, ZalmeRexStringResource.WatchListScreenTitle, "trackingRV"),
+                (ZalmeRexStringResource.WalletOption, ZalmeRexStringResource.WalletScreenTitle, "walletBalanceTV"),
+                (ZalmeRexStringResource.ChangePasswordOption, ZalmeRexStringResource.ChangePasswordScreenTitle, "changePasswordBtn"),
+                (ZalmeRexStringResource.YourStoredSignature, ZalmeRexStringResource.SignatureScreenTitle, "editSignatureImgTV"),
+            };
+            for (int i = 0; i < entries.Length; i++)
+            {
+                Assert.Contains($"[{i}]\n        optionNameTV TextView \"{entries[i].Option}\"", app.Screen);
+                app.Do("tap moreOptionsRV " + i);
+                Assert.Contains($"toolbarTitleTV TextView \"{entries[i].Title}\"", app.Screen);
+                Assert.Contains(entries[i].View + " ", app.Screen);
+                Assert.Contains("moreOptionsRV", app.Do("back"));
+            }
+            Assert.Contains($"[9]\n        optionNameTV TextView \"{ZalmeRexStringResource.LogoutOption}\"", app.Screen);
+        }
+
+        [Fact]
+        public void ChangePasswordRefusesAWrongOldOneAndTheNewOneLogsIn()
+        {
+            using var app = new AppSession();
+            OpenMore(app);
+            app.Do("tap moreOptionsRV 7", "type currentPasswordET NotMine@1", "type newPasswordET Other@777", "type confirmPasswordET Other@777", "tap changePasswordBtn");
+            Assert.Contains("The current password is not correct.", app.Screen);
+
+            app.Do("tap OK", "type currentPasswordET Demo@123", "tap changePasswordBtn");
+            Assert.Contains("Your password has been changed.", app.Screen);
+
+            app.Do("tap OK", "back", "tap moreOptionsRV 9");
+            Assert.Contains("Invalid username or password.", app.LogIn("demo", "Demo@123"));
+            app.Do("tap OK");
+            Assert.Contains("startShippingtBtn", app.LogIn("demo", "Other@777"));
+        }
+
+        [Fact]
+        public void UploadedSignatureIsStoredAndShown()
+        {
+            using var app = new AppSession();
+            OpenMore(app);
+            app.Do("tap moreOptionsRV 8");
+            Assert.DoesNotContain("sigantureImageView ImageView src=", app.Screen);
+
+            string notes = Path.Combine(Directory.CreateTempSubdirectory("zalmerex-files").FullName, "notes.txt");
+            File.WriteAllText(notes, "not a picture");
+            app.Do("tap editSignatureImgTV", "tap selectSignatureBtn", "file " + notes);
+            Assert.Contains(ZalmeRexStringResource.ImageFileSelectInvalidFormatMsg, app.Screen);
+
+            app.Do("tap OK", "tap selectSignatureBtn", "file " + AppSession.ImageFile("signature.jpg"));
+            Assert.DoesNotContain("selectSignatureBtn", app.Screen);
+            Assert.Matches("sigantureImageView ImageView src=\\S+/WOCustomerSignature.jpg", app.Screen);
+
+            app.Restart();
+            Assert.Matches("sigantureImageView ImageView src=\\S+/WOCustomerSignature.jpg", app.Do("tap moreTab", "tap moreOptionsRV 8"));
+
+            // Logged out, the device forgets it; the next login fetches the stored signature from the server
+            app.Do("back", "tap moreOptionsRV 9");
+            OpenMore(app);
+            Assert.Matches("sigantureImageView ImageView src=\\S+/WOCustomerSignature.jpg", app.Do("tap moreOptionsRV 8"));
+        }
+
+        [Fact]
+        public async Task LogOutClearsTheSessionAndTheNextStartShowsLogin()
+        {
+            using var app = new AppSession();
+            OpenMore(app);
+            app.Do("tap moreOptionsRV 9");
+            Assert.Contains("btn_login", app.Screen);
+            Assert.DoesNotContain("moreTab", app.Screen);
+            Assert.DoesNotContain("toolbarProfileImgView", app.Screen);
+            Assert.Null(await new ZalmeRexDataImplementation().GetAuthTokenFromPreference());
+
+            // The next start has no session: the intro, then login; not the dashboard
+            Assert.DoesNotContain("exceptionsValueTV", app.Restart());
+            Assert.Contains("btn_login", app.Do("select viewpager 3", "tap nextBtn"));
+
+            // The first-login mark went with the session: the next login lands on the profile again
+            Assert.Contains("startShippingtBtn", app.LogIn());
+        }
+    }
+}
