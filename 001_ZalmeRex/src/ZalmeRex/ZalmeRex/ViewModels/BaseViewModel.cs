@@ -195,7 +195,7 @@ namespace ZalmeRex.ViewModels
         }
 
         /// <summary>
-        /// The pickup info of a quote is its pickup date and cut-off time as "dd/MM/yyyy HH:mm"
+        /// The pickup info of a quote is its pickup date and cut-off time as "dd/MM/yyyy HH:mm": the date (as a date), and the cut-off time with the day's name
         /// </summary>
         public void GetShipmentQuotePickupDateTextAndMessage(string pickupDateTimeInfo, out string pickupDateText, out string cutOffTimeText)
         {
@@ -204,8 +204,8 @@ namespace ZalmeRex.ViewModels
             DateTime? pickupDateTime = string.IsNullOrEmpty(pickupDateTimeInfo) ? null : ApplicationUtility.GetDelievryDateTimeObjectFromDateTimeStr(pickupDateTimeInfo, ApplicationConstants.DATE_FORMAT + " " + ApplicationConstants.TIME_FORMAT);
             if (pickupDateTime.HasValue)
             {
-                pickupDateText = ApplicationUtility.GetDateInStringName(pickupDateTime.Value);
-                cutOffTimeText = ApplicationUtility.GetDateTime(pickupDateTime.Value, ApplicationConstants.TIME_FORMAT) + " " + pickupDateText;
+                pickupDateText = ApplicationUtility.GetDateTime(pickupDateTime.Value, "dd MMM yyyy");
+                cutOffTimeText = ApplicationUtility.GetDateTime(pickupDateTime.Value, ApplicationConstants.TIME_FORMAT) + " " + ApplicationUtility.GetDateInStringName(pickupDateTime.Value);
             }
         }
 
