@@ -362,7 +362,7 @@ namespace ZalmeRex.Server
                     return Fail<PrintViewLabelOutputModel>(ResponseStatusEnum.ERROR, $"Shipment {s.master_tracking_no} has been voided; its label is no longer valid.");
                 return Ok(new PrintViewLabelOutputModel
                 {
-                    FilePath = $"{c.BaseUrl}/BookingHistoryMVC/ViewLabel?id={s.id}&customerId={s.customer_id}&prepareLabel=true",
+                    FilePath = $"{c.BaseUrl}/BookingHistoryMVC/ViewLabel/label-{s.master_tracking_no}.pdf?id={s.id}&customerId={s.customer_id}&prepareLabel=true",
                     UrlReferrer = c.BaseUrl,
                     PrinterName = "Label printer",
                     IsUKMailRegularCollection = true
