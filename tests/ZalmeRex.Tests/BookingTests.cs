@@ -59,7 +59,7 @@ namespace ZalmeRex.Tests
             Assert.DoesNotContain("viewCommercialInvoiceBtn", app.Screen);
 
             Assert.Contains("> open in other app: ", app.Do("tap viewLabelsBtn"));
-            Assert.Contains("ViewLabel", app.Screen);
+            Assert.Contains("label-" + trackingNumber + ".pdf (application/pdf)", app.Screen);
             Assert.Contains("trackingIdTV TextView \"" + trackingNumber + "\"", app.Do("tap trackTab"));
         }
 
