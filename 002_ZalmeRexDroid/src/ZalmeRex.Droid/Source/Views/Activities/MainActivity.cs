@@ -110,7 +110,11 @@ namespace ZalmeRex.Droid.Source.Views.Activities
 
         public override bool OnCreateOptionsMenu(IMenu menu)
         {
-            MenuInflater.Inflate(Resource.Menu.main_menu, menu);
+            // Notifications are the logged-in user's
+            if (!string.IsNullOrEmpty(_baseViewModel.GetLoggedInUserNameFromPreference()))
+            {
+                MenuInflater.Inflate(Resource.Menu.main_menu, menu);
+            }
             return base.OnCreateOptionsMenu(menu);
         }
 
@@ -188,6 +192,7 @@ namespace ZalmeRex.Droid.Source.Views.Activities
             SetBottomBarVisibilityState(false);
             // After a logout nobody is logged in: the toolbar no longer shows the user's picture
             _toolbarProfileImgView.Visibility = ViewStates.Gone;
+            InvalidateOptionsMenu();
             SetRootFragment(LoginFragment.NewInstance());
         }
 
