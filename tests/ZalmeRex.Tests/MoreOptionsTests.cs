@@ -60,7 +60,7 @@ namespace ZalmeRex.Tests
             app.Do("tap OK", "back", "tap moreOptionsRV 9");
             Assert.Contains("Invalid username or password.", app.LogIn("demo", "Demo@123"));
             app.Do("tap OK");
-            Assert.Contains("startShippingtBtn", app.LogIn("demo", "Other@777"));
+            Assert.Contains("exceptionsValueTV", app.LogIn("demo", "Other@777"));
         }
 
         [Fact]
@@ -100,12 +100,9 @@ namespace ZalmeRex.Tests
             Assert.DoesNotContain("toolbarProfileImgView", app.Screen);
             Assert.Null(await new ZalmeRexDataImplementation().GetAuthTokenFromPreference());
 
-            // The next start has no session: the intro, then login; not the dashboard
-            Assert.DoesNotContain("exceptionsValueTV", app.Restart());
-            Assert.Contains("btn_login", app.Do("select viewpager 3", "tap nextBtn"));
-
-            // The first-login mark went with the session: the next login lands on the profile again
-            Assert.Contains("startShippingtBtn", app.LogIn());
+            // The next start has no session: login, not the dashboard, and the next login lands on the dashboard
+            Assert.Contains("btn_login", app.Restart());
+            Assert.Contains("exceptionsValueTV", app.Do("type et_username demo", "type et_password Demo@123", "tap btn_login"));
         }
     }
 }

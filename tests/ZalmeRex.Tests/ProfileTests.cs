@@ -46,7 +46,7 @@ namespace ZalmeRex.Tests
 
             // Logged out, the device forgets the picture; the next login fetches it from the server
             app.Do("tap startShippingtBtn", "tap moreTab", "tap moreOptionsRV 9");
-            Assert.Matches("profileImgView ImageView src=\\S+/WOCustomerProfilePic.jpg", app.LogIn());
+            Assert.Matches("toolbarProfileImgView ImageView src=\\S+/WOCustomerProfilePic.jpg", app.LogIn());
         }
     }
 }

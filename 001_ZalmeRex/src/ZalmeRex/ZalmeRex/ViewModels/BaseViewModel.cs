@@ -107,10 +107,15 @@ namespace ZalmeRex.ViewModels
         /// <summary>
         /// Ends the session: removes the auth token and clears the preferences
         /// </summary>
+        /// <summary>
+        /// Ends the session; the device keeps its mark that a user has logged in on it
+        /// </summary>
         public void Logout()
         {
+            bool isUserLoggedInFirstTime = _data.GetIsUserLoggedInFirstTime();
             _data.RemoveAuthTokenSecurelyFromPreference();
             _data.ClearAllSharedPreferences();
+            _data.SetIsUserLoggedInFirstTime(isUserLoggedInFirstTime);
         }
 
         #endregion

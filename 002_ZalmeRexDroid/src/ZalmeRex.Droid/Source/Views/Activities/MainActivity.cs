@@ -88,6 +88,10 @@ namespace ZalmeRex.Droid.Source.Views.Activities
             {
                 SetDashboardFrament(false, true);
             }
+            else if (ZalmeRexApp.Container.Get<LoginViewModel>().GetIsUserLoggedInFirstTime())
+            {
+                SetLoginFrament();
+            }
             else
             {
                 SetBottomBarVisibilityState(false);
