@@ -502,32 +502,14 @@ namespace ZalmeRex.ViewModels
         /// </summary>
         public async Task<bool> CopyUpdatedProfilePicInWODirAndSavePrefdata(string profilePicUrl, string uploadedFilePath, string folderPath)
         {
-            try
-            {
-                if (string.IsNullOrEmpty(uploadedFilePath) || !File.Exists(uploadedFilePath))
-                {
-                    return false;
-                }
-
-                Directory.CreateDirectory(folderPath);
-                string profilePicFilePath = Path.Combine(folderPath, ApplicationConstants.ZALMEREX_LOCAL_PROFILE_PIC_FILE_NAME);
-                if (!Path.GetFullPath(uploadedFilePath).Equals(Path.GetFullPath(profilePicFilePath)))
-                {
-                    using (FileStream source = new FileStream(uploadedFilePath, FileMode.Open, FileAccess.Read))
-                    using (FileStream destination = new FileStream(profilePicFilePath, FileMode.Create, FileAccess.Write))
-                    {
-                        await source.CopyToAsync(destination);
-                    }
-                }
-
-                _data.SetLoggedInUserProfilePicFilePathInPreference(profilePicFilePath);
-                _data.SetLoggedInUserProfilePicURLInPreference(ApplicationUtility.GetProfilePicURLWithoutAWSToken(profilePicUrl));
-                return true;
-            }
-            catch (Exception)
+            string profilePicFilePath = await CopyUploadedFileInWODir(uploadedFilePath, folderPath, ApplicationConstants.ZALMEREX_LOCAL_PROFILE_PIC_FILE_NAME);
+            if (profilePicFilePath == null)
             {
                 return false;
             }
+            _data.SetLoggedInUserProfilePicFilePathInPreference(profilePicFilePath);
+            _data.SetLoggedInUserProfilePicURLInPreference(ApplicationUtility.GetProfilePicURLWithoutAWSToken(profilePicUrl));
+            return true;
         }
 
         /// <summary>
@@ -536,31 +518,43 @@ namespace ZalmeRex.ViewModels
         /// </summary>
         public async Task<bool> CopyUploadedSignatureInWODirAndSavePrefdata(string signatureUrl, string uploadedFilePath, string folderPath)
         {
+            string signatureFilePath = await CopyUploadedFileInWODir(uploadedFilePath, folderPath, ApplicationConstants.ZALMEREX_LOCAL_PROFILE_SIGN_FILE_NAME);
+            if (signatureFilePath == null)
+            {
+                return false;
+            }
+            _data.SetLoggedInUserSignatureFilePathInPreference(signatureFilePath);
+            _data.SetLoggedInUserSignatureURLInPreference(ApplicationUtility.GetProfilePicURLWithoutAWSToken(signatureUrl));
+            return true;
+        }
+
+        /// <summary>
+        /// Copies an uploaded file into the app's folder under the given name; its path there, or null when the copy fails
+        /// </summary>
+        private async Task<string> CopyUploadedFileInWODir(string uploadedFilePath, string folderPath, string fileName)
+        {
             try
             {
                 if (string.IsNullOrEmpty(uploadedFilePath) || !File.Exists(uploadedFilePath))
                 {
-                    return false;
+                    return null;
                 }
 
                 Directory.CreateDirectory(folderPath);
-                string signatureFilePath = Path.Combine(folderPath, ApplicationConstants.ZALMEREX_LOCAL_PROFILE_SIGN_FILE_NAME);
-                if (!Path.GetFullPath(uploadedFilePath).Equals(Path.GetFullPath(signatureFilePath)))
+                string filePath = Path.Combine(folderPath, fileName);
+                if (!Path.GetFullPath(uploadedFilePath).Equals(Path.GetFullPath(filePath)))
                 {
                     using (FileStream source = new FileStream(uploadedFilePath, FileMode.Open, FileAccess.Read))
-                    using (FileStream destination = new FileStream(signatureFilePath, FileMode.Create, FileAccess.Write))
+                    using (FileStream destination = new FileStream(filePath, FileMode.Create, FileAccess.Write))
                     {
                         await source.CopyToAsync(destination);
                     }
                 }
-
-                _data.SetLoggedInUserSignatureFilePathInPreference(signatureFilePath);
-                _data.SetLoggedInUserSignatureURLInPreference(ApplicationUtility.GetProfilePicURLWithoutAWSToken(signatureUrl));
-                return true;
+                return filePath;
             }
             catch (Exception)
             {
-                return false;
+                return null;
             }
         }
     }
