@@ -275,6 +275,9 @@ namespace Android.StandIn
                     return;
                 case AbsSpinner _:
                     return;
+                case FrameLayout f: // its children lie on top of one another, the last on top: the topmost first
+                    foreach (var c in f.ScreenChildren.Reverse().ToList()) Visible(c, item, into);
+                    return;
                 case ViewGroup g:
                     foreach (var c in g.ScreenChildren.ToList()) Visible(c, item, into);
                     return;
@@ -282,8 +285,8 @@ namespace Android.StandIn
         }
 
         /// <summary>
-        /// Finds a visible view by id name (or, failing that, by its text). With <paramref name="item"/>, a view inside
-        /// list item ITEM is preferred. Returns null with a reason when there is none.
+        /// Finds a visible view by id name (or, failing that, by its text), the topmost first (a screen added over another
+        /// covers it). With <paramref name="item"/>, a view inside list item ITEM is preferred. Returns null with a reason when there is none.
         /// </summary>
         internal static View Find(string name, int? item, out string error)
         {

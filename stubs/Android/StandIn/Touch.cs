@@ -206,11 +206,16 @@ namespace Android.StandIn
             return null;
         });
 
-        /// <summary>Swipes a swipe layout open (or closed when open).</summary>
+        /// <summary>Swipes a swipe layout open (or closed when open); ITEM picks the row of a list.</summary>
         public static string Swipe(string name, int? item = null) => MainThread.Current.Invoke(() =>
         {
             var view = Screen.Find(name, item, out var error);
             if (view == null) return error;
+            if (item.HasValue && view is RecyclerView rv)
+            {
+                if (item.Value < 0 || item.Value >= rv.Holders.Count) return "no item " + item.Value + " in '" + name + "' (" + rv.Holders.Count + " items)";
+                view = rv.Holders[item.Value].ItemView;
+            }
             var swipe = view as AndroidSwipeLayout.SwipeLayout ?? Screen.Descendants(view).OfType<AndroidSwipeLayout.SwipeLayout>().FirstOrDefault();
             if (swipe == null) return "'" + name + "' does not swipe";
             swipe.Toggle();
