@@ -47,6 +47,23 @@ namespace ZalmeRex.Tests
         }
 
         [Fact]
+        public void ContactsAddedByPostcodeAndByHandAreFound()
+        {
+            using var app = new AppSession();
+            OpenMore(app);
+            app.Do("tap moreOptionsRV 0", "select addressSelectViewPager 1", "type postCodeET M3 2BW", "tap searchIconImg", "tap postcodeRV 1", "tap useThisAddressBtn#1",
+                   "type addressReferenceET Books", "type phoneDialCodeET +44", "type telephoneNumberET 161-555-0199", "type recipientEmailAddressET alex@books.zr", "tap saveAndUseAddressBtn");
+            Assert.Contains("contactNameErrorTV TextView \"This field is required.\"", app.Screen);
+
+            app.Do("type contactNameET Alex Reed", "tap saveAndUseAddressBtn", "tap addAddressManuallyBtn", "type addressReferenceET Bakery", "type postCodeET M1 1AA",
+                   "type addressLine1ET 5 Oldham Street", "type town_CityET Manchester", "type collection_Company_IndividualET Oldham Bakery", "type contactNameET Priya Shah",
+                   "type phoneDialCodeET +44", "type telephoneNumberET 161-555-0123", "type recipientEmailAddressET priya@bakery.zr", "tap saveAndUseAddressBtn");
+            app.Do("select addressSelectViewPager 0", "type contactSearchET Manchester", "tap contactSearchIconImgTV");
+            Assert.Contains("contactNameTV TextView \"Alex Reed\"", app.Screen);
+            Assert.Contains("contactNameTV TextView \"Priya Shah\"", app.Screen);
+        }
+
+        [Fact]
         public void ChangePasswordRefusesAWrongOldOneAndTheNewOneLogsIn()
         {
             using var app = new AppSession();

@@ -92,7 +92,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
 
             _addAddressManuallyBtn.Click += delegate
             {
-                var fragment = AddressAddFragment.NewInstance(_selectedRecipient, _preDefinedCountries, OnNewAddressSelect, _isFillForm, false);
+                var fragment = AddressAddFragment.NewInstance(_selectedRecipient, _preDefinedCountries, _addressSelectAction != null ? OnNewAddressSelect : null, _isFillForm, false);
                 UtilityDroid.SetFragment(Activity.SupportFragmentManager, fragment, fragment.Class.Name, this.Class.Name, null, true, false);
             };
 
@@ -219,7 +219,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
             }
             else
             {
-                RecipientDTO recipientDTO = _baseViewModel.CreateAddEditRecipientApiCallReq(0, "", false, address.Address1, "", "", address.City != null ? address.City : "", null, "", "", "", "", "", _postcodeET.Text, null);
+                RecipientDTO recipientDTO = _baseViewModel.CreateAddEditRecipientApiCallReq(0, "", false, address.Address1, "", "", address.City != null ? address.City : "", new CountryDTO { Code = _countryCode }, "", "", "", "", "", _postcodeET.Text, null);
                 var fragment = AddressAddFragment.NewInstance(recipientDTO, _preDefinedCountries, null, _isFillForm, false);
                 UtilityDroid.SetFragment(Activity.SupportFragmentManager, fragment, fragment.Class.Name, this.Class.Name, null, true, true);
             }
@@ -309,7 +309,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
             }
             else
             {
-                RecipientDTO recipientDTO = _baseViewModel.CreateAddEditRecipientApiCallReq(0, "", false, response.Data.Address1, response.Data.Address2, response.Data.Address3, response.Data.CityName, null, response.Data.ContactName, response.Data.Company, response.Data.Phone, response.Data.PhoneDialCode, response.Data.EMail, _postcodeET.Text, null);
+                RecipientDTO recipientDTO = _baseViewModel.CreateAddEditRecipientApiCallReq(0, "", false, response.Data.Address1, response.Data.Address2, response.Data.Address3, response.Data.CityName, new CountryDTO { Code = _countryCode, Name = response.Data.Country }, response.Data.ContactName, response.Data.Company, response.Data.Phone, response.Data.PhoneDialCode, response.Data.EMail, _postcodeET.Text, null);
                 var fragment = AddressAddFragment.NewInstance(recipientDTO, _preDefinedCountries, null, _isFillForm, false);
                 UtilityDroid.SetFragment(Activity.SupportFragmentManager, fragment, fragment.Class.Name, this.Class.Name, null, true, true);
             }

@@ -172,6 +172,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
 			if(!_isFillForm)
 			{
 				_saveToAddressBookTB.Visibility = ViewStates.Gone;
+				_saveToAddressBookTB.Checked = true;
 				HandleSaveToAddressTBState(true);
 				_saveToAddressBookLabelTV.Visibility = ViewStates.Gone;
 			}
@@ -439,7 +440,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
 			_recipientEmailAddressET.Text = recipientDTO.Email;
 			_selectedCountry = recipientDTO.Country;
 			_selectedState = recipientDTO.State;
-			_saveToAddressBookTB.Checked = recipientDTO.Id > 0;
+			_saveToAddressBookTB.Checked = recipientDTO.Id > 0 || !_isFillForm;
 			HandleSaveToAddressTBState(_saveToAddressBookTB.Checked);
 			AddressSearchByPostCodeApiCall(_postCodeET.Text);
 
