@@ -35,7 +35,7 @@ namespace Java.Lang
         {
             if (value == null) return null;
             if (value is Object o) return o;
-            return new Object { Boxed = value };
+            return value is IConvertible ? new ConvertibleObject { Boxed = value } : new Object { Boxed = value };
         }
 
         internal static object Unbox(Object value) => value == null ? null : (value.Boxed ?? value);
@@ -53,6 +53,29 @@ namespace Java.Lang
         public static explicit operator double(Object value) => value?.Boxed is IConvertible c ? Convert.ToDouble(c) : throw new InvalidCastException();
         public static explicit operator float(Object value) => value?.Boxed is IConvertible c ? Convert.ToSingle(c) : throw new InvalidCastException();
         public static explicit operator string(Object value) => value?.ToString();
+    }
+
+    /// <summary>A boxed number, bool or string: convertible as Xamarin's Java.Lang.Integer, Long, Boolean... are (Convert.ToInt32(view.Tag)).</summary>
+    internal sealed class ConvertibleObject : Object, IConvertible
+    {
+        private IConvertible Value => (IConvertible)Boxed;
+        public TypeCode GetTypeCode() => Value.GetTypeCode();
+        public bool ToBoolean(IFormatProvider provider) => Value.ToBoolean(provider);
+        public byte ToByte(IFormatProvider provider) => Value.ToByte(provider);
+        public char ToChar(IFormatProvider provider) => Value.ToChar(provider);
+        public DateTime ToDateTime(IFormatProvider provider) => Value.ToDateTime(provider);
+        public decimal ToDecimal(IFormatProvider provider) => Value.ToDecimal(provider);
+        public double ToDouble(IFormatProvider provider) => Value.ToDouble(provider);
+        public short ToInt16(IFormatProvider provider) => Value.ToInt16(provider);
+        public int ToInt32(IFormatProvider provider) => Value.ToInt32(provider);
+        public long ToInt64(IFormatProvider provider) => Value.ToInt64(provider);
+        public sbyte ToSByte(IFormatProvider provider) => Value.ToSByte(provider);
+        public float ToSingle(IFormatProvider provider) => Value.ToSingle(provider);
+        public string ToString(IFormatProvider provider) => Value.ToString(provider);
+        public object ToType(Type conversionType, IFormatProvider provider) => Value.ToType(conversionType, provider);
+        public ushort ToUInt16(IFormatProvider provider) => Value.ToUInt16(provider);
+        public uint ToUInt32(IFormatProvider provider) => Value.ToUInt32(provider);
+        public ulong ToUInt64(IFormatProvider provider) => Value.ToUInt64(provider);
     }
 
     public sealed class Class : Object

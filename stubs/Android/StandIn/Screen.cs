@@ -302,7 +302,8 @@ namespace Android.StandIn
             }
             if (item.HasValue)
             {
-                var list = byId.FirstOrDefault(m => IsList(m.View));
+                // A spinner inside list items is ID#N (the spinner of item N), not a list whose item N is meant.
+                var list = byId.FirstOrDefault(m => IsList(m.View) && !(m.View is AbsSpinner && m.Item >= 0));
                 if (list != null) return list.View;
                 var inItem = byId.FirstOrDefault(m => m.Item == item.Value);
                 if (inItem != null) return inItem.View;
