@@ -514,6 +514,26 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
             ParseFillPackageTypeResponse(response);
         }
 
+        /// <summary>
+        /// Prices the chosen service and package type again, as the packaging step does
+        /// </summary>
+        private async void OnContinueApiCall()
+        {
+            ShownProgress(true);
+            ResponseDTO<ShipmentOnContinueResDTO> response = await Task.Run(async () =>
+            {
+                _cancellationTokenSource = new CancellationTokenSource();
+                _cancellationTokenSource.CancelAfter(120000); // 120sec
+                var cancellationToken = _cancellationTokenSource.Token;
+
+                var response = await _customerExportViewModel.OnContinueApiCall(_shippingOrderModel, cancellationToken);
+
+                return response;
+            });
+
+            ParseOnContinueResponse(response);
+        }
+
         #endregion
 
         #region Api Responses
@@ -601,6 +621,27 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
             }
 
             SetPackageTypeSpinner();
+
+            OnContinueApiCall();
+        }
+
+        private void ParseOnContinueResponse(ResponseDTO<ShipmentOnContinueResDTO> response)
+        {
+            if (!ShouldContinueWithSetDataOfFragment(typeof(ShipmentBillingAndCollectionDetailsFragment)))
+            {
+                return;
+            }
+
+            ShownProgress(false);
+
+            if (response == null || response.Status != ResponseStatus.Success || response.Data == null)
+            {
+                UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, response != null && !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallExportOnContinueOrderErrorMsg);
+                return;
+            }
+
+            _shippingOrderModel.quoteDetail = response.Data.quoteDetail;
+            SetPriceAndServiceName();
         }
 
         #endregion
@@ -636,6 +677,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
             }
 
             SetPackageType(packageTypes[e.Position]);
+            OnContinueApiCall();
         }
 
         private void OnTransportationPayorSpinnerItemSelect(object sender, AdapterView.ItemSelectedEventArgs e)
