@@ -107,11 +107,11 @@ namespace ZalmeRex.Server
             Api.Map(app, store, "GET", "/CommonTerms/GetTermsUrl", c =>
             {
                 string key = TermsKey(c.Store, c.Query("serviceName"));
-                return Ok(c.BaseUrl + "/CommonTerms/Document?name=" + Uri.EscapeDataString(key));
+                return Ok(c.BaseUrl + "/CommonTerms/Document/" + Uri.EscapeDataString(key) + ".html?name=" + Uri.EscapeDataString(key));
             }, auth: false);
 
-            // The terms page itself, as the app's web view loads it.
-            Api.Map(app, store, "GET", "/CommonTerms/Document", c =>
+            // The terms page itself, as the app's web view loads it or downloads it (named after the address's last segment).
+            Api.Map(app, store, "GET", "/CommonTerms/Document/{file}", c =>
             {
                 if (!c.Store.Data.Catalogue.Terms.TryGetValue(c.Query("name"), out string[] doc))
                     return Results.NotFound();

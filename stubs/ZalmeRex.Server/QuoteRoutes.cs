@@ -45,6 +45,8 @@ namespace ZalmeRex.Server
     public partial class Seed
     {
         public List<SavedQuote> Quotations { get; set; } = new List<SavedQuote>();
+        /// <summary>The named box sizes the quote screen offers (weight and dimensions in kg and cm).</summary>
+        public List<ZalmeRex.Model.Common.Packaging.Packaging> Packaging { get; set; } = new List<ZalmeRex.Model.Common.Packaging.Packaging>();
     }
 
     /// <summary>One package in kilograms and centimetres.</summary>
@@ -579,7 +581,7 @@ namespace ZalmeRex.Server
                 IsSequentialRateAllowed = false,
                 CollectionPointDate = DateTime.Today,
                 ContainerSizes = new List<string>(),
-                Packaging = new List<ZalmeRex.Model.Common.Packaging.Packaging>()
+                Packaging = store.Data.Packaging
             };
             return new QuickQuoteInitialize
             {

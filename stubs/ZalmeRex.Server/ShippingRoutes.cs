@@ -333,7 +333,7 @@ namespace ZalmeRex.Server
             view.dest_phone = JoinPhone(s.receiver.PhoneDialCode, s.receiver.Phone);
             view.dest_email = s.receiver.Email;
             view.watch_status = s.watch_status == true;
-            DateTime? scheduled = IsCollected(s) ? (delivered?.date ?? ExpectedDelivery(store, s)) : s.collection_at;
+            DateTime? scheduled = IsCollected(s) ? (Events(s).FirstOrDefault(IsPickupEvent) ?? Events(s).FirstOrDefault())?.date ?? s.collection_at : s.collection_at;
             view.scheduled = scheduled.HasValue ? scheduled.Value.ToString("dd/MM/yyyy", Invariant) + "<br/>" + scheduled.Value.ToString("HH:mm:ss", Invariant) : null;
             return view;
         }
@@ -820,7 +820,7 @@ namespace ZalmeRex.Server
             b.AcceptZalmeRexTerms = b.AcceptZalmeRexTerms || (account.Preference?.AcceptZalmeRexTerms ?? false);
             b.AcceptCarrierTerms = b.AcceptCarrierTerms || (account.Preference?.AcceptCarrierTerms ?? false);
             b.ShowZalmeRexTerms = true;
-            b.ZalmeRexTermsLink = baseUrl + "/CommonTerms/Document?name=terms";
+            b.ZalmeRexTermsLink = baseUrl + "/CommonTerms/Document/terms.html?name=terms";
             b.IsVisibleShip = true;
             return b;
         }

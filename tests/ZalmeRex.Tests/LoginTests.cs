@@ -31,12 +31,12 @@ namespace ZalmeRex.Tests
             OpenLogin(app);
 
             app.Do("tap tv_terms_and_condition 0");
-            Assert.Contains("documentWebView WebView url=" + app.Server.Address + "/CommonTerms/Document?name=terms", app.Screen);
+            Assert.Contains("documentWebView WebView url=" + app.Server.Address + "/CommonTerms/Document/terms.html?name=terms", app.Screen);
             Assert.Contains("title=\"ZalmeRex terms and conditions\"", app.Screen);
 
             Assert.DoesNotContain("documentWebView", app.Do("back"));
             app.Do("tap tv_terms_and_condition 1");
-            Assert.Contains("documentWebView WebView url=" + app.Server.Address + "/CommonTerms/Document?name=privacy", app.Screen);
+            Assert.Contains("documentWebView WebView url=" + app.Server.Address + "/CommonTerms/Document/privacy.html?name=privacy", app.Screen);
             Assert.Contains("title=\"ZalmeRex privacy policy\"", app.Screen);
         }
 
