@@ -5,13 +5,13 @@ namespace ZalmeRex.Tests
 {
     public class BookingTests
     {
-        /// <summary>Logged in, a quote to the city booked on the express tab's first service: on the address screen</summary>
-        static AppSession OnAddressScreen(string city, string postCode, int deliveryCountry = 0)
+        /// <summary>Logged in, a quote to the city booked on the first service of a tab (express unless told): on the address screen</summary>
+        static AppSession OnAddressScreen(string city, string postCode, int deliveryCountry = 0, string tab = "expressOption")
         {
             var app = QuoteTests.OnQuickQuote();
             app.Do("select deliveryCountrySpinner " + deliveryCountry);
             QuoteTests.Quote(app, city, postCode);
-            app.Do("tap expressOption", "tap bookNowBtn#0");
+            app.Do("tap " + tab, "tap bookNowBtn#0");
             Assert.Contains("editDeliveryAddressImgTV", app.Screen);
             return app;
         }
@@ -52,15 +52,17 @@ namespace ZalmeRex.Tests
             app.Do("tap OK", "type ParcelDescriptionET Books", "tap nextBtnBottomNavigation");
             Assert.Contains("shipmentBillingFragment_serviceTypeSpinner Spinner \"Next Day\"", app.Screen);
             Assert.DoesNotContain("dutiesPayor", app.Screen);
+            Assert.Contains("shipmentBillingFragment_priceValueTV TextView \"£5.12\"", app.Do("select shipmentBillingFragment_serviceTypeSpinner 1"));
 
             app.Do("tap shipmentBillingFragment_nextBtn");
-            Assert.Contains("shipmentSummaryFragment_totalCostValueTV TextView \"£9.72\"", app.Screen);
+            Assert.Contains("shipmentSummaryFragment_totalCostValueTV TextView \"£6.14\"", app.Screen);
             string trackingNumber = Ship(app);
             Assert.DoesNotContain("viewCommercialInvoiceBtn", app.Screen);
 
             Assert.Contains("> open in other app: ", app.Do("tap viewLabelsBtn"));
             Assert.Contains("label-" + trackingNumber + ".pdf (application/pdf)", app.Screen);
             Assert.Contains("trackingIdTV TextView \"" + trackingNumber + "\"", app.Do("tap trackTab"));
+            Assert.Contains("totalTV TextView \"Total - £6.14\"", app.Do("tap trackingRV 1", "tap viewShipmentDetailsLabelTV"));
         }
 
         [Fact]
@@ -71,6 +73,7 @@ namespace ZalmeRex.Tests
             FillDeliveryAddress(app, "350 Fifth Avenue", "Acme Imports Inc", "Jordan Lee", "212-555-0100", "jordan@acme.com");
             app.Do("tap saveAndUseAddressBtn", "tap nextBtn", "type ParcelDescriptionET Books", "type CustomValueET 120", "tap nextBtnBottomNavigation");
             Assert.Contains("unit_price_et EditText \"120.00\"", app.Screen);
+            Assert.Contains("source_country_spinner Spinner \"France\"", app.Do("select source_country_spinner#0 6"));
 
             app.Do("tap __shipment_additional_shipment_details_next_btn");
             Assert.Contains("message TextView \"Please enter the VAT number.\"", app.Screen);
@@ -88,6 +91,22 @@ namespace ZalmeRex.Tests
             Assert.StartsWith("7946", Ship(app));
             Assert.Contains("deliveryAddressTV TextView \"Acme Imports Inc, Jordan Lee, 350 Fifth Avenue, New York, 10001, United States\"", app.Screen);
             Assert.Contains("viewCommercialInvoiceBtn Button \"View commercial invoice\"", app.Screen);
+        }
+
+        [Fact]
+        public void DhlParcelBillingOffersCollectionOptionsAndBooksTheChosenOne()
+        {
+            using var app = OnAddressScreen("Manchester", "M1 1AA", tab: "standardOption");
+            app.Do("tap editDeliveryAddressImgTV");
+            FillDeliveryAddress(app, "1 Piccadilly", "Northern Widgets", "Sam Patel", "161-555-0101", "sam@northern.co.uk");
+            app.Do("tap saveAndUseAddressBtn", "tap nextBtn", "type ParcelDescriptionET Books", "tap nextBtnBottomNavigation");
+            Assert.Contains("shipmentBillingFragment_serviceNameTV TextView \"DHL Parcel\"", app.Screen);
+            Assert.Contains("collectionOptionNameTV TextView \"Add to my next scheduled collection\"", app.Screen);
+
+            app.Do("tap shipmentBillingFragment_collectionOptionsRV 1", "tap shipmentBillingFragment_nextBtn");
+            Ship(app);
+            app.Do("tap trackTab", "tap trackingRV 1", "tap viewShipmentDetailsLabelTV");
+            Assert.Matches("tx_collection_date_val TextView \"\\w{3} \\d{2} \\w{3} - 16:00\"", app.Screen);
         }
 
         [Fact]
