@@ -21,7 +21,8 @@ namespace ZalmeRex.Server
             {
                 var request = await c.Body<UserModel>();
                 Account account = c.Store.AccountByUserName(request?.UserName);
-                if (account == null || request.Password != account.Password)
+                // An account logs in only in its own country.
+                if (account == null || request.Password != account.Password || !string.Equals(account.Country, request.Country, StringComparison.OrdinalIgnoreCase))
                     return Fail<LoginResDTO>(ResponseStatusEnum.ERROR, WrongLogin);
 
                 bool mustChange = account.PasswordChangeRequired || account.ForcefullyUpdatePassword;
@@ -41,15 +42,16 @@ namespace ZalmeRex.Server
                 }, mustChange ? "Please change your password before you continue." : "Login successful.");
             }, auth: false);
 
-            // ForgotPasswordApiCall (countries other than GB): body UserModel {UserName, Email, Country}; mails a code.
+            // ForgotPasswordApiCall (countries other than GB): body UserModel {UserName, Email, Country}; one step: mails a new
+            // temporary password, which the next login asks to change.
             Api.Map(app, store, "POST", "/Account/ForgotPassword", async c =>
             {
                 var request = await c.Body<UserModel>();
                 Account account = FindForReset(c.Store, request?.UserName, request?.Email);
                 if (account == null)
                     return Fail<string>(ResponseStatusEnum.NO_RECORD_FOUND, "No account matches this username and email address.");
-                c.Store.MailCode(account);
-                string message = "A verification code has been sent to " + account.Email + ".";
+                c.Store.MailTemporaryPassword(account);
+                string message = "A temporary password has been sent to " + account.Email + ". Please log in with it and choose a new password.";
                 return Ok(message, message);
             }, auth: false);
 

@@ -107,7 +107,7 @@ namespace ZalmeRex.Server
                 return Ok(found, found.Count == 0 ? "No invoices match." : null);
             });
 
-            // BindShipmentReportApiCall: ?exportedInvoiceId=; the shipments the invoice bills.
+            // BindShipmentReportApiCall: ?exportedInvoiceId=; the shipments the invoice bills, each saying whether an invoice query is open on it.
             Api.Map(app, store, "GET", "/Invoice/BindShipmentReport", c =>
             {
                 Invoice invoice = long.TryParse(c.Query("exportedInvoiceId"), out long id) ? Mine(c).FirstOrDefault(i => i.id == id) : null;
@@ -119,6 +119,7 @@ namespace ZalmeRex.Server
                     InvoiceTrackingDetails = BilledShipments(c.Store, invoice).Select(s => new InvoiceTrackingDetails
                     {
                         TrackingId = s.id,
+                        isTicketExists = c.Store.Data.Tickets.Any(t => t.TrackingId == s.id && t.CustomerId == c.Account.Id && t.TicketType == nameof(DortaRen.Admin.TicketTypes.Invoice_Queries)),
                         TrackingNumber = s.master_tracking_no,
                         ShipmentDate = s.bookedin_date,
                         Carrier = s.carrier,

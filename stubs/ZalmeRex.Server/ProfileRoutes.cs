@@ -56,6 +56,8 @@ namespace ZalmeRex.Server
                 posted.CountryCode = c.Store.Country(posted.Country?.Code ?? posted.CountryCode)?.Code ?? old.CountryCode;
                 posted.StateCode = posted.State?.Code ?? posted.StateCode;
                 c.Account.Preference = posted;
+                // One name for the customer: the next login answers it too.
+                c.Account.CustomerDetail.Name = posted.Name;
                 return Ok(new UpdatePreferenceApiCallResDTO { DestLogoPath = posted.LogoPath ?? "" }, "Your profile has been updated.");
             });
 

@@ -74,7 +74,7 @@ namespace ZalmeRex.Server
         public string Address { get; }
         public Store Store { get; }
 
-        /// <summary>The code in the last mail sent to <paramref name="email"/>, or null.</summary>
+        /// <summary>The code (or temporary password) in the last mail sent to <paramref name="email"/>, or null.</summary>
         public string LastCodeMailedTo(string email) =>
             Store.Outbox.LastOrDefault(m => m.StartsWith($"MAIL to {email}:", StringComparison.OrdinalIgnoreCase))?.Split(' ').Last();
 

@@ -162,7 +162,7 @@ namespace ZalmeRex.Server
         public Seed Data { get; }
         public Dictionary<string, StoredFile> Files { get; } = new Dictionary<string, StoredFile>();
 
-        /// <summary>Every mail sent, one line each: "MAIL to x: your code is 123456".</summary>
+        /// <summary>Every mail sent, one line each: "MAIL to x: your code is 123456" (a temporary password likewise ends the line).</summary>
         public IReadOnlyList<string> Outbox { get { lock (_outbox) return _outbox.ToList(); } }
 
         public static Store Load(string seedPath) =>
@@ -189,7 +189,20 @@ namespace ZalmeRex.Server
         {
             string code = RandomNumberGenerator.GetInt32(100000, 1000000).ToString();
             _codes[account.Id] = code;
-            string line = $"MAIL to {account.Email}: your code is {code}";
+            Mail(account, "your code is " + code);
+        }
+
+        /// <summary>Gives the account a new temporary password, mailed to it (written to the log); the next login must change it.</summary>
+        public void MailTemporaryPassword(Account account)
+        {
+            account.Password = "Zr" + RandomNumberGenerator.GetInt32(100000, 1000000) + "!";
+            account.ForcefullyUpdatePassword = true;
+            Mail(account, "your temporary password is " + account.Password);
+        }
+
+        private void Mail(Account account, string text)
+        {
+            string line = $"MAIL to {account.Email}: {text}";
             lock (_outbox) _outbox.Add(line);
             Console.WriteLine(line);
         }

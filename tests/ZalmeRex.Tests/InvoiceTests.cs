@@ -64,7 +64,7 @@ namespace ZalmeRex.Tests
         }
 
         [Fact]
-        public void ShipmentsOfAnInvoiceListAndAQueryOpensTheTicketTypesWithinFourteenDays()
+        public void ShipmentsOfAnInvoiceListAndAQueryOpensTheTicketTypesWithinFourteenDaysOncePerConsignment()
         {
             using var app = OpenInvoices();
             app.Do("tap INV-9002");
@@ -72,7 +72,11 @@ namespace ZalmeRex.Tests
             Assert.Contains("fragment_invoice_shipments_recyclerview RecyclerView (2 items)", app.Screen);
             Assert.Contains("\"DHL  |  London, GB - Brussels, BE  |  Pieces:1\"", app.Screen);
 
+            // The seed's invoice query on this DHL shipment is open
             app.Do("swipe fragment_invoice_shipments_recyclerview 0", "tap invoiceQueryActionViewContainer#0");
+            Assert.Contains(ZalmeRexStringResource.AlertTicketExistWithSameConsignment, app.Screen);
+
+            app.Do("tap OK", "back", "tap paidBtnLabelTV", "tap INV-9001", "swipe fragment_invoice_shipments_recyclerview 0", "tap invoiceQueryActionViewContainer#0");
             Assert.Contains(ZalmeRexStringResource.InvoiceQueryTimeValidationMsg, app.Screen);
 
             app.Do("tap OK", "back", "tap dueBtnLabelTV", "tap INV-9003", "swipe fragment_invoice_shipments_recyclerview 0", "tap invoiceQueryActionViewContainer#0");

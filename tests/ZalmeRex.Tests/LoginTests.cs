@@ -4,7 +4,7 @@ using ZalmeRex.Resources;
 namespace ZalmeRex.Tests
 {
     /// <summary>
-    /// Log in, the terms links, forgot password with the mailed code, and the password change a login asks for
+    /// Log in, the terms links, forgot password with the mailed code or temporary password, and the password change a login asks for
     /// </summary>
     public class LoginTests
     {
@@ -61,6 +61,18 @@ namespace ZalmeRex.Tests
             Assert.Contains("Invalid username or password.", app.LogIn("demo", "Demo@123"));
             app.Do("tap OK");
             Assert.Contains("startShippingtBtn", app.LogIn("demo", "Fresh@2026"));
+        }
+
+        [Fact]
+        public void ForgotPasswordOutsideTheUnitedKingdomMailsATemporaryPasswordThatMustBeChanged()
+        {
+            using var app = new AppSession();
+            OpenLogin(app);
+            app.Do("tap tv_forgot_password", "select countrySpinner 1", "type usernameET demo", "type emailET demo@zalmerex.zr", "tap forgotPassowrdBtn");
+            Assert.Contains("A temporary password has been sent to demo@zalmerex.zr.", app.Screen);
+
+            app.Do("tap OK", "back");
+            Assert.Contains("resetPassowrdBtn", app.LogIn("demo", app.Server.LastCodeMailedTo("demo@zalmerex.zr")));
         }
 
         [Fact]

@@ -18,12 +18,15 @@ namespace ZalmeRex.Tests
         }
 
         [Fact]
-        public void WrongPasswordShowsServerMessageAndRightOneLandsOnProfileThenDashboard()
+        public void WrongPasswordOrCountryShowsServerMessageAndRightOnesLandOnProfileThenDashboard()
         {
             using var app = new AppSession();
             Assert.Contains("Invalid username or password.", app.LogIn("demo", "wrong"));
 
-            app.Do("tap OK", "type et_password Demo@123", "tap btn_login");
+            // demo is a United Kingdom account: in the United States it is unknown
+            Assert.Contains("Invalid username or password.", app.Do("tap OK", "select spn_country 1", "type et_password Demo@123", "tap btn_login"));
+
+            app.Do("tap OK", "select spn_country 0", "tap btn_login");
             Assert.Contains("startShippingtBtn", app.Screen);
 
             app.Do("tap startShippingtBtn");
