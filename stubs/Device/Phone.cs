@@ -79,6 +79,9 @@ namespace Device
             MainThread.Current.Crashed += OnCrash;
             // The camera of ZXing.Mobile's stand-in reads what the last `scan` put in front of it.
             ZXing.Mobile.CameraStandIn.ReadBarcode = () => _camera.TryDequeue(out var text) ? text : null;
+            // The app's home is the device's data folder, as its own folder is on Android: SpecialFolder.Personal (where it keeps its database) is made in it.
+            Environment.SetEnvironmentVariable("HOME", AndroidDevice.DataFolder);
+            Environment.GetFolderPath(Environment.SpecialFolder.Personal, Environment.SpecialFolderOption.Create);
             AndroidDevice.Register(_app, _resourcesDirectory);
             var output = new StringBuilder();
             try

@@ -22,7 +22,6 @@ namespace ZalmeRex.Tests
             string deviceData = Directory.CreateTempSubdirectory("zalmerex-phone").FullName;
             Environment.SetEnvironmentVariable("ZALMEREX_SERVER_URL", Server.Address);
             Environment.SetEnvironmentVariable("ZALMEREX_DEVICE_DATA", deviceData);
-            Environment.SetEnvironmentVariable("HOME", deviceData);
             Phone = new Phone(typeof(MainActivity).Assembly);
             Screen = Phone.Start();
         }
