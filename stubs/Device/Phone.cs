@@ -13,7 +13,7 @@ namespace Device
     /// <summary>
     /// The phone. Start() launches the app as Android does; Do(command) acts like the user, waits until the app is
     /// idle (main thread done, no HTTP request in flight) and returns the screen. The console program and the tests use it.
-    /// Commands: tap ID [ITEM] | type ID TEXT | enter ID | select ID N | menu ID | back | swipe ID [ITEM] | scan TEXT |
+    /// Commands: tap ID [ITEM | X Y] | type ID TEXT | enter ID | select ID N | menu ID | back | swipe ID [ITEM] | scan TEXT |
     /// push TITLE | BODY | file PATH | screen | wait | log [N]. ID is an id name (or a shown text); ID#N is ID inside list item N.
     /// </summary>
     public sealed class Phone : IDisposable
@@ -149,8 +149,10 @@ namespace Device
                     case "tap":
                     {
                         var (id, item) = Target(First(rest, out var after));
-                        if (after.Length > 0) { if (!int.TryParse(after, out var n)) return "usage: tap ID [ITEM]"; item = n; }
-                        return id == null ? "usage: tap ID [ITEM]" : Touch.Tap(id, item);
+                        var point = after.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                        if (id != null && point.Length == 2 && int.TryParse(point[0], out var x) && int.TryParse(point[1], out var y)) return Touch.TapAt(id, x, y);
+                        if (after.Length > 0) { if (!int.TryParse(after, out var n)) return "usage: tap ID [ITEM | X Y]"; item = n; }
+                        return id == null ? "usage: tap ID [ITEM | X Y]" : Touch.Tap(id, item);
                     }
                     case "type":
                     {

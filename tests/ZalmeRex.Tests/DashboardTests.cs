@@ -81,6 +81,12 @@ namespace ZalmeRex.Tests
             Assert.Contains("carrierInfoRecyclerView RecyclerView (1 items)", screen);
             Assert.Contains("carrier_type_number_tv TextView \"5\"", screen);
             Assert.Contains("carrier_type_name_tv TextView \"Next Day \"", screen);
+
+            // The second slice, DHL's, on the ring's left
+            screen = app.Do("tap dashboardPieChartView 30 250");
+            Assert.Contains("carrierLogoIV ImageView src=@drawable/icon_dhl_logo", screen);
+            Assert.Contains("percentageValueTV TextView \"25%\"", screen);
+            Assert.Contains("carrier_type_name_tv TextView \"Express Worldwide \"", screen);
         }
 
         [Fact]
@@ -95,6 +101,8 @@ namespace ZalmeRex.Tests
             int[][] weeks = Bars(weekly);
             Assert.Equal(8, weeks.Length);
             Assert.Equal(7, weeks.Sum(b => b[0]));
+            Assert.Contains("message TextView \"International shipments = " + weeks[7][0] + "\"", app.Do("tap fragDashboardShipment_barChartView 380 700"));
+            app.Do("tap OK");
 
             string monthly = app.Do("select viewpager 3");
             Assert.Contains("\"Monthly shipments\"", monthly);

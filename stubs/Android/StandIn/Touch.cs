@@ -35,6 +35,15 @@ namespace Android.StandIn
             return TapView(view);
         });
 
+        /// <summary>Touches the view NAME at its point (X, Y), in pixels from its top left corner (a chart picks what is drawn there).</summary>
+        public static string TapAt(string name, int x, int y) => MainThread.Current.Invoke(() =>
+        {
+            var view = Find(name, null, out var error);
+            if (view == null) return error;
+            if (!view.Enabled) return "'" + name + "' is disabled";
+            return view.DispatchTap(x, y) ? null : "nothing happens on '" + name + "' (nothing clickable there)";
+        });
+
         private static View Find(string name, int? item, out string error) => Screen.Find(name, item, out error);
 
         private static bool Clickable(View v) => v.HasOnClickListeners || v is CompoundButton || HasTouchOverride(v);

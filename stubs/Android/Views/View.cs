@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using Android.Content;
 using Android.Content.Res;
 using Android.Graphics;
@@ -334,11 +335,21 @@ namespace Android.Views
 
         public virtual bool OnTouchEvent(MotionEvent e) => false;
 
-        /// <summary>A touch on this view: touch listener, OnTouchEvent, then the click.</summary>
-        internal bool DispatchTap()
+        /// <summary>
+        /// A touch on this view at (x, y), by default its middle: touch listener, OnTouchEvent, then the click.
+        /// A view that draws itself is first measured, laid out and drawn at its screen's size.
+        /// </summary>
+        internal bool DispatchTap(float? x = null, float? y = null)
         {
-            var down = MotionEvent.Obtain(0, 0, MotionEventActions.Down, Width / 2f, Height / 2f, 0);
-            var up = MotionEvent.Obtain(0, 0, MotionEventActions.Up, Width / 2f, Height / 2f, 0);
+            if (GetType().GetMethod("OnDraw", BindingFlags.Instance | BindingFlags.NonPublic, new[] { typeof(Canvas) }).DeclaringType.Assembly != typeof(View).Assembly)
+            {
+                var screen = Resources.DisplayMetrics;
+                Measure(MeasureSpec.MakeMeasureSpec(screen.WidthPixels, MeasureSpecMode.Exactly), MeasureSpec.MakeMeasureSpec(screen.HeightPixels, MeasureSpecMode.AtMost));
+                Layout(0, 0, MeasuredWidth, MeasuredHeight);
+                Draw(new Canvas());
+            }
+            var down = MotionEvent.Obtain(0, 0, MotionEventActions.Down, x ?? Width / 2f, y ?? Height / 2f, 0);
+            var up = MotionEvent.Obtain(0, 0, MotionEventActions.Up, x ?? Width / 2f, y ?? Height / 2f, 0);
             if (Touch != null)
             {
                 var a = new TouchEventArgs(true, down);
