@@ -44,6 +44,9 @@ namespace ZalmeRex.Tests
                 Assert.Contains("moreOptionsRV", app.Do("back"));
             }
             Assert.Contains($"[9]\n        optionNameTV TextView \"{ZalmeRexStringResource.LogoutOption}\"", app.Screen);
+
+            // A tab opens its screen though the same screen is in the back stack
+            Assert.Contains($"toolbarTitleTV TextView \"{ZalmeRexStringResource.TrackingScreenTitle}\"", app.Do("tap moreOptionsRV 5", "tap trackTab"));
         }
 
         [Fact]

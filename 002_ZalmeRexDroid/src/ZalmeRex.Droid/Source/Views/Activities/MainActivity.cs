@@ -173,7 +173,7 @@ namespace ZalmeRex.Droid.Source.Views.Activities
 
         private void SetRootFragment(Android.Support.V4.App.Fragment fragment)
         {
-            SupportFragmentManager.PopBackStack(null, Android.Support.V4.App.FragmentManager.PopBackStackInclusive);
+            SupportFragmentManager.PopBackStackImmediate(null, Android.Support.V4.App.FragmentManager.PopBackStackInclusive);
             UtilityDroid.SetFragment(SupportFragmentManager, fragment, fragment.Class.Name, null, null, false, false);
         }
 
