@@ -174,6 +174,10 @@ namespace ZalmeRex.Tests
             using var app = new AppSession();
             Assert.Equal(3, Items(OpenHelp(app), "ticketHistoryRV").Count);
 
+            // A shipment's details open over the list; Back finds the list as it was
+            Assert.Contains("tx_id_awb_number TextView \"JD014600006281234502\"", app.Do("tap iv_trackingOrderLocation#0"));
+            Assert.Equal(3, Items(app.Do("back"), "ticketHistoryRV").Count);
+
             var found = Items(app.Do("type searchET neighbour", "enter searchET"), "ticketHistoryRV");
             Assert.Contains("Parcel left with a neighbour", Assert.Single(found));
 

@@ -251,7 +251,7 @@ namespace ZalmeRex.Droid.Source.Views.Activities
                 return;
             }
             TrackingDetailsFragment trackingDetailsFragment = TrackingDetailsFragment.NewInstance(trackingsHistoryData, false, t => { });
-            UtilityDroid.SetFragment(SupportFragmentManager, trackingDetailsFragment, trackingDetailsFragment.Class.Name, UtilityDroid.GetCurrentFragment(SupportFragmentManager)?.Class.Name, null, false, true);
+            UtilityDroid.SetFragment(SupportFragmentManager, trackingDetailsFragment, trackingDetailsFragment.Class.Name, UtilityDroid.GetCurrentFragment(SupportFragmentManager)?.Class.Name, null, true, true);
         }
 
         #endregion
