@@ -12,7 +12,7 @@ namespace ZalmeRex.Tests
     /// </summary>
     public sealed class AppSession : IDisposable
     {
-        public RunningServer Server { get; }
+        public RunningServer Server { get; private set; }
         public Phone Phone { get; }
         public string Screen { get; private set; }
 
@@ -55,6 +55,13 @@ namespace ZalmeRex.Tests
             Screen = Phone.Start();
             Assert.Empty(Phone.Crashes);
             return Screen;
+        }
+
+        /// <summary>Stops the server and starts it again on its address: it forgets its sessions, as when a session expires</summary>
+        public void RestartServer()
+        {
+            Server.Dispose();
+            Server = ServerHost.Start(Server.Address);
         }
 
         /// <summary>A small JPEG file the phone can offer when the app asks for a picture</summary>

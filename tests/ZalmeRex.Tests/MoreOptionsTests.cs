@@ -107,5 +107,17 @@ namespace ZalmeRex.Tests
             Assert.Contains("btn_login", app.Restart());
             Assert.Contains("exceptionsValueTV", app.Do("type et_username demo", "type et_password Demo@123", "tap btn_login"));
         }
+
+        [Fact]
+        public void ExpiredSessionLogsOutToLoginWithTheMessage()
+        {
+            using var app = new AppSession();
+            app.LogIn();
+            app.RestartServer();
+
+            string screen = app.Restart();
+            Assert.Contains("btn_login", screen);
+            Assert.Contains(ZalmeRexStringResource.ApiCallGetGraphDataErrorMsg, screen);
+        }
     }
 }

@@ -104,11 +104,13 @@ namespace ZalmeRex.Droid.Source.Views.Activities
             base.OnResume();
             _notificationBroadcastReceiver = new NotificationBroadcastReceiver(this);
             RegisterReceiver(_notificationBroadcastReceiver, new IntentFilter("com.zalmerex.app"));
+            ZalmeRexApp.Container.Get<IData>().RegisterAuthenticationFailedEvent(OnAuthenticationFailed);
         }
 
         protected override void OnPause()
         {
             UnregisterReceiver(_notificationBroadcastReceiver);
+            ZalmeRexApp.Container.Get<IData>().AuthenticationFailed -= OnAuthenticationFailed;
             base.OnPause();
         }
 
@@ -198,6 +200,21 @@ namespace ZalmeRex.Droid.Source.Views.Activities
             _toolbarProfileImgView.Visibility = ViewStates.Gone;
             InvalidateOptionsMenu();
             SetRootFragment(LoginFragment.NewInstance());
+        }
+
+        /// <summary>
+        /// The server no longer knows the session: log out and show the login screen with the failure's message
+        /// </summary>
+        private void OnAuthenticationFailed(object sender, string message)
+        {
+            RunOnUiThread(() =>
+            {
+                _baseViewModel.Logout();
+                SetLoginFrament();
+                // The screen whose call failed leaves now and drops its own answer
+                SupportFragmentManager.ExecutePendingTransactions();
+                UtilityDroid.ShowAlertDialog(this, ZalmeRexStringResource.ErrorText, message);
+            });
         }
 
         public void SetDashboardFrament(bool showReportsSectionAtStart, bool clearBackStack)
