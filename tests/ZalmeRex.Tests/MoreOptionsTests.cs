@@ -44,6 +44,9 @@ namespace ZalmeRex.Tests
                 Assert.Contains("moreOptionsRV", app.Do("back"));
             }
             Assert.Contains($"[9]\n        optionNameTV TextView \"{ZalmeRexStringResource.LogoutOption}\"", app.Screen);
+
+            // A tab opens its screen though the same screen is in the back stack
+            Assert.Contains($"toolbarTitleTV TextView \"{ZalmeRexStringResource.TrackingScreenTitle}\"", app.Do("tap moreOptionsRV 5", "tap trackTab"));
         }
 
         [Fact]
@@ -120,6 +123,18 @@ namespace ZalmeRex.Tests
             // The next start has no session: login, not the dashboard, and the next login lands on the dashboard
             Assert.Contains("btn_login", app.Restart());
             Assert.Contains("exceptionsValueTV", app.Do("type et_username demo", "type et_password Demo@123", "tap btn_login"));
+        }
+
+        [Fact]
+        public void ExpiredSessionLogsOutToLoginWithTheMessage()
+        {
+            using var app = new AppSession();
+            app.LogIn();
+            app.RestartServer();
+
+            string screen = app.Restart();
+            Assert.Contains("btn_login", screen);
+            Assert.Contains(ZalmeRexStringResource.ApiCallGetGraphDataErrorMsg, screen);
         }
     }
 }

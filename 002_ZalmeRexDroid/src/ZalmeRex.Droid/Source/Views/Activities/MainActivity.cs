@@ -104,11 +104,13 @@ namespace ZalmeRex.Droid.Source.Views.Activities
             base.OnResume();
             _notificationBroadcastReceiver = new NotificationBroadcastReceiver(this);
             RegisterReceiver(_notificationBroadcastReceiver, new IntentFilter("com.zalmerex.app"));
+            ZalmeRexApp.Container.Get<IData>().RegisterAuthenticationFailedEvent(OnAuthenticationFailed);
         }
 
         protected override void OnPause()
         {
             UnregisterReceiver(_notificationBroadcastReceiver);
+            ZalmeRexApp.Container.Get<IData>().AuthenticationFailed -= OnAuthenticationFailed;
             base.OnPause();
         }
 
@@ -173,7 +175,7 @@ namespace ZalmeRex.Droid.Source.Views.Activities
 
         private void SetRootFragment(Android.Support.V4.App.Fragment fragment)
         {
-            SupportFragmentManager.PopBackStack(null, Android.Support.V4.App.FragmentManager.PopBackStackInclusive);
+            SupportFragmentManager.PopBackStackImmediate(null, Android.Support.V4.App.FragmentManager.PopBackStackInclusive);
             UtilityDroid.SetFragment(SupportFragmentManager, fragment, fragment.Class.Name, null, null, false, false);
         }
 
@@ -198,6 +200,21 @@ namespace ZalmeRex.Droid.Source.Views.Activities
             _toolbarProfileImgView.Visibility = ViewStates.Gone;
             InvalidateOptionsMenu();
             SetRootFragment(LoginFragment.NewInstance());
+        }
+
+        /// <summary>
+        /// The server no longer knows the session: log out and show the login screen with the failure's message
+        /// </summary>
+        private void OnAuthenticationFailed(object sender, string message)
+        {
+            RunOnUiThread(() =>
+            {
+                _baseViewModel.Logout();
+                SetLoginFrament();
+                // The screen whose call failed leaves now and drops its own answer
+                SupportFragmentManager.ExecutePendingTransactions();
+                UtilityDroid.ShowAlertDialog(this, ZalmeRexStringResource.ErrorText, message);
+            });
         }
 
         public void SetDashboardFrament(bool showReportsSectionAtStart, bool clearBackStack)
@@ -251,7 +268,7 @@ namespace ZalmeRex.Droid.Source.Views.Activities
                 return;
             }
             TrackingDetailsFragment trackingDetailsFragment = TrackingDetailsFragment.NewInstance(trackingsHistoryData, false, t => { });
-            UtilityDroid.SetFragment(SupportFragmentManager, trackingDetailsFragment, trackingDetailsFragment.Class.Name, UtilityDroid.GetCurrentFragment(SupportFragmentManager)?.Class.Name, null, false, true);
+            UtilityDroid.SetFragment(SupportFragmentManager, trackingDetailsFragment, trackingDetailsFragment.Class.Name, UtilityDroid.GetCurrentFragment(SupportFragmentManager)?.Class.Name, null, true, true);
         }
 
         #endregion
