@@ -66,7 +66,9 @@ namespace ZalmeRex.Tests
             Assert.Contains("tx_id_awb_number TextView \"JD014600006281234502\"", details);
             Assert.Contains("tx_to_address_value TextView \"Sydney, AU\"", details);
 
-            Assert.Contains("exceptionistinfoRV RecyclerView (3 items)", app.Do("back"));
+            string back = app.Do("back");
+            Assert.Contains("exceptionistinfoRV RecyclerView (3 items)", back);
+            Assert.DoesNotContain("toolbarTitleTV TextView \"Tracking\"", back);
         }
 
         [Fact]

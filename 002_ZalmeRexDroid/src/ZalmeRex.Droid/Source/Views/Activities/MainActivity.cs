@@ -162,6 +162,8 @@ namespace ZalmeRex.Droid.Source.Views.Activities
         {
             _toolbarBackBtnTV.Click += (sender, e) => OnBackPressed();
             _toolbarSecondBackTextTV.Click += (sender, e) => OnBackPressed();
+            // The dashboard sets its toolbar again when a screen opened over it (a shipment's details) is closed
+            SupportFragmentManager.BackStackChanged += (sender, e) => (UtilityDroid.GetCurrentFragment(SupportFragmentManager) as DashboardFragment)?.SetTitle();
             _homeTab.Click += (sender, e) => SetDashboardFrament(false, true);
             _shipTab.Click += (sender, e) => SetTabFragment(_shipTab, QuickQuoteFragment.NewInstance());
             _trackTab.Click += (sender, e) => SetTabFragment(_trackTab, TrackingFragment.NewInstance(false));
