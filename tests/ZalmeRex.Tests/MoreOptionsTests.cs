@@ -130,11 +130,13 @@ namespace ZalmeRex.Tests
         {
             using var app = new AppSession();
             app.LogIn();
+            app.Do("tap startShippingtBtn", "tap trackTab");
             app.RestartServer();
 
-            string screen = app.Restart();
+            string screen = app.Do("tap trackingRV 1");
             Assert.Contains("btn_login", screen);
-            Assert.Contains(ZalmeRexStringResource.ApiCallGetGraphDataErrorMsg, screen);
+            Assert.Contains(ZalmeRexStringResource.ApiCallGetTrackingDetailErrorMsg, screen);
+            Assert.DoesNotContain("toolbarSecondBackTextTV", screen);
         }
     }
 }

@@ -212,6 +212,10 @@ namespace ZalmeRex.Droid.Source.Views.Activities
             RunOnUiThread(() =>
             {
                 _baseViewModel.Logout();
+                // The login screen gets the toolbar it has at the start, whatever screen the session ended on
+                SetToolbarTitle("");
+                SetToolbarTitleIconVisibilityStateAndText(false, ZalmeRexStringResource.FontIconLocationHolo);
+                ShowToolbarProfilePic();
                 SetLoginFrament();
                 // The screen whose call failed leaves now and drops its own answer
                 SupportFragmentManager.ExecutePendingTransactions();
