@@ -48,7 +48,6 @@ namespace Android.App
         public virtual bool IsDestroyed => State < 0;
         public virtual LayoutInflater LayoutInflater => LayoutInflater.From(this);
         public virtual MenuInflater MenuInflater => _menuInflater ??= new MenuInflater(this);
-        public virtual ActionBar ActionBar => null;
         public Activity Parent => null;
         public virtual ComponentName ComponentName => new ComponentName(this, GetType());
 
@@ -183,16 +182,6 @@ namespace Android.App
         public Permission CheckSelfPermission(string permission) => Permission.Granted;
     }
 
-    public abstract class ActionBar : Java.Lang.Object
-    {
-        public abstract string Title { get; set; }
-        public abstract void Hide();
-        public abstract void Show();
-        public abstract bool IsShowing { get; }
-        public abstract void SetDisplayHomeAsUpEnabled(bool showHomeAsUp);
-        public abstract void SetDisplayShowTitleEnabled(bool showTitle);
-        public abstract void SetDisplayShowHomeEnabled(bool showHome);
-        public abstract void SetDisplayShowCustomEnabled(bool showCustom);
-        public abstract View CustomView { get; set; }
-    }
+    /// <summary>Only its name is used (a static import); the app's toolbar is the support one</summary>
+    public abstract class ActionBar : Java.Lang.Object { }
 }
