@@ -47,7 +47,7 @@ namespace ZalmeRex.Server
             Api.Map(app, store, "POST", "/Account/ForgotPassword", async c =>
             {
                 var request = await c.Body<UserModel>();
-                Account account = FindForReset(c.Store, request?.UserName, request?.Email);
+                Account account = FindForReset(c.Store, request?.UserName, request?.Email, request?.Country);
                 if (account == null)
                     return Fail<string>(ResponseStatusEnum.NO_RECORD_FOUND, "No account matches this username and email address.");
                 c.Store.MailTemporaryPassword(account);
@@ -59,7 +59,7 @@ namespace ZalmeRex.Server
             Api.Map(app, store, "POST", "/Account/SendUserDetails", async c =>
             {
                 var request = await c.Body<ForgotPasswordDTO>();
-                Account account = FindForReset(c.Store, request?.Username, request?.Email);
+                Account account = FindForReset(c.Store, request?.Username, request?.Email, request?.CountryCode);
                 if (account == null)
                     return Fail<Dictionary<string, object>>(ResponseStatusEnum.NO_RECORD_FOUND, "No account matches this username and email address.");
                 if (!request.IsVerify)
@@ -125,12 +125,13 @@ namespace ZalmeRex.Server
         private static Dictionary<string, object> Changed(bool changed) =>
             new Dictionary<string, object> { ["IsPasswordChanged"] = changed };
 
-        /// <summary>The account a reset is for: the email must match; the username too when one is given.</summary>
-        private static Account FindForReset(Store store, string userName, string email)
+        /// <summary>The account a reset is for, in its own country as at login: the email must match; the username too when one is given.</summary>
+        private static Account FindForReset(Store store, string userName, string email, string country)
         {
             if (string.IsNullOrWhiteSpace(email))
                 return null;
             return store.Data.Accounts.FirstOrDefault(a => string.Equals(a.Email, email.Trim(), StringComparison.OrdinalIgnoreCase)
+                && string.Equals(a.Country, country, StringComparison.OrdinalIgnoreCase)
                 && (string.IsNullOrWhiteSpace(userName) || string.Equals(a.UserName, userName.Trim(), StringComparison.OrdinalIgnoreCase)));
         }
 

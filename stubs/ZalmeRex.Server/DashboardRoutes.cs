@@ -84,7 +84,7 @@ namespace ZalmeRex.Server
                 // Pie: shipments by carrier; the carrier's list: by "Service (CARRIER)", as DashboardViewModel.GetShipmentsByServiceType matches them.
                 PiReportList = mine.GroupBy(s => s.carrier).OrderByDescending(g => g.Count())
                     .Select(g => new GraphMaker { ServiceProvider = g.Key, ShipmentDetails = g.Count(), Turnover = (double)g.Sum(s => s.quoted_total) }).ToList(),
-                ShipmentsByServiceTypeList = mine.GroupBy(s => $"{s.service_type} ({s.carrier})").OrderByDescending(g => g.Count())
+                ShipmentsByServiceTypeList = mine.GroupBy(s => $"{s.service_type} ({s.carrier.ToUpper()})").OrderByDescending(g => g.Count())
                     .Select(g => new GraphMaker { ServiceProvider = g.Key, ShipmentDetails = g.Count(), Turnover = (double)g.Sum(s => s.quoted_total) }).ToList(),
                 LeftCharts = "", RightCharts = "", TopCharts = "", BottomCharts = "", HiddenCharts = ""
             };

@@ -89,6 +89,7 @@ namespace ZalmeRex.Tests
             Assert.Contains("carrierLogoIV ImageView src=@drawable/icon_dhl_logo", screen);
             Assert.Contains("percentageValueTV TextView \"25%\"", screen);
             Assert.Contains("carrier_type_name_tv TextView \"Express Worldwide \"", screen);
+            Assert.Contains("carrier_type_name_tv TextView \"International Priority \"", app.Do("tap dashboardPieChartView 250 30"));
         }
 
         [Fact]

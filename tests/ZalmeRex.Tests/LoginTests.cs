@@ -68,11 +68,13 @@ namespace ZalmeRex.Tests
         {
             using var app = new AppSession();
             OpenLogin(app);
-            app.Do("tap tv_forgot_password", "select countrySpinner 1", "type usernameET demo", "type emailET demo@zalmerex.zr", "tap forgotPassowrdBtn");
-            Assert.Contains("A temporary password has been sent to demo@zalmerex.zr.", app.Screen);
+            app.Do("tap tv_forgot_password", "select countrySpinner 2", "type usernameET demo", "type emailET demo@zalmerex.zr", "tap forgotPassowrdBtn");
+            Assert.Contains("No account matches this username and email address.", app.Screen);
+            app.Do("tap OK", "type usernameET nluser", "type emailET nluser@zalmerex.zr", "tap forgotPassowrdBtn");
+            Assert.Contains("A temporary password has been sent to nluser@zalmerex.zr.", app.Screen);
 
-            app.Do("tap OK", "back");
-            Assert.Contains("resetPassowrdBtn", app.LogIn("demo", app.Server.LastCodeMailedTo("demo@zalmerex.zr")));
+            app.Do("tap OK", "back", "select spn_country 2");
+            Assert.Contains("resetPassowrdBtn", app.LogIn("nluser", app.Server.LastCodeMailedTo("nluser@zalmerex.zr")));
         }
 
         [Fact]

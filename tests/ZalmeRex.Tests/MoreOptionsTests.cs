@@ -61,9 +61,10 @@ namespace ZalmeRex.Tests
             app.Do("type contactNameET Alex Reed", "tap saveAndUseAddressBtn", "tap addAddressManuallyBtn", "type addressReferenceET Bakery", "type postCodeET M1 1AA",
                    "type addressLine1ET 5 Oldham Street", "type town_CityET Manchester", "type collection_Company_IndividualET Oldham Bakery", "type contactNameET Priya Shah",
                    "type phoneDialCodeET +44", "type telephoneNumberET 161-555-0123", "type recipientEmailAddressET priya@bakery.zr", "tap saveAndUseAddressBtn");
-            app.Do("select addressSelectViewPager 0", "type contactSearchET Manchester", "tap contactSearchIconImgTV");
+            Assert.Contains("contactNameTV TextView \"Priya Shah\"", app.Do("select addressSelectViewPager 0"));
+            app.Do("type contactSearchET Manchester", "tap contactSearchIconImgTV");
             Assert.Contains("contactNameTV TextView \"Alex Reed\"", app.Screen);
-            Assert.Contains("contactNameTV TextView \"Priya Shah\"", app.Screen);
+            Assert.Contains("Reed Books", app.Do("tap contactsRV 0", "type collection_Company_IndividualET Reed Books", "tap saveAndUseAddressBtn"));
         }
 
         [Fact]

@@ -263,9 +263,17 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
             }
             else
             {
-                var fragment = AddressAddFragment.NewInstance(recipient, _preDefinedCountries, null, _isFillForm, false);
+                var fragment = AddressAddFragment.NewInstance(recipient, _preDefinedCountries, OnContactSave, _isFillForm, false);
                 UtilityDroid.SetFragment(Activity.SupportFragmentManager, fragment, fragment.Class.Name, this.Class.Name, null, true, true);
             }
+        }
+
+        /// <summary>
+        /// A contact saved over this page: the list is searched again, so that it shows the contact as saved
+        /// </summary>
+        public void OnContactSave(RecipientDTO recipient)
+        {
+            SearchContacts();
         }
 
         #endregion

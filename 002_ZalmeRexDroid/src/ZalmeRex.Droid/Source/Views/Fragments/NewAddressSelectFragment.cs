@@ -92,7 +92,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
 
             _addAddressManuallyBtn.Click += delegate
             {
-                var fragment = AddressAddFragment.NewInstance(_selectedRecipient, _preDefinedCountries, _addressSelectAction != null ? OnNewAddressSelect : null, _isFillForm, false);
+                var fragment = AddressAddFragment.NewInstance(_selectedRecipient, _preDefinedCountries, OnNewAddressSelect, _isFillForm, false);
                 UtilityDroid.SetFragment(Activity.SupportFragmentManager, fragment, fragment.Class.Name, this.Class.Name, null, true, false);
             };
 
@@ -220,13 +220,18 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
             else
             {
                 RecipientDTO recipientDTO = _baseViewModel.CreateAddEditRecipientApiCallReq(0, "", false, address.Address1, "", "", address.City != null ? address.City : "", new CountryDTO { Code = _countryCode }, "", "", "", "", "", _postcodeET.Text, null);
-                var fragment = AddressAddFragment.NewInstance(recipientDTO, _preDefinedCountries, null, _isFillForm, false);
+                var fragment = AddressAddFragment.NewInstance(recipientDTO, _preDefinedCountries, OnNewAddressSelect, _isFillForm, false);
                 UtilityDroid.SetFragment(Activity.SupportFragmentManager, fragment, fragment.Class.Name, this.Class.Name, null, true, true);
             }
         }
 
         void OnNewAddressSelect(RecipientDTO recipient)
         {
+            if (_addressSelectAction == null)
+            {
+                ParentFragment.ChildFragmentManager.Fragments.OfType<ContactSelectFragment>().First().OnContactSave(recipient);
+                return;
+            }
             _addressSelectAction.Invoke(recipient.Id, recipient.Reference, recipient.Address1, recipient.Address2, recipient.Address3, recipient.Name, recipient.Company, recipient.PhoneDialCode, recipient.Phone, recipient.Email, recipient.State, recipient.State != null ? recipient.State.Name : "", recipient.State != null ? recipient.State.Code : "", recipient.Country, recipient.Country != null ? recipient.Country.Name : "", recipient.Country != null ? recipient.Country.Code : "", recipient.Residential, recipient.City, recipient.PostalCode);
             ((Activity)Activity).OnBackPressed();
         }
@@ -310,7 +315,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
             else
             {
                 RecipientDTO recipientDTO = _baseViewModel.CreateAddEditRecipientApiCallReq(0, "", false, response.Data.Address1, response.Data.Address2, response.Data.Address3, response.Data.CityName, new CountryDTO { Code = _countryCode, Name = response.Data.Country }, response.Data.ContactName, response.Data.Company, response.Data.Phone, response.Data.PhoneDialCode, response.Data.EMail, _postcodeET.Text, null);
-                var fragment = AddressAddFragment.NewInstance(recipientDTO, _preDefinedCountries, null, _isFillForm, false);
+                var fragment = AddressAddFragment.NewInstance(recipientDTO, _preDefinedCountries, OnNewAddressSelect, _isFillForm, false);
                 UtilityDroid.SetFragment(Activity.SupportFragmentManager, fragment, fragment.Class.Name, this.Class.Name, null, true, true);
             }
         }
