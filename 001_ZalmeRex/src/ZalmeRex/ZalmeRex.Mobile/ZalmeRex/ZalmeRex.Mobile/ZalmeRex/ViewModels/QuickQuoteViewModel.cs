@@ -374,7 +374,7 @@ namespace ZalmeRex.ViewModels
                     {
                         individualWeight = ApplicationUtility.ConvertToPound(individualWeight, detail.WeightUnit);
                     }
-                    else if (!weightUnit.Equals(WeightUnits.Kg.ToString()))
+                    else if (!IsUnitedStatesOfAmericaCultureSet() && !weightUnit.Equals(WeightUnits.Kg.ToString()))
                     {
                         individualWeight = ApplicationUtility.ConvertToKilogram(individualWeight, detail.WeightUnit);
                     }
@@ -384,7 +384,7 @@ namespace ZalmeRex.ViewModels
                         individualWidth = ApplicationUtility.ConvertToInch(individualWidth, detail.DimensionUnit);
                         individualHeight = ApplicationUtility.ConvertToInch(individualHeight, detail.DimensionUnit);
                     }
-                    else if (!dimension.Equals(DimensionUnits.Cm.ToString()))
+                    else if (!IsUnitedStatesOfAmericaCultureSet() && !dimension.Equals(DimensionUnits.Cm.ToString()))
                     {
                         individualLength = ApplicationUtility.ConvertToCentimeter(individualLength, detail.DimensionUnit);
                         individualWidth = ApplicationUtility.ConvertToCentimeter(individualWidth, detail.DimensionUnit);
@@ -526,7 +526,7 @@ namespace ZalmeRex.ViewModels
                     GetCultureCodeFromPreference().Equals("nl-NL") ||
                     GetCultureCodeFromPreference().Equals("en-US"))
                 {
-                    if (!quickQuoteInit.QuoteVM.CollectionCountryCode.Equals(GetCultureCodeFromPreference()) && quickQuoteInit.QuoteVM.DeliveryCountryCode.Equals(GetCultureCodeFromPreference()))
+                    if (!quickQuoteInit.QuoteVM.CollectionCountryCode.Equals(GetCountryCodeFromPreference()) && quickQuoteInit.QuoteVM.DeliveryCountryCode.Equals(GetCountryCodeFromPreference()))
                     {
                         quickQuoteInit.QuoteVM.ShipmentMode = (int)ShipmentMode.Export;
                         quickQuoteInit.QuoteVM.ShipmentType = "Import";
@@ -563,13 +563,13 @@ namespace ZalmeRex.ViewModels
                     quickQuoteInit.QuoteVM.ShipmentType = "Domestic";
                     return;
                 }
-                if (quickQuoteInit.QuoteVM.CollectionCountryCode.Equals(GetCultureCodeFromPreference()) && !quickQuoteInit.QuoteVM.DeliveryCountryCode.Equals(GetCultureCodeFromPreference()))
+                if (quickQuoteInit.QuoteVM.CollectionCountryCode.Equals(GetCountryCodeFromPreference()) && !quickQuoteInit.QuoteVM.DeliveryCountryCode.Equals(GetCountryCodeFromPreference()))
                 {
                     /*Export*/
                     quickQuoteInit.QuoteVM.ShipmentType = "Export";
                     return;
                 }
-                else if (!quickQuoteInit.QuoteVM.CollectionCountryCode.Equals(GetCultureCodeFromPreference()) && quickQuoteInit.QuoteVM.DeliveryCountryCode.Equals(GetCultureCodeFromPreference()))
+                else if (!quickQuoteInit.QuoteVM.CollectionCountryCode.Equals(GetCountryCodeFromPreference()) && quickQuoteInit.QuoteVM.DeliveryCountryCode.Equals(GetCountryCodeFromPreference()))
                 {
                     /*Import*/
                     quickQuoteInit.QuoteVM.ShipmentType = "Import";
@@ -608,14 +608,14 @@ namespace ZalmeRex.ViewModels
                     return;
                 }
                 /*Export - Domestic*/
-                if (quickQuoteInit.QuoteVM.CollectionCountryCode.Equals(GetCultureCodeFromPreference()) && !quickQuoteInit.QuoteVM.DeliveryCountryCode.Equals(GetCultureCodeFromPreference()))
+                if (quickQuoteInit.QuoteVM.CollectionCountryCode.Equals(GetCountryCodeFromPreference()) && !quickQuoteInit.QuoteVM.DeliveryCountryCode.Equals(GetCountryCodeFromPreference()))
                 {
                     quickQuoteInit.QuoteVM.ShipmentMode = (int)ShipmentMode.Domestic;
                     quickQuoteInit.QuoteVM.ShipmentType = "Export";
                     return;
                 }
                 /*Import - Export*/
-                else if (!quickQuoteInit.QuoteVM.CollectionCountryCode.Equals(GetCultureCodeFromPreference()) && quickQuoteInit.QuoteVM.DeliveryCountryCode.Equals(GetCultureCodeFromPreference()))
+                else if (!quickQuoteInit.QuoteVM.CollectionCountryCode.Equals(GetCountryCodeFromPreference()) && quickQuoteInit.QuoteVM.DeliveryCountryCode.Equals(GetCountryCodeFromPreference()))
                 {
                     quickQuoteInit.QuoteVM.ShipmentMode = (int)ShipmentMode.Export;
                     quickQuoteInit.QuoteVM.ShipmentType = "Import";
@@ -814,7 +814,7 @@ namespace ZalmeRex.ViewModels
                         packageDetail.Weight = ApplicationUtility.ConvertToPound(ApplicationUtility.ParserStringToDouble(packageDetail.Weight), packageDetail.WeightUnit).ToString();
                         packageDetail.WeightUnit = WeightUnits.Pound;
                     }
-                    else if (!packageDetail.WeightUnit.ToString().Equals(WeightUnits.Kg.ToString()))
+                    else if (!IsUnitedStatesOfAmericaCultureSet() && !packageDetail.WeightUnit.ToString().Equals(WeightUnits.Kg.ToString()))
                     {
                         packageDetail.Weight = ApplicationUtility.ConvertToKilogram(ApplicationUtility.ParserStringToDouble(packageDetail.Weight), packageDetail.WeightUnit).ToString();
                         packageDetail.WeightUnit = WeightUnits.Kg;
@@ -827,7 +827,7 @@ namespace ZalmeRex.ViewModels
                         packageDetail.Height = ApplicationUtility.ConvertToInch(ApplicationUtility.ParserStringToDouble(packageDetail.Height), packageDetail.DimensionUnit).ToString();
                         packageDetail.DimensionUnit = DimensionUnits.Inch;
                     }
-                    else if (!packageDetail.DimensionUnit.ToString().Equals(DimensionUnits.Cm.ToString()))
+                    else if (!IsUnitedStatesOfAmericaCultureSet() && !packageDetail.DimensionUnit.ToString().Equals(DimensionUnits.Cm.ToString()))
                     {
                         packageDetail.Length = ApplicationUtility.ConvertToCentimeter(ApplicationUtility.ParserStringToDouble(packageDetail.Length), packageDetail.DimensionUnit).ToString();
                         packageDetail.Width = ApplicationUtility.ConvertToCentimeter(ApplicationUtility.ParserStringToDouble(packageDetail.Width), packageDetail.DimensionUnit).ToString();
