@@ -770,6 +770,10 @@ namespace ZalmeRex.SharedUtilities
         public static string ReplaceFirstOccurrence(string source, string find, string replace)
         {
             int Place = source.IndexOf(find);
+            if (Place < 0)
+            {
+                return source;
+            }
             string result = source.Remove(Place, find.Length).Insert(Place, replace);
             return result;
         }
@@ -777,6 +781,10 @@ namespace ZalmeRex.SharedUtilities
         public static string ReplaceLastOccurrence(string source, string find, string replace)
         {
             int Place = source.LastIndexOf(find);
+            if (Place < 0)
+            {
+                return source;
+            }
             string result = source.Remove(Place, find.Length).Insert(Place, replace);
             return result;
         }
