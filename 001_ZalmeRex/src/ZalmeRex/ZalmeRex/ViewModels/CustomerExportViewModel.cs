@@ -888,41 +888,43 @@ namespace ZalmeRex.ViewModels
         {
             #region
 
+            var originalWeightUnit = shippingOrderModel.shippingOrder.PackageShipmentDetail.WeightUnit;
+            var originalDimensionUnit = shippingOrderModel.shippingOrder.PackageShipmentDetail.DimensionUnit;
             foreach (var packageDetail in shippingOrderModel.shippingOrder.PackageShipmentDetail.PackageDetail)
             {
                 if (IsUnitedStatesOfAmericaCultureSet())
                 {
-                    if (!shippingOrderModel.shippingOrder.PackageShipmentDetail.WeightUnit.ToString().Equals(GlobalTypes.WeightUnits.Pounds.ToString()))
+                    if (!originalWeightUnit.ToString().Equals(GlobalTypes.WeightUnits.Pounds.ToString()))
                     {
-                        packageDetail.Weight = ApplicationUtility.ConvertToPound(ApplicationUtility.ParserStringToDouble(packageDetail.Weight), shippingOrderModel.shippingOrder.PackageShipmentDetail.WeightUnit).ToString();
+                        packageDetail.Weight = ApplicationUtility.ConvertToPound(ApplicationUtility.ParserStringToDouble(packageDetail.Weight), originalWeightUnit).ToString();
                         shippingOrderModel.shippingOrder.PackageShipmentDetail.WeightUnit = GlobalTypes.WeightUnits.Pounds;
                     }
                 }
                 else
                 {
-                    if (!shippingOrderModel.shippingOrder.PackageShipmentDetail.WeightUnit.ToString().Equals(GlobalTypes.WeightUnits.Kilograms.ToString()))
+                    if (!originalWeightUnit.ToString().Equals(GlobalTypes.WeightUnits.Kilograms.ToString()))
                     {
-                        packageDetail.Weight = ApplicationUtility.ConvertToKilogram(ApplicationUtility.ParserStringToDouble(packageDetail.Weight), shippingOrderModel.shippingOrder.PackageShipmentDetail.WeightUnit).ToString();
+                        packageDetail.Weight = ApplicationUtility.ConvertToKilogram(ApplicationUtility.ParserStringToDouble(packageDetail.Weight), originalWeightUnit).ToString();
                         shippingOrderModel.shippingOrder.PackageShipmentDetail.WeightUnit = GlobalTypes.WeightUnits.Kilograms;
                     }
                 }
                 if (IsUnitedStatesOfAmericaCultureSet())
                 {
-                    if (!shippingOrderModel.shippingOrder.PackageShipmentDetail.DimensionUnit.ToString().Equals(GlobalTypes.DimensionUnits.Inches.ToString()))
+                    if (!originalDimensionUnit.ToString().Equals(GlobalTypes.DimensionUnits.Inches.ToString()))
                     {
-                        packageDetail.Length = ApplicationUtility.ConvertToInch(ApplicationUtility.ParserStringToDouble(packageDetail.Length), shippingOrderModel.shippingOrder.PackageShipmentDetail.DimensionUnit).ToString();
-                        packageDetail.Width = ApplicationUtility.ConvertToInch(ApplicationUtility.ParserStringToDouble(packageDetail.Width), shippingOrderModel.shippingOrder.PackageShipmentDetail.DimensionUnit).ToString();
-                        packageDetail.Height = ApplicationUtility.ConvertToInch(ApplicationUtility.ParserStringToDouble(packageDetail.Height), shippingOrderModel.shippingOrder.PackageShipmentDetail.DimensionUnit).ToString();
+                        packageDetail.Length = ApplicationUtility.ConvertToInch(ApplicationUtility.ParserStringToDouble(packageDetail.Length), originalDimensionUnit).ToString();
+                        packageDetail.Width = ApplicationUtility.ConvertToInch(ApplicationUtility.ParserStringToDouble(packageDetail.Width), originalDimensionUnit).ToString();
+                        packageDetail.Height = ApplicationUtility.ConvertToInch(ApplicationUtility.ParserStringToDouble(packageDetail.Height), originalDimensionUnit).ToString();
                         shippingOrderModel.shippingOrder.PackageShipmentDetail.DimensionUnit = GlobalTypes.DimensionUnits.Inches;
                     }
                 }
                 else
                 {
-                    if (!shippingOrderModel.shippingOrder.PackageShipmentDetail.DimensionUnit.ToString().Equals(GlobalTypes.DimensionUnits.Centimeters.ToString()))
+                    if (!originalDimensionUnit.ToString().Equals(GlobalTypes.DimensionUnits.Centimeters.ToString()))
                     {
-                        packageDetail.Length = ApplicationUtility.ConvertToCentimeter(ApplicationUtility.ParserStringToDouble(packageDetail.Length), shippingOrderModel.shippingOrder.PackageShipmentDetail.DimensionUnit).ToString();
-                        packageDetail.Width = ApplicationUtility.ConvertToCentimeter(ApplicationUtility.ParserStringToDouble(packageDetail.Width), shippingOrderModel.shippingOrder.PackageShipmentDetail.DimensionUnit).ToString();
-                        packageDetail.Height = ApplicationUtility.ConvertToCentimeter(ApplicationUtility.ParserStringToDouble(packageDetail.Height), shippingOrderModel.shippingOrder.PackageShipmentDetail.DimensionUnit).ToString();
+                        packageDetail.Length = ApplicationUtility.ConvertToCentimeter(ApplicationUtility.ParserStringToDouble(packageDetail.Length), originalDimensionUnit).ToString();
+                        packageDetail.Width = ApplicationUtility.ConvertToCentimeter(ApplicationUtility.ParserStringToDouble(packageDetail.Width), originalDimensionUnit).ToString();
+                        packageDetail.Height = ApplicationUtility.ConvertToCentimeter(ApplicationUtility.ParserStringToDouble(packageDetail.Height), originalDimensionUnit).ToString();
                         shippingOrderModel.shippingOrder.PackageShipmentDetail.DimensionUnit = GlobalTypes.DimensionUnits.Centimeters;
                     }
                 }
