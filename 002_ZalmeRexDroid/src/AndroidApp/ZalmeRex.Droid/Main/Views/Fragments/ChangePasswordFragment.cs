@@ -177,14 +177,14 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
                 return;
 
             ShownProgress(false);
-            if (response == null || ((int)response.Status == 1001 && response.IsSuccess && response.Data))
+            if (response != null && ((int)response.Status == 1001 && response.IsSuccess && response.Data))
             {
                 string message = !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRex.Resources.ZalmeRexStringResource.ApiCallChangePasswordSuccessMsg;
                 UtilityDroid.ShowAlertDialog(Activity, ZalmeRex.Resources.ZalmeRexStringResource.SuccessText, message);
             }
             else
             {
-                string message = !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRex.Resources.ZalmeRexStringResource.ApiCallChangePasswordErrorMsg;
+                string message = response != null && !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRex.Resources.ZalmeRexStringResource.ApiCallChangePasswordErrorMsg;
                 UtilityDroid.ShowAlertDialog(Activity, ZalmeRex.Resources.ZalmeRexStringResource.ErrorText, message);
             }
         }
