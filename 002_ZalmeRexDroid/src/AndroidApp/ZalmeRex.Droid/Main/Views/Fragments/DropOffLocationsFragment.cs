@@ -179,7 +179,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
         {
             try
             {
-                if (_dropOffDetails == null)
+                if (_dropOffDetails == null || _dropOffDetails.Count == 0)
                     return;
 
                 var builder = new LatLngBounds.Builder();
@@ -207,7 +207,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
                     builder.Include(marker.Position);
                 }
                 _map.SetOnMarkerClickListener(new DropOffLocationsMapOnMarkerClickListener(this));
-                var selectedDropOffDetail = !string.IsNullOrEmpty(_selectedDropOffID) ? _dropOffDetails.FirstOrDefault(c => c.ParcelShopNumber.Equals(_selectedDropOffID)) : _dropOffDetails != null && _dropOffDetails.Count > 0 ? _dropOffDetails[0] : null;
+                var selectedDropOffDetail = !string.IsNullOrEmpty(_selectedDropOffID) ? _dropOffDetails.FirstOrDefault(c => _selectedDropOffID.Equals(c.ParcelShopNumber)) : _dropOffDetails != null && _dropOffDetails.Count > 0 ? _dropOffDetails[0] : null;
                 _map.SetOnInfoWindowClickListener(new DropOffLocationsOnInfoWindowClickListener(Activity));
                 _map.SetOnMapLoadedCallback(new DropOffLocationsOnMapLoadedCallback(_map, builder));
             }
