@@ -270,13 +270,13 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
             }
 
             ShownProgress(false);
-            if (response != null
-                && (ResponseStatus)response.Status != ResponseStatus.Success)
+            if (response == null
+                || (ResponseStatus)response.Status != ResponseStatus.Success)
             {
 
 
                 SetContentShown(true);
-                SetEmptyText(!string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallGetInvoiceTicketInitDataErrorMsg);
+                SetEmptyText(response != null && !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallGetInvoiceTicketInitDataErrorMsg);
                 SetContentEmpty(true);
 
                 SetEmptyViewMargin(0, UtilityDroid.CalculateToolBarHeight(Activity.ApplicationContext), 0, 0);
