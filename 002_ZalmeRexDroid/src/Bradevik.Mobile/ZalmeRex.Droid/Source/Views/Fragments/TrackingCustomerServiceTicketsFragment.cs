@@ -227,10 +227,10 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
                 return;
             }
             ShownProgress(false);
-            if (response != null
-                && (ResponseStatus)response.Status != ResponseStatus.Success)
+            if (response == null
+                || (ResponseStatus)response.Status != ResponseStatus.Success)
             {
-                UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallGetTicketHistoryErrorMsg);
+                UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, response != null && !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallGetTicketHistoryErrorMsg);
             }
             else if (response != null
                 && response.Data == null || (response != null && response.Data != null && response.Data.Count == 0))
@@ -263,10 +263,10 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
                 return;
             }
             ShownProgress(false);
-            if (response != null
-                && (ResponseStatus)response.Status != ResponseStatus.Success)
+            if (response == null
+                || (ResponseStatus)response.Status != ResponseStatus.Success)
             {
-                UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallHideShowTicketErrorMsg);
+                UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, response != null && !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallHideShowTicketErrorMsg);
             }
             else if (response != null
                 && response.Data < 0)
@@ -278,7 +278,10 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
                 SetContentShown(true);
 
                 var foundItem = _trackingCustomerServiceTicketsRVAdapter.GetItems().Where(t => t.TicketId == response.Data).FirstOrDefault();
-                foundItem.IsHidden = !foundItem.IsHidden;
+                if (foundItem != null)
+                {
+                    foundItem.IsHidden = !foundItem.IsHidden;
+                }
                 SetTrackingCustomerServiceTicketsRVAdapter(_trackingCustomerServiceTicketsRVAdapter.GetItems());
             }
         }
