@@ -724,6 +724,10 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
 
 		private void SetAndManageStateData()
 		{
+			if (_selectedCountry == null)
+			{
+				return;
+			}
 			_stateLabelTV.Text = _baseViewModel.GetStateLabelNameAsPerCountry(_selectedCountry.Code);
 
 			if (_baseViewModel.ShouldShowState(_selectedCountry.Code))
@@ -880,11 +884,11 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
 				_addressLine3ET.Text = "";
 				_townOrCityET.Text = objSelectedSearchAddress.City != null ? objSelectedSearchAddress.City : "";
 
-				if (!string.IsNullOrWhiteSpace(objSelectedSearchAddress.StateCode) && _baseViewModel.ShouldShowState(_selectedCountry.Code))
+				if (!string.IsNullOrWhiteSpace(objSelectedSearchAddress.StateCode) && _baseViewModel.ShouldShowState(_selectedCountry.Code) && _states != null)
 				{
 					_selectedState = _states.FirstOrDefault(s => s.Code.Equals(objSelectedSearchAddress.StateCode));
 
-					var position = _states.FindIndex(item => item.Name.Equals(_selectedState.Name));
+					var position = _selectedState != null ? _states.FindIndex(item => item.Name.Equals(_selectedState.Name)) : -1;
 					if(position != -1 && position <= _states.Count)
 					{
 						_stateSpinner.SetSelection(position);
@@ -1142,15 +1146,18 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
 			var addressAdapter = new ArrayAdapter<string>(_context, Android.Resource.Layout.SimpleDropDownItem1Line, addressList);
 			_addressLine1ET.Threshold = 1;
 			_addressLine1ET.Adapter = addressAdapter;
-			_addressLine1ET.ItemClick += (sender, e) =>
+			_addressLine1ET.ItemClick -= OnAddressLine1ItemClick;
+			_addressLine1ET.ItemClick += OnAddressLine1ItemClick;
+		}
+
+		private void OnAddressLine1ItemClick(object sender, AdapterView.ItemClickEventArgs e)
+		{
+			var selectedAddress = _addressLine1ET.Text;
+			var selectedIndex = addressList.IndexOf(selectedAddress);
+			if (selectedIndex >= 0)
 			{
-				var selectedAddress = _addressLine1ET.Text;
-				var selectedIndex = addressList.IndexOf(selectedAddress);
-				if (selectedIndex >= 0)
-				{
-					Handle_SelectedSearchAddressAction(_lstAddressByPostCode[selectedIndex]);
-				}
-			};
+				Handle_SelectedSearchAddressAction(_lstAddressByPostCode[selectedIndex]);
+			}
 		}
 
 		private void ParseAddressDetailsByPostCodeResponse(ResponseDTO<ZalmeRex.Model.Common.Address.Address> response)
@@ -1177,7 +1184,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
 				{
 					_selectedState = _states.FirstOrDefault(s => s.Code.Equals(response.Data.States));
 
-					var position = _states.FindIndex(item => item.Name.Equals(_selectedState.Name));
+					var position = _selectedState != null ? _states.FindIndex(item => item.Name.Equals(_selectedState.Name)) : -1;
 					if(position != -1 && position <= _states.Count)
 					{
 						_stateSpinner.SetSelection(position);
