@@ -387,6 +387,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
         private void OnCountrySpinnerItemSelect(object sender, AdapterView.ItemSelectedEventArgs e)
         {
             _selectedCountry = _countries[e.Position];
+            _selectedState = null;
             SetAndManageStateData();
         }
 
