@@ -257,10 +257,10 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
             }
 
             ShownProgress(false);
-            if (response != null && response.Status != ResponseStatus.SUCCESS)
+            if (response == null || response.Status != ResponseStatus.SUCCESS)
             {
                 SetContentShown(true);
-                SetEmptyText((!string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallGetTicketNotificationsErrorMsg));
+                SetEmptyText((response != null && !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallGetTicketNotificationsErrorMsg));
                 SetContentEmpty(true);
             }
             else if (response != null && response.Data == null)
