@@ -31,6 +31,11 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
         {
             base.OnCreate(savedInstanceState);
             HasOptionsMenu = true;
+            if (Arguments != null)
+            {
+                _phoneDialCode = Arguments.GetString("phone_dial_code");
+                _phoneNumber = Arguments.GetString("phone_number");
+            }
         }
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
@@ -101,6 +106,10 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
             frag._phoneDialCode = phoneDialCode;
             frag._phoneNumber = phoneNumber;
             frag._saveBtnClick = saveBtnClick;
+            var args = new Bundle();
+            args.PutString("phone_dial_code", phoneDialCode);
+            args.PutString("phone_number", phoneNumber);
+            frag.Arguments = args;
             return frag;
         }
         void Initialization(View rootView)
@@ -120,7 +129,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
             {
                 if(!_phoneDialCodeET.Text.Trim().Equals(_phoneDialCode) || !_telephoneNumberET.Text.Trim().Equals(_phoneNumber))
                 {
-                    _saveBtnClick.Invoke(_phoneDialCodeET.Text, _telephoneNumberET.Text);
+                    _saveBtnClick?.Invoke(_phoneDialCodeET.Text, _telephoneNumberET.Text);
                 }
                 Activity.OnBackPressed();
             };
