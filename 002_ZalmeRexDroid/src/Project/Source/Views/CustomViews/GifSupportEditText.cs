@@ -88,7 +88,7 @@ namespace ZalmeRex.Droid.Source.Views.CustomViews
                  * Call inputContentInfo.requestPermission() to have access to the
                  * content before reading it.*/
 
-                if (Build.VERSION.SdkInt >= BuildVersionCodes.OMr1 && (int)(flags & InputConnectionCompat.InputContentGrantReadUriPermission) != 0)
+                if (Build.VERSION.SdkInt >= BuildVersionCodes.NMr1 && (int)(flags & InputConnectionCompat.InputContentGrantReadUriPermission) != 0)
                 {
                     try
                     {
