@@ -879,12 +879,12 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
                 return;
             }
             ManageChatMessageProgressVisibility(ViewStates.Gone);
-            if (response != null && response.Status != ApiStatusEnum.Success)
+            if (response == null || response.Status != ApiStatusEnum.Success)
             {
                 UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, ZalmeRexStringResource.ApiCallSendChatMessageErrorMsg);
                 return;
             }
-            if (response != null && response.Data == null)
+            if (response.Data == null || response.Data.Count == 0)
             {
                 UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, ZalmeRexStringResource.ApiCallSendChatMessageErrorMsg);
                 return;
