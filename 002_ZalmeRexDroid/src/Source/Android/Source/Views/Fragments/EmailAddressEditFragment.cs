@@ -125,9 +125,9 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
         {
             view.Click += (sender, e) =>
             {
-                if (!_emailAddressET.Text.Trim().Equals(_emailAddress.Trim()))
+                if (!_emailAddressET.Text.Trim().Equals((_emailAddress ?? string.Empty).Trim()))
                 {
-                    _saveBtnClick(_emailAddressET.Text);
+                    _saveBtnClick?.Invoke(_emailAddressET.Text);
                 }
 
                 Activity.OnBackPressed();
