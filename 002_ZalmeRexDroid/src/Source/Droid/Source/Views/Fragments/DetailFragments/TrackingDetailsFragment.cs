@@ -1497,9 +1497,9 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
 
             SetContentShown(true);
 
-            if (response != null && response.Status != ResponseStatus.Success)
+            if (response == null || response.Status != ResponseStatus.Success)
             {
-                UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallGetTrackingDetailErrorMsg);
+                UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, response != null && !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallGetTrackingDetailErrorMsg);
             }
             else if (response != null && response.Data == null)
             {
@@ -1668,6 +1668,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
             }
             else
             {
+                ShownProgress(false);
                 UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, ZalmeRexStringResource.ApiCallVoidShipmentErrorMsg);
             }
         }
