@@ -168,6 +168,10 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
 
         private async void BindShipmentReportApiCall()
         {
+            if (_exportedCustomerInvoice == null)
+            {
+                return;
+            }
             this.ShownProgress(true);
             ResponseDTO<BindShipmentReportResDTO> responseDTO = await Task.Run(async () =>
             {
@@ -198,8 +202,8 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
                     UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.AlertText, !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallBindShipmentReportNoDataMsg);
                     return;
                 }
+                SetInvoiceShipmentsInfoRVAdapter(response.Data.InvoiceTrackingDetails, false);
             }
-            SetInvoiceShipmentsInfoRVAdapter(response.Data.InvoiceTrackingDetails, false);
         }
     }
 }
