@@ -265,9 +265,9 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
             }
             ShownProgress(false);
 
-            if (response != null && response.Status != ResponseStatus.OK)
+            if (response == null || response.Status != ResponseStatus.OK)
             {
-                UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallGetProductListErrorMsg);
+                UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response?.Message) ? response.Message : ZalmeRexStringResource.ApiCallGetProductListErrorMsg);
                 return;
             }
 
@@ -297,9 +297,9 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
                 }
             }
 
-            if (response != null && response.Data == null)
+            if (response == null || response.Data == null)
             {
-                UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.AlertText, !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallDeleteProductNoDataMsg);
+                UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.AlertText, !string.IsNullOrEmpty(response?.Message) ? response.Message : ZalmeRexStringResource.ApiCallDeleteProductNoDataMsg);
                 return;
             }
 
