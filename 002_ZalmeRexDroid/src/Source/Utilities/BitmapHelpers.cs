@@ -81,7 +81,12 @@ namespace ZalmeRex.Droid.Source.Utilities
                 bitmap = DecodeBitmap(selectedImage, sampleSizes[i]);
                 i++;
             }
-            while (bitmap.Width < 400 && i < sampleSizes.Length);
+            while ((bitmap == null || bitmap.Width < 400) && i < sampleSizes.Length);
+
+            if (bitmap == null)
+            {
+                return null;
+            }
 
             int rotation = GetRotation(selectedImage, true);
             bitmap = Rotate(bitmap, rotation);
@@ -131,6 +136,10 @@ namespace ZalmeRex.Droid.Source.Utilities
             catch (Java.IO.FileNotFoundException ex)
             {
                 UtilityDroid.WriteLogD(nameof(DecodeBitmap), ex.Message);
+            }
+            if (fileDescriptor == null)
+            {
+                return null;
             }
             Bitmap actuallyUsableBitmap = BitmapFactory.DecodeFileDescriptor(
                       fileDescriptor.FileDescriptor, null, bmpOptions);
