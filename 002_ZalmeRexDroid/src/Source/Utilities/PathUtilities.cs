@@ -30,11 +30,15 @@ namespace ZalmeRex.Droid.Source.Utilities
                     String docId = DocumentsContract.GetDocumentId(uri);
                     String[] split = docId.Split(':');
 
-                    return Environment.ExternalStorageDirectory + "/" + split[1];
+                    if ("primary".Equals(split[0], StringComparison.OrdinalIgnoreCase))
+                    {
+                        return Environment.ExternalStorageDirectory + "/" + split[1];
+                    }
+                    return "/storage/" + split[0] + "/" + split[1];
                 }
                 else if (IsDownloadsDocument(uri))
                 {
-                    if ((int)Build.VERSION.SdkInt >= (int)BuildVersionCodes.O)  // in case of "Picture downloaded from Chrome"
+                    if ((int)Build.VERSION.SdkInt >= (int)BuildVersionCodes.O && DocumentsContract.GetDocumentId(uri)?.StartsWith("raw:") == true)  // in case of "Picture downloaded from Chrome"
                     {
                         Java.IO.File javaFile = new Java.IO.File(uri.Path);
                         string[] filePathArray = javaFile.Path.Split(":");
