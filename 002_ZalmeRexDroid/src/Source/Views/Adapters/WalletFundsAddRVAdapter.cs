@@ -40,6 +40,9 @@ namespace ZalmeRex.Droid.Source.Views.Adapters
             WalletFundsAddViewHolder walletFundsAddViewHolder = (WalletFundsAddViewHolder)holder;
 
             var layoutParams = (RelativeLayout.LayoutParams)walletFundsAddViewHolder.walletAmountToAddTV.LayoutParameters;
+            layoutParams.AddRule(LayoutRules.AlignParentLeft, 0);
+            layoutParams.AddRule(LayoutRules.CenterInParent, 0);
+            layoutParams.AddRule(LayoutRules.AlignParentRight, 0);
 
             if (position % 3 == 0)
             {
