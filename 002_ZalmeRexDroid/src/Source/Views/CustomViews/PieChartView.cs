@@ -94,10 +94,11 @@ namespace ZalmeRex.Droid.Source.Views.CustomViews
                 switch (motionEvent.Action)
                 {
                     case MotionEventActions.Up:
-                        bool isTouchInsideInnerCircle = (touchPointX > _innerCircelRectangle.Left + _strokeWidth) &&
-                                                        (touchPointX < _innerCircelRectangle.Right - _strokeWidth) &&
-                                                        (touchPointY > _innerCircelRectangle.Top + _strokeWidth) &&
-                                                        (touchPointY < _innerCircelRectangle.Bottom - _strokeWidth);
+                        float touchDeltaX = touchPointX - _parentRectangle.CenterX();
+                        float touchDeltaY = touchPointY - _parentRectangle.CenterY();
+                        double touchDistance = Math.Sqrt(touchDeltaX * touchDeltaX + touchDeltaY * touchDeltaY);
+                        bool isTouchInsideInnerCircle = (touchDistance < _innerCircelRectangle.Width() / 2) ||
+                                                        (touchDistance > _parentRectangle.Width() / 2);
 
                         if (!isTouchInsideInnerCircle)
                         {
