@@ -609,10 +609,10 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
 
             ShownProgress(false);
 
-            if (response != null && response.Status != ResponseStatus.Success)
+            if (response == null || response.Status != ResponseStatus.Success)
             {
                 SetContentShown(true);
-                SetEmptyText(!string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallGetAdditionalShipmentDetailErrorMsg);
+                SetEmptyText(response != null && !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallGetAdditionalShipmentDetailErrorMsg);
                 SetContentEmpty(true);
                 return;
             }
