@@ -249,7 +249,8 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
             }
             else
             {
-                CancellationToken cancellationToken = new CancellationToken();
+                _cancellationTokenSource = new CancellationTokenSource();
+                CancellationToken cancellationToken = _cancellationTokenSource.Token;
                 UserModel userModel = _loginViewModel.CreateForgotPasswordRequest(_usernameET.Text, _emailET.Text, _countries[_countrySpinner.SelectedItemPosition].Code);
                 ResponseDTO<string> response = await _loginViewModel.ForgotPasswordApiCall(userModel, cancellationToken);
                 ParseExceptUnitedKingdomForgotPasswordResponse(response);
@@ -262,6 +263,11 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
 
         private void ParseExceptUnitedKingdomForgotPasswordResponse(ResponseDTO<string> response)
         {
+            if (IsActivityNullOrFinishing())
+            {
+                return;
+            }
+
             ShownProgress(false);
 
             if (response == null || (response.Status != ResponseStatusType.SUCCESS || response.IsSuccess == false))
