@@ -172,7 +172,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
                 _isPaymentProcessResponseFetched = true;
                 _payPalPaymentCompletionAction(true, msg);
                 ClearWebView();
-                Activity.OnBackPressed();
+                Activity?.OnBackPressed();
             }
         }
 
