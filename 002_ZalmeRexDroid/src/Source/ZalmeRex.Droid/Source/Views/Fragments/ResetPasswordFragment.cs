@@ -52,6 +52,11 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
             fragment._doPasswordForcefullyUpdate = doPasswordForcefullyUpdate;
             fragment._selectedCountryCode = selectedCountryCode;
             fragment._strUserName = strUserName;
+            var args = new Bundle();
+            args.PutBoolean("doPasswordForcefullyUpdate", doPasswordForcefullyUpdate);
+            args.PutString("selectedCountryCode", selectedCountryCode);
+            args.PutString("strUserName", strUserName);
+            fragment.Arguments = args;
             return fragment;
         }
 
@@ -83,6 +88,12 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
         public override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
+            if (Arguments != null)
+            {
+                _doPasswordForcefullyUpdate = Arguments.GetBoolean("doPasswordForcefullyUpdate");
+                _selectedCountryCode = Arguments.GetString("selectedCountryCode");
+                _strUserName = Arguments.GetString("strUserName");
+            }
         }
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
@@ -149,6 +160,10 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
                 var result = await _loginViewModel.ResetPasswordApiCall(changePasswordDTO, _selectedCountryCode, cancellationToken);
                 return result;
             });
+            if (IsActivityNullOrFinishing())
+            {
+                return;
+            }
             ParseResetPasswordResponse(response);
         }
 
