@@ -244,9 +244,9 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
             }
             ShownProgress(false);
 
-            if (response != null && response.Status != ResponseStatus.Success)
+            if (response == null || response.Status != ResponseStatus.Success)
             {
-                UtilityDroid.ShowAlertDialog(Activity, ZalmeRex.Resources.ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRex.Resources.ZalmeRexStringResource.ApiCallGetQuoteReferenceListErrorMsg);
+                UtilityDroid.ShowAlertDialog(Activity, ZalmeRex.Resources.ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response?.Message) ? response.Message : ZalmeRex.Resources.ZalmeRexStringResource.ApiCallGetQuoteReferenceListErrorMsg);
             }
             else if (response != null && response.Data == null)
             {
@@ -277,9 +277,9 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
             }
             ShownProgress(false);
 
-            if (response != null && response.Status != ResponseStatus.Success)
+            if (response == null || response.Status != ResponseStatus.Success)
             {
-                UtilityDroid.ShowAlertDialog(Activity, ZalmeRex.Resources.ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRex.Resources.ZalmeRexStringResource.ApiCallGetSavedQuoteDetailErrorMsg);
+                UtilityDroid.ShowAlertDialog(Activity, ZalmeRex.Resources.ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response?.Message) ? response.Message : ZalmeRex.Resources.ZalmeRexStringResource.ApiCallGetSavedQuoteDetailErrorMsg);
             }
             else if (response != null && response.Data == null)
             {
@@ -300,9 +300,9 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
             }
             ShownProgress(false);
 
-            if (response != null && response.Status != ResponseStatus.Success)
+            if (response == null || response.Status != ResponseStatus.Success)
             {
-                UtilityDroid.ShowAlertDialog(Activity, ZalmeRex.Resources.ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRex.Resources.ZalmeRexStringResource.ApiCallBookNowErrorMsg);
+                UtilityDroid.ShowAlertDialog(Activity, ZalmeRex.Resources.ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response?.Message) ? response.Message : ZalmeRex.Resources.ZalmeRexStringResource.ApiCallBookNowErrorMsg);
                 return;
             }
             else if (response != null && response.Data == null)
