@@ -490,15 +490,17 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
         private async void GetBookingHistoryApiCall(int pageSize, int currentPage, string serachValue, int searchCriteria, DateTime fromdate, DateTime toDate, bool isWatchShipment)
         {
             ShownProgress(true);
+            CancellationTokenSource requestTokenSource = new CancellationTokenSource();
+            _cancellationTokenSource = requestTokenSource;
             ResponseDTO<BookingHistoryOutputModel> response = await Task.Run(async () =>
             {
                 BookingHistoryInputModel board = _trackingViewModel.CreateGetBookingHistoryApiCallRequest(pageSize, currentPage, serachValue, searchCriteria, fromdate, toDate, isWatchShipment);
-                _cancellationTokenSource = new CancellationTokenSource();
-                _cancellationTokenSource.CancelAfter(2 * 60 * 1000);
-                CancellationToken Token = _cancellationTokenSource.Token;
+                requestTokenSource.CancelAfter(2 * 60 * 1000);
+                CancellationToken Token = requestTokenSource.Token;
                 ResponseDTO<BookingHistoryOutputModel> apiResponse = await _trackingViewModel.GetBookingHistoryApiCall(board, Token);
                 return apiResponse;
             });
+            if (requestTokenSource != _cancellationTokenSource) { return; }
             ParseBookingHistoryResponse(response);
         } 
 
