@@ -34,6 +34,7 @@ namespace Android.Content
         public virtual void StartActivity(Intent intent) => AndroidDevice.StartActivity(this, intent, -1, null);
         public virtual void SendBroadcast(Intent intent) => AndroidDevice.SendBroadcast(this, intent);
         public virtual Intent RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter) { AndroidDevice.RegisterReceiver(this, receiver, filter); return null; }
+        public virtual Intent RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter, ReceiverFlags flags) => RegisterReceiver(receiver, filter);
         public virtual void UnregisterReceiver(BroadcastReceiver receiver) => AndroidDevice.UnregisterReceiver(receiver);
         public virtual Context CreateConfigurationContext(Configuration overrideConfiguration) => this;
         public virtual ComponentName StartService(Intent service) { AndroidDevice.Log("ActivityManager", "startService " + service); return null; }
@@ -60,6 +61,9 @@ namespace Android.Content
         public string ClassName { get; }
         public string PackageName { get; }
     }
+
+    [Flags]
+    public enum ReceiverFlags { Exported = 2, NotExported = 4 }
 
     [Flags]
     public enum ActivityFlags

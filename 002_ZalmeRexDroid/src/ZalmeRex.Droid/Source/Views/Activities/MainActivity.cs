@@ -103,7 +103,14 @@ namespace ZalmeRex.Droid.Source.Views.Activities
         {
             base.OnResume();
             _notificationBroadcastReceiver = new NotificationBroadcastReceiver(this);
-            RegisterReceiver(_notificationBroadcastReceiver, new IntentFilter("com.zalmerex.app"));
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.Tiramisu)
+            {
+                RegisterReceiver(_notificationBroadcastReceiver, new IntentFilter("com.zalmerex.app"), ReceiverFlags.NotExported);
+            }
+            else
+            {
+                RegisterReceiver(_notificationBroadcastReceiver, new IntentFilter("com.zalmerex.app"));
+            }
             ZalmeRexApp.Container.Get<IData>().RegisterAuthenticationFailedEvent(OnAuthenticationFailed);
         }
 
