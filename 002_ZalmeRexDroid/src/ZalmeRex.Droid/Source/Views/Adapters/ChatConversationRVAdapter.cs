@@ -81,6 +81,7 @@ namespace ZalmeRex.Droid.Source.Views.Adapters
                         holderItem.chatAttachmentRightImgView.Visibility = item.TicketNote.ChatType == ChatType.Image ? ViewStates.Visible : ViewStates.Gone;
                         holderItem.rightAttachmentIconTV.Visibility = item.TicketNote.ChatType == ChatType.File ? ViewStates.Visible : ViewStates.Gone;
                         holderItem.chatGiftRightImgView.Visibility = item.TicketNote.ChatType == ChatType.Gif ? ViewStates.Visible : ViewStates.Gone;
+                        holderItem.quoteContainerRight.Visibility = ViewStates.Gone;
 
                         // Show messages
                         if (item.TicketNote.ChatType == ChatType.Text)
@@ -128,6 +129,7 @@ namespace ZalmeRex.Droid.Source.Views.Adapters
                         holderItem.leftAttachmentIconTV.Visibility = item.TicketNote.ChatType == ChatType.File ? ViewStates.Visible : ViewStates.Gone;
 
                         holderItem.chatGiftLeftImgView.Visibility = item.TicketNote.ChatType == ChatType.Gif ? ViewStates.Visible : ViewStates.Gone;
+                        holderItem.quoteContainerLeft.Visibility = ViewStates.Gone;
 
                         // Show messages
                         if (item.TicketNote.ChatType == ChatType.Text)
@@ -276,6 +278,7 @@ namespace ZalmeRex.Droid.Source.Views.Adapters
 
             spannableLink.SetSpan(cspan, 0, message.Length, SpanTypes.ExclusiveExclusive);
             textview.TextFormatted = spannableLink;
+            textview.MovementMethod = LinkMovementMethod.Instance;
         }
 
         void SetImageFileAttachment(int position, string message, ImageView imageView)
