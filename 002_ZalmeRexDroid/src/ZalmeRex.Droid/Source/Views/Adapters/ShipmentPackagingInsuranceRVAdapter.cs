@@ -76,7 +76,8 @@ namespace ZalmeRex.Droid.Source.Views.Adapters
 
             if (!string.IsNullOrEmpty(_items[position].InsuranceItemMsgText))
             {
-                insuranceViewHolder.insuranceMsgTV.Visibility = ViewStates.Gone;
+                insuranceViewHolder.insuranceMsgTV.Visibility = ViewStates.Visible;
+                insuranceViewHolder.insuranceMsgTV.Text = _items[position].InsuranceItemMsgText;
             }
             else
             {
