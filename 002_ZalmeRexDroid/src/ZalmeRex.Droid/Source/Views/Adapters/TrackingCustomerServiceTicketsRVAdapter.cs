@@ -73,7 +73,7 @@ namespace ZalmeRex.Droid.Source.Views.Adapters
                 currentMessgae = currentMessgae.Substring(3, currentMessgae.Length - 7);
             }
 
-            currentMessgae = ReplaceDivClassesWithStyle(currentMessgae);
+            currentMessgae = ReplaceDivClassesWithStyle(currentMessgae ?? string.Empty);
 
             if ((int)Android.OS.Build.VERSION.SdkInt >= 24)
             {
