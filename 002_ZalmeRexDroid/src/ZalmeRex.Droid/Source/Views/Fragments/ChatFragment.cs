@@ -63,6 +63,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
 
         HubConnection _hubConnection;
         CancellationTokenSource _cancellationTokenSource;
+        bool _isDestroyed;
 
         TicketResponseModel _ticketResponseModel;
         string _selectedTicketType;
@@ -166,6 +167,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
         {
             if (_viewPager != null) { _viewPager.SaveFromParentEnabled = false; }
             if (_cancellationTokenSource != null) { _cancellationTokenSource.Cancel(); }
+            _isDestroyed = true;
             DisconnectWithSignalRServer();
             base.OnDestroy();
         }
@@ -310,6 +312,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
             ShownProgress(true);
             _hubConnection = await _chatViewModel.ConnectWithSignalRServer(OnChatMessageReceived);
 
+            if (_isDestroyed) { DisconnectWithSignalRServer(); return; }
             if (!ShouldContinueWithSetDataOfFragment(typeof(ChatFragment))) { return; }
 
             if (_hubConnection == null)
