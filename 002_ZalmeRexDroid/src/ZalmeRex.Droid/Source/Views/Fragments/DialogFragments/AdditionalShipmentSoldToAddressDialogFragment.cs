@@ -375,16 +375,19 @@ namespace ZalmeRex.Droid.Source.Views.Fragments.DialogFragments
                 return;
             }
 
-            ShowProgress(false);
-
             // An answer for a country that is no longer chosen is dropped
             if (_selectedCountry == null || !countryCode.Equals(_selectedCountry.Code))
             {
                 return;
             }
 
+            ShowProgress(false);
+
             if (response == null || response.Status != ResponseStatus.Success || response.Data == null)
             {
+                _states = null;
+                _selectedState = null;
+                _stateSpinner.Adapter = null;
                 UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, response != null && !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallGetStatesErrorMsg);
                 return;
             }
