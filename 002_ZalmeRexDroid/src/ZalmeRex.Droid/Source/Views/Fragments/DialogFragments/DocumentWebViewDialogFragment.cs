@@ -27,7 +27,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments.DialogFragments
             }
             else
             {
-                webView.LoadData(_urlOrHtml ?? "", "text/html", "utf-8");
+                webView.LoadDataWithBaseURL(null, _urlOrHtml ?? "", "text/html", "utf-8", null);
             }
             return view;
         }
