@@ -48,6 +48,9 @@ namespace ZalmeRex.Droid.Source.Views.Fragments.DialogFragments
         {
             var fragment = new PaymentOptionsDialogFragment();
             fragment._isInvoicePayment = isInvoicePayment;
+            var args = new Bundle();
+            args.PutBoolean("isInvoicePayment", isInvoicePayment);
+            fragment.Arguments = args;
             fragment._onSelectPaymentOption = onSelectPaymentOption;
             return fragment;
         }
@@ -76,6 +79,10 @@ namespace ZalmeRex.Droid.Source.Views.Fragments.DialogFragments
             _paymentOptionsRV.SetItemAnimator(new DefaultItemAnimator());
 
             _proceedBtn = rootView.FindViewById<Button>(Resource.Id.proceedBtn);
+            if (Arguments != null)
+            {
+                _isInvoicePayment = Arguments.GetBoolean("isInvoicePayment", _isInvoicePayment);
+            }
             _proceedBtn.Text = _isInvoicePayment ? Resources.GetString(Resource.String.label_pay) : Resources.GetString(Resource.String.label_top_up);
             _proceedBtn.Enabled = false;
             _cancelBtn = rootView.FindViewById<Button>(Resource.Id.cancelBtn);
