@@ -939,7 +939,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
             if ((response == null) || ((response != null) && ((response.Status != StatusTypeEnum.Success) || (response.Data == null))))
             {
                 ShownProgress(false);
-                string errMsg = !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallTopupSagePayErrorMsg;
+                string errMsg = (response != null) && !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallTopupSagePayErrorMsg;
                 UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, errMsg);
                 return;
             }
@@ -966,7 +966,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
 
             if ((response == null) || (response != null && ((response.Status != StatusTypeEnum.Success) || !response.Data.GetValueOrDefault())))
             {
-                string errMsg = !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallStripeFormErroMsg;
+                string errMsg = (response != null) && !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallStripeFormErroMsg;
                 UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, errMsg);
             }
             else
@@ -986,7 +986,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
 
             if ((response == null) || (response != null && ((response.Status != StatusTypeEnum.Success) || !response.Data.GetValueOrDefault())))
             {
-                string errMsg = !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallTopupPayPalErrorMsg;
+                string errMsg = (response != null) && !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallTopupPayPalErrorMsg;
                 UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, errMsg);
             }
             else
@@ -1010,7 +1010,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
 
             if ((response == null) || (response != null && ((response.Status != StatusTypeEnum.Success) || !response.Data.GetValueOrDefault())))
             {
-                string errMsg = !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallTopupSagePayErrorMsg;
+                string errMsg = (response != null) && !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallTopupSagePayErrorMsg;
                 UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, errMsg);
             }
             else
@@ -1029,7 +1029,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
                 return;
             }
 
-            if ((response == null) || ((response.Status == StatusTypeEnum.Success) && (response.IsSuccess)))
+            if ((response != null) && (response.Status == StatusTypeEnum.Success) && (response.IsSuccess))
             {
                 _invoiceLoadInitialDataResDTO = response.Data;
                 _fromFilterDate = (_invoiceLoadInitialDataResDTO != null) && (!string.IsNullOrEmpty(_invoiceLoadInitialDataResDTO.FromDate)) ? ApplicationUtility.GetDateTimeObjectFromDateTimeStr(_invoiceLoadInitialDataResDTO.FromDate, ApplicationUtility.GetDateFormatAccordingToCulture(_invoiceViewModel.GetCultureCodeFromPreference())) : _fromFilterDate;
