@@ -274,9 +274,9 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
 
             ShownProgress(false);
 
-            if (response != null && response.Status != ApiCallErrorCode.Success)
+            if (response == null || response.Status != ApiCallErrorCode.Success)
             {
-                UtilityDroid.ShowAlertDialog((Activity)Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallAddressSearchByPostCodeErrorMsg);
+                UtilityDroid.ShowAlertDialog((Activity)Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response?.Message) ? response.Message : ZalmeRexStringResource.ApiCallAddressSearchByPostCodeErrorMsg);
                 return;
             }
 
@@ -295,9 +295,9 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
 
             ShownProgress(false);
 
-            if (response != null && response.Status != ApiCallErrorCode.Success)
+            if (response == null || response.Status != ApiCallErrorCode.Success)
             {
-                UtilityDroid.ShowAlertDialog((Activity)Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallAddressDetailsByPostCodeErrorMsg);
+                UtilityDroid.ShowAlertDialog((Activity)Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response?.Message) ? response.Message : ZalmeRexStringResource.ApiCallAddressDetailsByPostCodeErrorMsg);
                 return;
             }
 
