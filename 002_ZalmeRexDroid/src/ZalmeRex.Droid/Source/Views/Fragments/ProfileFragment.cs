@@ -685,7 +685,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
             string preSignedProfilePicUrl = _preferenceDataResDTO != null && _preferenceDataResDTO.Preference != null && !string.IsNullOrEmpty(_preferenceDataResDTO.Preference.PreSignedProfilePicturePath) ? ZalmeRex.SharedUtilities.ApplicationUtility.GetProfilePicURLWithoutAWSToken(_preferenceDataResDTO.Preference.PreSignedProfilePicturePath) : "";
 
             //Download profile pic
-            if ((string.IsNullOrEmpty(preSignedProfilePicUrl) && !string.IsNullOrEmpty(_preferenceDataResDTO.Preference.PreSignedProfilePicturePath))
+            if ((string.IsNullOrEmpty(preSignedProfilePicUrl) && !string.IsNullOrEmpty(_preferenceDataResDTO?.Preference?.PreSignedProfilePicturePath))
                 || (!string.IsNullOrEmpty(preSignedProfilePicUrl) && !preSignedProfilePicUrl.Equals(_profileAndPreferenceViewModel.GetLoggedInUserProfilePicURLFromPreference())
                     && !string.IsNullOrEmpty(_preferenceDataResDTO.Preference.PreSignedProfilePicturePath))
                 )
