@@ -305,8 +305,8 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
                 }
 
                 #region Select state data
-                _selectedCollectionState = _collectionCustomerDetail != null && !string.IsNullOrEmpty(_collectionCustomerDetail.C_State) ? states.Find(s => s.Code.Equals(_collectionCustomerDetail.C_State)) : _selectedCollectionState;
-                _selectedDeliveryState = _deliveryCustomerDetail != null && !string.IsNullOrEmpty(_deliveryCustomerDetail.C_State) ? states.Find(s => s.Code.Equals(_deliveryCustomerDetail.C_State)) : _selectedDeliveryState;
+                _selectedCollectionState = _collectionCustomerDetail != null && !string.IsNullOrEmpty(_collectionCustomerDetail.C_State) ? states.Find(s => s.Code.Equals(_collectionCustomerDetail.C_State)) ?? _selectedCollectionState : _selectedCollectionState;
+                _selectedDeliveryState = _deliveryCustomerDetail != null && !string.IsNullOrEmpty(_deliveryCustomerDetail.C_State) ? states.Find(s => s.Code.Equals(_deliveryCustomerDetail.C_State)) ?? _selectedDeliveryState : _selectedDeliveryState;
                 #endregion
 
                 SetData(false);
