@@ -419,6 +419,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
             else
             {
                 _collectionOptionsRVAdapter.SetItems(collectionOptionItems);
+                _collectionOptionsRV.SetAdapter(_collectionOptionsRVAdapter);
                 _collectionOptionsRVAdapter.SelectedPosition = selectedPosition;
                 _collectionOptionsRVAdapter.NotifyDataSetChanged();
             }
