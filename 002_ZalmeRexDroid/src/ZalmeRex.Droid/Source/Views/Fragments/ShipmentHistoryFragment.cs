@@ -192,6 +192,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments {
                 ShownProgress(false);
                 SetContentShown(true);
                 SetEmptyText(!string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallGetTrackingPODErrorMsg);
+                SetContentEmpty(true);
                 SetEmptyViewMargin(0, UtilityDroid.CalculateToolBarHeight(Activity.ApplicationContext), 0, 0);
                 return;
             }
@@ -252,7 +253,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments {
                 return;
             }
             _trackingStatusOutputModel = response.Data;
-            System.Collections.Generic.IList<ZalmeRex.Model.Common.TrackStatusDetail.TrackStatusDetail.ActivityDetail> activityDetails = _trackingStatusOutputModel.TrackStatusDetail.TrackStatusDetail.ActivityDetails;
+            System.Collections.Generic.IList<ZalmeRex.Model.Common.TrackStatusDetail.TrackStatusDetail.ActivityDetail> activityDetails = _trackingStatusOutputModel.TrackStatusDetail != null && _trackingStatusOutputModel.TrackStatusDetail.TrackStatusDetail != null ? _trackingStatusOutputModel.TrackStatusDetail.TrackStatusDetail.ActivityDetails : null;
             if (activityDetails != null && activityDetails.Count > 0) {
                 _shipmentHistoryRV.Visibility = ViewStates.Visible;
                 _activitiesNotFoundTV.Visibility = ViewStates.Gone;
