@@ -792,6 +792,11 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
 
         void ParseDoShipmentApiCallResponse(ResponseDTO<DoShipmentOutputModel> response)
         {
+            if (!ShouldContinueWithSetDataOfFragment(typeof(ShipmentPrintInfoAndOptionsFragment)))
+            {
+                return;
+            }
+
             ShownProgress(false);
             if (response != null && response.Status != ResponseStatus.Status1001)
             {
