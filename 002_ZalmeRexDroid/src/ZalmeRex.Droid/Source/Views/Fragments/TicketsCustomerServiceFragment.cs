@@ -293,9 +293,9 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
         {
             if (!ShouldContinueWithSetDataOfFragment(GetType())) return;
             ShownProgress(false);
-            if (response != null && response.Status != ResponseStatus.Success)
+            if (response == null || response.Status != ResponseStatus.Success)
             {
-                UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallGetTicketHistoryErrorMsg);
+                UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response?.Message) ? response.Message : ZalmeRexStringResource.ApiCallGetTicketHistoryErrorMsg);
             }
             else if (response != null && response.Data == null || (response != null && response.Data != null && response.Data.Count == 0))
             {
