@@ -182,12 +182,14 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
             var termsClick = new CustomClickableSpan();
             termsClick.Click += v =>
             {
+                if (_countrySpinner.SelectedItemPosition < 0 || _countrySpinner.SelectedItemPosition >= _countries.Count) return;
                 GetWOTermsAndConditionTermsUrlApiCall(_countries[_countrySpinner.SelectedItemPosition].Code);
             };
 
             var privacyPolicyClick = new CustomClickableSpan();
             privacyPolicyClick.Click += v =>
             {
+                if (_countrySpinner.SelectedItemPosition < 0 || _countrySpinner.SelectedItemPosition >= _countries.Count) return;
                 GetWOPrivacyPolicyUrlApiCall(_countries[_countrySpinner.SelectedItemPosition].Code);
             };
 
@@ -352,10 +354,10 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
                 return;
             }
 
-            if (response != null && response.Status != ResponseStatus.Success)
+            if (response == null || response.Status != ResponseStatus.Success)
             {
                 ShownProgress(false);
-                UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallLoginErrorMsg);
+                UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response?.Message) ? response.Message : ZalmeRexStringResource.ApiCallLoginErrorMsg);
             }
             else if (response != null && response.Data is null)
             {
@@ -428,10 +430,10 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
 
             ShownProgress(false);
 
-            if (response != null && response.Status != ResponseStatus.Success)
+            if (response == null || response.Status != ResponseStatus.Success)
             {
                 ShownProgress(false);
-                UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallGetTermsUrlErrorMsg);
+                UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response?.Message) ? response.Message : ZalmeRexStringResource.ApiCallGetTermsUrlErrorMsg);
                 return;
             }
             else if (response != null && response.Data is null)
