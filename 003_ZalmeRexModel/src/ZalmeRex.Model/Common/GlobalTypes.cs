@@ -785,7 +785,7 @@ namespace ZalmeRex.Model.Common
             public const string PickupTown = "PickupTown";
             public const string PickupSuburb = "PickupSuburb";
             public const string PickupSpecialInstruction = "PickupSpecialInstruction";
-            public const string PickupRFCode = "PickupRFCode ";
+            public const string PickupRFCode = "PickupRFCode";
             public const string DeliveryRFCode = "DeliveryRFCode";
             public const string DeliveryCompany = "DeliveryCompany";
             public const string DeliveryName = "DeliveryName";
