@@ -854,7 +854,7 @@ namespace ZalmeRex.Model.Common.GlobalTypes
         public const string MessageRelease = "40";
         public const string MessageReceiver = "BE/VGL/TXT";
         public const string Combiterms = "025";
-        public const string DateFormat = "yyMMddhhmm";
+        public const string DateFormat = "yyMMddHHmm";
     }
     public struct DHLParcelEODFileRecordTypes
     {
