@@ -105,6 +105,7 @@ namespace ZalmeRex.Model.Common.QuoteDetail
 
     }
 
+    [System.Serializable]
     public class QuoteDetailNew
     {
         public static T DeepCopy<T>(T obj)
@@ -145,6 +146,7 @@ namespace ZalmeRex.Model.Common.QuoteDetail
         public List<QuoteChargeDetailNew> QuoteChareDeatils { get; set; }
     }
 
+    [System.Serializable]
     public class QuoteChargeDetailNew
     {
         public string ChargeCode { get; set; }
