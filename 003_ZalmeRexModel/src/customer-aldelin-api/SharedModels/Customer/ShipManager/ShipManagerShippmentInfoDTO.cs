@@ -20,7 +20,7 @@ namespace ZalmeRex.Model.Customer.ShipManager
             PackageList = new List<ShipManagerPackageDetail>();
             PackageList.Add(new ShipManagerPackageDetail());
             Type = ShipManagerSourceType.Normal;
-            ShipmentCurrency = (CurrencyTypes)Enum.Parse(typeof(CurrencyTypes), GlobalSettings.RegionDetail != null ? GlobalSettings.RegionDetail.ISOCurrencySymbol : "");
+            ShipmentCurrency = GlobalSettings.RegionDetail != null ? (CurrencyTypes)Enum.Parse(typeof(CurrencyTypes), GlobalSettings.RegionDetail.ISOCurrencySymbol) : default(CurrencyTypes);
             ShipmentPackageType = 1;
         }
 
