@@ -4,6 +4,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Android.App;
 using Android.Content;
+using Android.Content.PM;
 using Android.OS;
 using Android.Support.V7.App;
 using Android.Views;
@@ -29,7 +30,7 @@ namespace ZalmeRex.Droid.Source.Views.Activities
     /// <summary>
     /// The app's only activity: a toolbar, the screens in mainFrameLayout and a bottom bar of tabs
     /// </summary>
-    [Activity(Label = "ZalmeRex", MainLauncher = true)]
+    [Activity(Label = "ZalmeRex", MainLauncher = true, ConfigurationChanges = ConfigChanges.Orientation | ConfigChanges.ScreenSize)]
     public class MainActivity : AppCompatActivity
     {
         #region Fields
