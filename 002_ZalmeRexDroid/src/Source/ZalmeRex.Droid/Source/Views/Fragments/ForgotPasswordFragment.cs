@@ -183,7 +183,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
 
         private bool ValidateForgotPasswordInputs()
         {
-            var error = _loginViewModel.ValidateForgotPasswordInputs(_usernameET.Text, _emailET.Text, _countries[_countrySpinner.SelectedItemPosition].Code);
+            var error = _loginViewModel.ValidateForgotPasswordInputs(_usernameET.Text, _emailET.Text, _countries != null && _countrySpinner.SelectedItemPosition > -1 && _countrySpinner.SelectedItemPosition < _countries.Count ? _countries[_countrySpinner.SelectedItemPosition].Code : null);
 
             if (!string.IsNullOrEmpty(error))
             {
