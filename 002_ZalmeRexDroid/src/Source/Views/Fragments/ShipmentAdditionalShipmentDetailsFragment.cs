@@ -640,9 +640,9 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
 
             ShownProgress(false);
 
-            if (response != null && response.Status != ResponseStatus.Success)
+            if (response == null || response.Status != ResponseStatus.Success)
             {
-                UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallNextFromAddlShipmentDetailErrorMsg);
+                UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response?.Message) ? response.Message : ZalmeRexStringResource.ApiCallNextFromAddlShipmentDetailErrorMsg);
                 return;
             }
 
@@ -667,9 +667,9 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
 
             ShownProgress(false);
 
-            if (response != null && ((response.Status != ResponseStatus.Success) || !response.IsSuccess || (response.Data != null && response.Data.IsError)))
+            if (response == null || ((response.Status != ResponseStatus.Success) || !response.IsSuccess || (response.Data != null && response.Data.IsError)))
             {
-                var message = response != null && !string.IsNullOrEmpty(response.Message) ? response.Message : response.Data != null && !string.IsNullOrEmpty(response.Data.ErrorMsg) ? response.Data.ErrorMsg : ZalmeRexStringResource.ApiCallNextFromAddlShipmentDetailErrorMsg;
+                var message = response != null && !string.IsNullOrEmpty(response.Message) ? response.Message : response?.Data != null && !string.IsNullOrEmpty(response.Data.ErrorMsg) ? response.Data.ErrorMsg : ZalmeRexStringResource.ApiCallNextFromAddlShipmentDetailErrorMsg;
                 UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, message);
                 return;
             }

@@ -530,9 +530,9 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
             }
 
             ShownProgress(false);
-            if (response != null && response.Status != APIStatus.Success)
+            if (response == null || response.Status != APIStatus.Success)
             {
-                UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallGetCountriesErrorMsg);
+                UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response?.Message) ? response.Message : ZalmeRexStringResource.ApiCallGetCountriesErrorMsg);
                 return;
             }
 
@@ -564,9 +564,9 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
             }
 
             ShownProgress(false);
-            if (response != null && response.Status != APIStatus.Success)
+            if (response == null || response.Status != APIStatus.Success)
             {
-                UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response.Message) ? response.Message : "Error while get states");
+                UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response?.Message) ? response.Message : "Error while get states");
                 return;
             }
 

@@ -297,9 +297,9 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
             }
 
             ShownProgress(false);
-            if (response != null && response.Status != ResponseStatus.SUCCESS)
+            if (response == null || response.Status != ResponseStatus.SUCCESS)
             {
-                Utilities.UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, (!string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallSaveTicketNotificationStatusErrorMsg));
+                Utilities.UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, (!string.IsNullOrEmpty(response?.Message) ? response.Message : ZalmeRexStringResource.ApiCallSaveTicketNotificationStatusErrorMsg));
                 _chatViewModel.ResetTicketNotificationStatus(ref ticketNotification, previousNotificationStatuses);
             }
             else if (response != null && response.Data == false)

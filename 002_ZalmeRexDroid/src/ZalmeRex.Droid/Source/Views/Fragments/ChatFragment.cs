@@ -450,10 +450,10 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
 
             ShownProgress(false);
 
-            if (response != null && response.Status != ResponseStatus.Success)
+            if (response == null || response.Status != ResponseStatus.Success)
             {
                 ShownProgress(false); SetContentShown(true);
-                SetEmptyText(!string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallGetTicketDetailErrorMsg);
+                SetEmptyText(!string.IsNullOrEmpty(response?.Message) ? response.Message : ZalmeRexStringResource.ApiCallGetTicketDetailErrorMsg);
                 SetContentEmpty(true);
 
                 return;
@@ -493,10 +493,10 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
         {
             if (IsActivityNullOrFinishing()) { return; }
 
-            if (response != null && response.Status != ResponseStatus.Success)
+            if (response == null || response.Status != ResponseStatus.Success)
             {
                 ShownProgress(false); SetContentShown(true);
-                SetEmptyText(!string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallGetTicketDetailErrorMsg);
+                SetEmptyText(!string.IsNullOrEmpty(response?.Message) ? response.Message : ZalmeRexStringResource.ApiCallGetTicketDetailErrorMsg);
                 SetContentEmpty(true);
 
                 return;
@@ -528,9 +528,9 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
             if (IsActivityNullOrFinishing()) { return; }
             ShownProgress(false);
 
-            if (response != null && response.Status != ResponseStatus.Success)
+            if (response == null || response.Status != ResponseStatus.Success)
             {
-                UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallHideShowTicketErrorMsg);
+                UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response?.Message) ? response.Message : ZalmeRexStringResource.ApiCallHideShowTicketErrorMsg);
                 return;
             }
             if (response != null && response.Data < 0)

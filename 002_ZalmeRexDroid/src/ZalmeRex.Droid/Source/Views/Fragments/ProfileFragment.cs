@@ -665,10 +665,10 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
             if (!ShouldContinueWithSetDataOfFragment(typeof(ProfileFragment)))
                 return;
 
-            if (response != null && response.Status != ResponseStatus.Success)
+            if (response == null || response.Status != ResponseStatus.Success)
             {
                 ShownProgress(false);
-                UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallGetPreferenceDataErrorMsg);
+                UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response?.Message) ? response.Message : ZalmeRexStringResource.ApiCallGetPreferenceDataErrorMsg);
                 return;
             }
 
@@ -704,9 +704,9 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
                 return;
 
             ShownProgress(false);
-            if (response != null && response.Status != ResponseStatus.Success)
+            if (response == null || response.Status != ResponseStatus.Success)
             {                
-                UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallUpdatePreferenceErrorMsg);
+                UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response?.Message) ? response.Message : ZalmeRexStringResource.ApiCallUpdatePreferenceErrorMsg);
                 return;
             }
 
@@ -724,10 +724,10 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
             if (!ShouldContinueWithSetDataOfFragment(typeof(ProfileFragment)))
                 return;
 
-            if (response != null && response.Status != ResponseStatus.Success)
+            if (response == null || response.Status != ResponseStatus.Success)
             {
                 ShownProgress(false);
-                UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallUploadProfilePicErrorMsg);
+                UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response?.Message) ? response.Message : ZalmeRexStringResource.ApiCallUploadProfilePicErrorMsg);
                 return;
             }
 

@@ -187,11 +187,11 @@ namespace ZalmeRex.Droid.Source.Views.Fragments {
                 return;
             }
             // API Failure check
-            if (response != null && (int)response.Status != 1001) {
+            if (response == null || (int)response.Status != 1001) {
                 ShownProgress(false);
                 ShownProgress(false);
                 SetContentShown(true);
-                SetEmptyText(!string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallGetTrackingPODErrorMsg);
+                SetEmptyText(!string.IsNullOrEmpty(response?.Message) ? response.Message : ZalmeRexStringResource.ApiCallGetTrackingPODErrorMsg);
                 SetContentEmpty(true);
                 SetEmptyViewMargin(0, UtilityDroid.CalculateToolBarHeight(Activity.ApplicationContext), 0, 0);
                 return;
@@ -213,10 +213,10 @@ namespace ZalmeRex.Droid.Source.Views.Fragments {
                 return;
             }
             // API Failure check
-            if (response != null && (int)response.Status != 1001) {
+            if (response == null || (int)response.Status != 1001) {
                 ShownProgress(false);
                 SetContentShown(true);
-                SetEmptyText(!string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallIsTrackingExistErrorMsg);
+                SetEmptyText(!string.IsNullOrEmpty(response?.Message) ? response.Message : ZalmeRexStringResource.ApiCallIsTrackingExistErrorMsg);
                 SetContentEmpty(true);
                 SetEmptyViewMargin(0, UtilityDroid.CalculateToolBarHeight(Activity.ApplicationContext), 0, 0);
                 return;
@@ -238,9 +238,9 @@ namespace ZalmeRex.Droid.Source.Views.Fragments {
             }
             ShownProgress(false);
             // API Failure check
-            if (response != null && (int)response.Status != 1001) {
+            if (response == null || (int)response.Status != 1001) {
                 SetContentShown(true);
-                SetEmptyText(!string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallGetTrackingStatusErrorMsg);
+                SetEmptyText(!string.IsNullOrEmpty(response?.Message) ? response.Message : ZalmeRexStringResource.ApiCallGetTrackingStatusErrorMsg);
                 SetContentEmpty(true);
                 SetEmptyViewMargin(0, UtilityDroid.CalculateToolBarHeight(Activity.ApplicationContext), 0, 0);
                 return;

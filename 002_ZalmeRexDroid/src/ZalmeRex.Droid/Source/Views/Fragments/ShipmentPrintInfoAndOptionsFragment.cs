@@ -643,9 +643,9 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
             }
 
             ShownProgress(false);
-            if (response != null && response.Status != ResponseStatus.Status1001)
+            if (response == null || response.Status != ResponseStatus.Status1001)
             {
-                UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallUpdateWatchStatusErrorMsg);
+                UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response?.Message) ? response.Message : ZalmeRexStringResource.ApiCallUpdateWatchStatusErrorMsg);
                 _addToWatchListTB.Checked = !shouldAddToWatchList;
             }
             else if (response != null && response.Data == null)
@@ -674,9 +674,9 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
             }
 
             ShownProgress(false);
-            if (response != null && response.Status != ResponseStatus.Status1001)
+            if (response == null || response.Status != ResponseStatus.Status1001)
             {
-                UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallViewLabelErrorMsg);
+                UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response?.Message) ? response.Message : ZalmeRexStringResource.ApiCallViewLabelErrorMsg);
             }
             else if (response != null && response.Data == null)
             {
@@ -696,9 +696,9 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
             }
 
             ShownProgress(false);
-            if (response != null && response.Status != ResponseStatus.Status1001)
+            if (response == null || response.Status != ResponseStatus.Status1001)
             {
-                UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallViewLabelErrorMsg);
+                UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response?.Message) ? response.Message : ZalmeRexStringResource.ApiCallViewLabelErrorMsg);
             }
             else if (response != null && response.Data == null)
             {
@@ -731,7 +731,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
             }
 
             ShownProgress(false);
-            if (response != null && response.Status != ResponseStatus.Status1001)
+            if (response == null || response.Status != ResponseStatus.Status1001)
             {
                 UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, ZalmeRexStringResource.ApiCallDownloadFileErrorMsg);
             }
@@ -754,9 +754,9 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
             }
 
             ShownProgress(false);
-            if (response != null && response.Status != ResponseStatus.Status1001)
+            if (response == null || response.Status != ResponseStatus.Status1001)
             {
-                UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallGenerateReceiptErrorMsg);
+                UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response?.Message) ? response.Message : ZalmeRexStringResource.ApiCallGenerateReceiptErrorMsg);
             }
             else if (response != null && response.Data == null)
             {
@@ -776,9 +776,9 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
             }
 
             ShownProgress(false);
-            if (response != null && response.Status != ResponseStatus.Status1001)
+            if (response == null || response.Status != ResponseStatus.Status1001)
             {
-                UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallEODManifestErrorMsg);
+                UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response?.Message) ? response.Message : ZalmeRexStringResource.ApiCallEODManifestErrorMsg);
             }
             else if (response != null && response.Data == null)
             {
@@ -798,9 +798,9 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
             }
 
             ShownProgress(false);
-            if (response != null && response.Status != ResponseStatus.Status1001)
+            if (response == null || response.Status != ResponseStatus.Status1001)
             {
-                UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallEODManifestErrorMsg);
+                UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response?.Message) ? response.Message : ZalmeRexStringResource.ApiCallEODManifestErrorMsg);
             }
             else if (response != null && response.Data == null)
             {
@@ -821,9 +821,9 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
             }
 
             ShownProgress(false);
-            if (response != null && response.Status != ResponseStatus.Status1001)
+            if (response == null || response.Status != ResponseStatus.Status1001)
             {
-                UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallCommercialInvoiceErrorMsg);
+                UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response?.Message) ? response.Message : ZalmeRexStringResource.ApiCallCommercialInvoiceErrorMsg);
             }
             else if (response != null && response.Data == null)
             {
@@ -843,9 +843,9 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
             }
 
             ShownProgress(false);
-            if (response != null && response.Status != ResponseStatus.Status1001)
+            if (response == null || response.Status != ResponseStatus.Status1001)
             {
-                UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallGetExtendedDescriptionErrorMsg);
+                UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response?.Message) ? response.Message : ZalmeRexStringResource.ApiCallGetExtendedDescriptionErrorMsg);
             }
             else if (response != null && !response.Data)
             {
@@ -866,9 +866,9 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
             }
 
             ShownProgress(false);
-            if (response != null && response.Status != ResponseStatus.Status1001)
+            if (response == null || response.Status != ResponseStatus.Status1001)
             {
-                UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallPrintIndemnityBondErrorMsg);
+                UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response?.Message) ? response.Message : ZalmeRexStringResource.ApiCallPrintIndemnityBondErrorMsg);
             }
             else if (response != null && !response.Data)
             {

@@ -814,9 +814,9 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
             }
 
             ShownProgress(false);
-            if ((response != null) && (response.Status != StatusTypeEnum.Success))
+            if ((response == null) || (response.Status != StatusTypeEnum.Success))
             {
-                UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallBindInvoiceReportErrorMsg);
+                UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response?.Message) ? response.Message : ZalmeRexStringResource.ApiCallBindInvoiceReportErrorMsg);
                 return;
             }
 
@@ -833,10 +833,10 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
                 return;
             }
 
-            if ((response != null) && (response.Status != StatusTypeEnum.Success))
+            if ((response == null) || (response.Status != StatusTypeEnum.Success))
             {
                 ShownProgress(false);
-                UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallDownloadInvoiceReportErrorMsg);
+                UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response?.Message) ? response.Message : ZalmeRexStringResource.ApiCallDownloadInvoiceReportErrorMsg);
                 return;
             }
             else if ((response != null && response.Data == null) || (response != null && response.Data != null && response.Data.Count() == 0))
@@ -872,7 +872,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
 
             ShownProgress(false);
 
-            if ((response != null) && (response.Status != StatusTypeEnum.Success))
+            if ((response == null) || (response.Status != StatusTypeEnum.Success))
             {
                 UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, ZalmeRexStringResource.ApiCallDownloadFileErrorMsg);
                 return;

@@ -1021,10 +1021,10 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
 			}
 			ShownProgress(false);
 
-			if (response != null && response.Status != ResponseStatus.Success)
+			if (response == null || response.Status != ResponseStatus.Success)
 			{
 				UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText,
-				                             !string.IsNullOrEmpty(response.Message) ? response.Message : "Error while get states");
+				                             !string.IsNullOrEmpty(response?.Message) ? response.Message : "Error while get states");
 				return;
 
 			}
@@ -1048,10 +1048,10 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
 			}
 			ShownProgress(false);
 
-			if (response != null && response.Status != ResponseStatus.Success)
+			if (response == null || response.Status != ResponseStatus.Success)
 			{
 				UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText,
-				                             !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallGetCountriesErrorMsg);
+				                             !string.IsNullOrEmpty(response?.Message) ? response.Message : ZalmeRexStringResource.ApiCallGetCountriesErrorMsg);
 				return;
 
 			}
@@ -1085,10 +1085,10 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
 			}
 			ShownProgress(false);
 
-			if (response != null && response.Status != ResponseStatus.Success)
+			if (response == null || response.Status != ResponseStatus.Success)
 			{
 				UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText,
-				                             !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallAddEditRecipientErrorMsg);
+				                             !string.IsNullOrEmpty(response?.Message) ? response.Message : ZalmeRexStringResource.ApiCallAddEditRecipientErrorMsg);
 				return;
 
 			}

@@ -1520,9 +1520,9 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
 
             ShownProgress(false);
 
-            if (response != null && response.Status != ResponseStatus.Success)
+            if (response == null || response.Status != ResponseStatus.Success)
             {
-                UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallUpdateWatchStatusErrorMsg);
+                UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response?.Message) ? response.Message : ZalmeRexStringResource.ApiCallUpdateWatchStatusErrorMsg);
                 _addToWatchListTB.Checked = !shouldAddToWatchList;
                 return;
             }
@@ -1555,9 +1555,9 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
 
             ShownProgress(false);
 
-            if (response != null && response.Status != ResponseStatus.Success)
+            if (response == null || response.Status != ResponseStatus.Success)
             {
-                UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallRebookShipmentErrorMsg);
+                UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response?.Message) ? response.Message : ZalmeRexStringResource.ApiCallRebookShipmentErrorMsg);
                 return;
             }
             else if (response != null && response.Data == null)
@@ -1579,9 +1579,9 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
 
             ShownProgress(false);
 
-            if (response != null && response.Status != ResponseStatus.Success)
+            if (response == null || response.Status != ResponseStatus.Success)
             {
-                UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallReturnShipmentErrorMsg);
+                UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response?.Message) ? response.Message : ZalmeRexStringResource.ApiCallReturnShipmentErrorMsg);
                 return;
             }
             else if (response != null && response.Data == null)
@@ -1680,9 +1680,9 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
 
             ShownProgress(false);
 
-            if (response != null && response.Status != ResponseStatus.Success)
+            if (response == null || response.Status != ResponseStatus.Success)
             {
-                UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallViewLabelErrorMsg);
+                UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response?.Message) ? response.Message : ZalmeRexStringResource.ApiCallViewLabelErrorMsg);
                 return;
             }
             else if (response != null && response.Data == null)
@@ -1701,9 +1701,9 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
 
             ShownProgress(false);
 
-            if (response != null && response.Status != ResponseStatus.Success)
+            if (response == null || response.Status != ResponseStatus.Success)
             {
-                UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallCommercialInvoiceErrorMsg);
+                UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response?.Message) ? response.Message : ZalmeRexStringResource.ApiCallCommercialInvoiceErrorMsg);
                 return;
             }
             else if (response != null && response.Data == null)
@@ -1722,9 +1722,9 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
 
             ShownProgress(false);
 
-            if (response != null && response.Status != ResponseStatus.Success)
+            if (response == null || response.Status != ResponseStatus.Success)
             {
-                UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallGenerateReceiptErrorMsg);
+                UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response?.Message) ? response.Message : ZalmeRexStringResource.ApiCallGenerateReceiptErrorMsg);
                 return;
             }
             else if (response != null && response.Data == null)
@@ -1743,9 +1743,9 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
 
             ShownProgress(false);
 
-            if (response != null && response.Status != ResponseStatus.Success)
+            if (response == null || response.Status != ResponseStatus.Success)
             {
-                UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallEODManifestErrorMsg);
+                UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response?.Message) ? response.Message : ZalmeRexStringResource.ApiCallEODManifestErrorMsg);
                 return;
             }
             else if (response != null && response.Data == null)
@@ -1764,9 +1764,9 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
 
             ShownProgress(false);
 
-            if (response != null && response.Status != ResponseStatus.Success)
+            if (response == null || response.Status != ResponseStatus.Success)
             {
-                UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallGetExtendedDescriptionErrorMsg);
+                UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response?.Message) ? response.Message : ZalmeRexStringResource.ApiCallGetExtendedDescriptionErrorMsg);
                 return;
             }
             else if (response != null && !response.Data)
@@ -1786,9 +1786,9 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
 
             ShownProgress(false);
 
-            if (response != null && response.Status != ResponseStatus.Success)
+            if (response == null || response.Status != ResponseStatus.Success)
             {
-                UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallPrintIndemnityBondErrorMsg);
+                UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response?.Message) ? response.Message : ZalmeRexStringResource.ApiCallPrintIndemnityBondErrorMsg);
                 return;
             }
             else if (response != null && !response.Data)
@@ -1808,7 +1808,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
 
             ShownProgress(false);
 
-            if (response != null && response.Status != ResponseStatus.Success)
+            if (response == null || response.Status != ResponseStatus.Success)
             {
                 UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, ZalmeRexStringResource.ApiCallDownloadFileErrorMsg);
                 return;
