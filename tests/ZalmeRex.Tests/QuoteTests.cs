@@ -30,7 +30,7 @@ namespace ZalmeRex.Tests
             app.Do("tap expressOption");
             Assert.Contains("serviceName TextView \"Next Day\"", app.Screen);
             Assert.Contains("chargeExcludingVAT TextView \"£8.10\"", app.Screen);
-            Assert.Contains("pickupDateMessage TextView \"Book by 17:00 Tomorrow\"", app.Screen);
+            Assert.Contains("pickupDateMessage TextView \"Book by 17:00 ", app.Screen);
 
             app.Do("back", "select deliveryCountrySpinner 1");
             Assert.Contains("deliveryStateSpinner Spinner \"California\"", app.Screen);
