@@ -89,6 +89,8 @@ namespace ZalmeRex.Tests
             Assert.Contains("carrierLogoIV ImageView src=@drawable/icon_dhl_logo", screen);
             Assert.Contains("percentageValueTV TextView \"25%\"", screen);
             Assert.Contains("carrier_type_name_tv TextView \"Express Worldwide \"", screen);
+            // The hole inside the ring is no slice
+            Assert.Contains("carrier_type_name_tv TextView \"Express Worldwide \"", app.Do("tap dashboardPieChartView 250 45"));
             Assert.Contains("carrier_type_name_tv TextView \"International Priority \"", app.Do("tap dashboardPieChartView 250 30"));
         }
 
