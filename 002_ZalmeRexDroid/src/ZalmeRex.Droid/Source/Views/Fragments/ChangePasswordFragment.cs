@@ -177,7 +177,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
                 return;
 
             ShownProgress(false);
-            if (response != null && ((int)response.Status == 1001 && response.IsSuccess && response.Data))
+            if (response != null && (response.Status == ResponseStatus.Success && response.IsSuccess && response.Data))
             {
                 string message = !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRex.Resources.ZalmeRexStringResource.ApiCallChangePasswordSuccessMsg;
                 UtilityDroid.ShowAlertDialog(Activity, ZalmeRex.Resources.ZalmeRexStringResource.SuccessText, message);

@@ -205,7 +205,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
             ShownProgress(false);
 
             if (response != null && 
-                (int)response.Status != (int)ResponseStatus.Success) 
+                response.Status != ResponseStatus.Success) 
             {
                 UtilityDroid.ShowAlertDialog(Activity, 
                                              ZalmeRexStringResource.ErrorText,

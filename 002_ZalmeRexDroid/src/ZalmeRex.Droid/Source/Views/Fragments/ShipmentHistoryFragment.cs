@@ -187,7 +187,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments {
                 return;
             }
             // API Failure check
-            if (response == null || (int)response.Status != 1001) {
+            if (response == null || response.Status != ResponseStatus.Success) {
                 ShownProgress(false);
                 ShownProgress(false);
                 SetContentShown(true);
@@ -213,7 +213,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments {
                 return;
             }
             // API Failure check
-            if (response == null || (int)response.Status != 1001) {
+            if (response == null || response.Status != ResponseStatus.Success) {
                 ShownProgress(false);
                 SetContentShown(true);
                 SetEmptyText(!string.IsNullOrEmpty(response?.Message) ? response.Message : ZalmeRexStringResource.ApiCallIsTrackingExistErrorMsg);
@@ -238,7 +238,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments {
             }
             ShownProgress(false);
             // API Failure check
-            if (response == null || (int)response.Status != 1001) {
+            if (response == null || response.Status != ResponseStatus.Success) {
                 SetContentShown(true);
                 SetEmptyText(!string.IsNullOrEmpty(response?.Message) ? response.Message : ZalmeRexStringResource.ApiCallGetTrackingStatusErrorMsg);
                 SetContentEmpty(true);

@@ -271,7 +271,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
 
             ShownProgress(false);
             if (response == null
-                || (ResponseStatus)response.Status != ResponseStatus.Success)
+                || response.Status != ResponseStatus.Success)
             {
 
 

@@ -228,7 +228,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
             }
             ShownProgress(false);
             if (response == null
-                || (ResponseStatus)response.Status != ResponseStatus.Success)
+                || response.Status != ResponseStatus.Success)
             {
                 UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, response != null && !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallGetTicketHistoryErrorMsg);
             }
@@ -264,7 +264,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
             }
             ShownProgress(false);
             if (response == null
-                || (ResponseStatus)response.Status != ResponseStatus.Success)
+                || response.Status != ResponseStatus.Success)
             {
                 UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, response != null && !string.IsNullOrEmpty(response.Message) ? response.Message : ZalmeRexStringResource.ApiCallHideShowTicketErrorMsg);
             }

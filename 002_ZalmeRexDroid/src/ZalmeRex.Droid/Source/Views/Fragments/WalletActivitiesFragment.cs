@@ -315,7 +315,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
 
 			ShownProgress(false);
 			List<TopUpHistoryItem> items = _topUpHistoryResults != null ? _walletViewModel.InitTopUpHistoryItems(_topUpHistoryResults, true) : new List<TopUpHistoryItem>();
-			if (response == null || (int)response.Status != 1001)
+			if (response == null || response.Status != ResponseStatus.Success)
 			{
 				UtilityDroid.ShowAlertDialog(Activity, ZalmeRexStringResource.ErrorText, !string.IsNullOrEmpty(response?.Message) ? response.Message : ZalmeRexStringResource.ApiCallGetTopUpHistoryErrorMsg);
 			}
