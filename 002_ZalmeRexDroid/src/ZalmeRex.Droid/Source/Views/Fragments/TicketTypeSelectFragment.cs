@@ -206,7 +206,6 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
                 showSelectedTitcketTypeDescriptionView(_invoiceTicketDetails.SelectedType);
             }
 
-            //**// start Issue In Level2 Support Mobile App fix in android new UI > Spinner - Java lang Index out of bounds
             _ticketTypeSpinner.Post(() => _ticketTypeSpinner.ItemSelected += OnTicketTypeSpinnerItemSelect);
         }
         private void OnTicketTypeSpinnerItemSelect(object sender, AdapterView.ItemSelectedEventArgs e)
