@@ -30,7 +30,9 @@ namespace ZalmeRex.Tests
             app.Do("tap expressOption");
             Assert.Contains("serviceName TextView \"Next Day\"", app.Screen);
             Assert.Contains("chargeExcludingVAT TextView \"£8.10\"", app.Screen);
-            Assert.Contains("pickupDateMessage TextView \"Book by 17:00 ", app.Screen);
+            // The day as the server dates an express pickup and the app names it (Today, Tomorrow or the date)
+            string pickupDay = SharedUtilities.ApplicationUtility.GetDateInStringName(Server.Pricing.PickupDate(new Server.Rate { Category = "express" }, System.DateTime.Now));
+            Assert.Contains("pickupDateMessage TextView \"Book by 17:00 " + pickupDay + "\"", app.Screen);
 
             app.Do("back", "select deliveryCountrySpinner 1");
             Assert.Contains("deliveryStateSpinner Spinner \"California\"", app.Screen);
