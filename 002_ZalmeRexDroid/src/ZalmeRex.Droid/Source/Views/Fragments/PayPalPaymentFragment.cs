@@ -218,6 +218,10 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
                 string msg = "Payment status is " + _objPaymentGatewayRequestResponse.PaymentStatus;
                 RedirectToPreviousPageWithPaymentComplitionAsync(msg);
             }
+            else
+            {
+                RedirectToPreviousPageWithPaymentComplitionAsync(!string.IsNullOrEmpty(response?.Message) ? response.Message : ZalmeRexStringResource.PaymentProcessErrorMsg);
+            }
         }
     }
 }
