@@ -51,6 +51,11 @@ namespace ZalmeRex.Droid.Source.Views.Adapters
         public override void OnBindViewHolder(RecyclerView.ViewHolder holder, int position)
         {
             var viewHolder = (AdditionalShipmentGoodsDescriptionViewHolder)holder;
+            viewHolder.desOfGoodsEditTextTextWatcher.UpdateItem(_additionalPackageDescription[position]);
+            viewHolder.weightEditTextTextWatcher.UpdateItem(_additionalPackageDescription[position]);
+            viewHolder.commodityCodeEditTextTextWatcher.UpdateItem(_additionalPackageDescription[position]);
+            viewHolder.quantityEditTextTextWatcher.UpdateItem(_currency, _additionalPackageDescription[position], viewHolder.lineTotalTV);
+            viewHolder.unitPriceEditTextTextWatcher.UpdateItem(_currency, _additionalPackageDescription[position], viewHolder.lineTotalTV);
             viewHolder.descOfGoodsET.Text = _additionalPackageDescription[position].Description;
             viewHolder.weightET.Text = _additionalPackageDescription[position].Weight;
             WeightUnits weightUnit = (WeightUnits)Enum.ToObject(typeof(WeightUnits), _weightUnit);
@@ -68,12 +73,6 @@ namespace ZalmeRex.Droid.Source.Views.Adapters
                 ? _additionalPackageDescription[position].CountryCode
                 : _defaultCountryCode;
             SetSourceCountrySpinner(viewHolder.sourceCountrySpinner, _countries, sourceCountryCode);
-
-            viewHolder.desOfGoodsEditTextTextWatcher.UpdateItem(_additionalPackageDescription[position]);
-            viewHolder.weightEditTextTextWatcher.UpdateItem(_additionalPackageDescription[position]);
-            viewHolder.commodityCodeEditTextTextWatcher.UpdateItem(_additionalPackageDescription[position]);
-            viewHolder.quantityEditTextTextWatcher.UpdateItem(_currency, _additionalPackageDescription[position], viewHolder.lineTotalTV);
-            viewHolder.unitPriceEditTextTextWatcher.UpdateItem(_currency, _additionalPackageDescription[position], viewHolder.lineTotalTV);
 
             viewHolder.removeImgTV.Enabled = position == 0 ? false : true;
         }

@@ -43,16 +43,16 @@ namespace ZalmeRex.Droid.Source.Views.Adapters
         public override void OnBindViewHolder(Android.Support.V7.Widget.RecyclerView.ViewHolder holder, int position)
         {
             var viewHolder = (QuickQuotesPackagingDetailsViewHolder)holder;
+            viewHolder.weightTextChangeListener.UpdateItem(_quotationVM.PackageDetail[position]);
+            viewHolder.lengthTextChangeListener.UpdateItem(_quotationVM.PackageDetail[position]);
+            viewHolder.heightTextChangeListener.UpdateItem(_quotationVM.PackageDetail[position]);
+            viewHolder.widthTextChangeListener.UpdateItem(_quotationVM.PackageDetail[position]);
             viewHolder.weighthValueET.Text = _quotationVM.PackageDetail[position].Weight;
             viewHolder.lengthValueET.Text = _quotationVM.PackageDetail[position].Length;
             viewHolder.widthValueET.Text = _quotationVM.PackageDetail[position].Width;
             viewHolder.heightValueET.Text = _quotationVM.PackageDetail[position].Height;
             viewHolder.weighthValueET.Tag = position;
             viewHolder.boxSizeOptionsSpinner.Tag = position;
-            viewHolder.weightTextChangeListener.UpdateItem(_quotationVM.PackageDetail[position]);
-            viewHolder.lengthTextChangeListener.UpdateItem(_quotationVM.PackageDetail[position]);
-            viewHolder.heightTextChangeListener.UpdateItem(_quotationVM.PackageDetail[position]);
-            viewHolder.widthTextChangeListener.UpdateItem(_quotationVM.PackageDetail[position]);
             viewHolder.removeImgTV.Enabled = position == 0 ? false : true;
         }
 
