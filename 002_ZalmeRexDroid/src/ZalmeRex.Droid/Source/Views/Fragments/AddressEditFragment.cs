@@ -65,7 +65,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
         private List<StatesDTO> _states;
         private string _city;
         private string _postCode;
-        private Action<string, string, string, string, string, CountryDTO, StatesDTO> _saveBtnClick;
+        private Action<string, string, string, string, string, string, CountryDTO, StatesDTO> _saveBtnClick;
         private bool _allowPostCodeEdit;
 
         private CancellationTokenSource _cancellationTokenSource;
@@ -158,7 +158,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
         public static AddressEditFragment NewInstance(string nameOfAddress, string addressLine1, string addressLine2,
             string addressLine3, string city, string postCode, CountryDTO selectedCountry,
             StatesDTO selectedState, List<CountryDTO> countries, List<StatesDTO> states,
-            Action<string, string, string, string, string, CountryDTO, StatesDTO> saveBtnClick,
+            Action<string, string, string, string, string, string, CountryDTO, StatesDTO> saveBtnClick,
             bool allowPostCodeEdit)
         {
             var fragment = new AddressEditFragment();
@@ -413,7 +413,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
                 if (validationRes)
                 {
                     _saveBtnClick.Invoke(_nameOfAddressET.Text, _addressLine1ET.Text, _addressLine2ET.Text,
-                        _addressLine3ET.Text, _townOrCityET.Text, _selectedCountry, _selectedState);
+                        _addressLine3ET.Text, _townOrCityET.Text, _postCodeET.Text, _selectedCountry, _selectedState);
 
                     Activity.OnBackPressed();
                 }

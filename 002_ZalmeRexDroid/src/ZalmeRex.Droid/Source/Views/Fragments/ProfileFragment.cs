@@ -382,7 +382,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
             UpdatePreferenceApiCall(_preferenceDataResDTO.Preference, false);
         }
 
-        private void OnAddressUpdate(string nameOfAddress, string addressLine1, string addressLine2, string addressLine3, string city, CountryDTO country, StatesDTO state)
+        private void OnAddressUpdate(string nameOfAddress, string addressLine1, string addressLine2, string addressLine3, string city, string postCode, CountryDTO country, StatesDTO state)
         {
             if (_preferenceDataResDTO.Preference == null)
                 _preferenceDataResDTO.Preference = new GarroLix.Customer.Preference.PreferenceDTO();

@@ -365,7 +365,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
         void SetAddressEditFragment(string nameOfAddress, string addressLine1, string addressLine2, string addressLine3,
                                     CountryDTO selectedCountry, StatesDTO selectedState, string city, string postCode,
                                     List<CountryDTO> countries, List<StatesDTO> states,
-                                    Action<string, string, string, string, string, CountryDTO, StatesDTO> saveBtnClick)
+                                    Action<string, string, string, string, string, string, CountryDTO, StatesDTO> saveBtnClick)
         {
             UtilityDroid.HideSoftKeyboard(Activity);
 
