@@ -10,6 +10,7 @@ using ZalmeRex.DataLayer;
 using ZalmeRex.Model.Enums;
 using ZalmeRex.Model.NetworkModels;
 using ZalmeRex.Resources;
+using ZalmeRex.SharedUtilities;
 using ZalmeRex.ViewModels;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -60,6 +61,18 @@ namespace ZalmeRex.Tests
 
             db.DeleteRecordBaedOnId(7);
             Assert.Empty(db.GetRecordBasedOnID(7));
+        }
+
+        [Fact]
+        public void LocalTimeOfTheCountryFollowsItsSummerAndWinterClock()
+        {
+            string culture = ApplicationUtility.GetCurrentUICulture().Name;
+            ApplicationUtility.SetCurrentCulture("en-GB");
+            Assert.Equal(new DateTime(2026, 1, 15, 12, 0, 0), ApplicationUtility.ConvertUTCDateTimeToCurrentSetCulture(new DateTime(2026, 1, 15, 12, 0, 0, DateTimeKind.Utc)));
+            Assert.Equal(new DateTime(2026, 7, 15, 13, 0, 0), ApplicationUtility.ConvertUTCDateTimeToCurrentSetCulture(new DateTime(2026, 7, 15, 12, 0, 0, DateTimeKind.Utc)));
+            ApplicationUtility.SetCurrentCulture("en-US");
+            Assert.Equal(new DateTime(2026, 1, 15, 7, 0, 0), ApplicationUtility.ConvertUTCDateTimeToCurrentSetCulture(new DateTime(2026, 1, 15, 12, 0, 0, DateTimeKind.Utc)));
+            ApplicationUtility.SetCurrentCulture(culture);
         }
 
         [Fact]

@@ -28,19 +28,19 @@ namespace ZalmeRex.SharedUtilities
             }
             else if (cultureInfo.Name.Equals("nl-BE"))
             {
-                return utcDateTime.AddHours(2.0).AddMinutes(0.0);
+                return TimeZoneInfo.ConvertTimeFromUtc(utcDateTime, TimeZoneInfo.FindSystemTimeZoneById("Europe/Brussels"));
             }
             else if (cultureInfo.Name.Equals("nl-NL"))
             {
-                return utcDateTime.AddHours(2.0).AddMinutes(0.0);
+                return TimeZoneInfo.ConvertTimeFromUtc(utcDateTime, TimeZoneInfo.FindSystemTimeZoneById("Europe/Amsterdam"));
             }
             else if (cultureInfo.Name.Equals("en-GB"))
             {
-                return utcDateTime.AddHours(1.0).AddMinutes(0.0);
+                return TimeZoneInfo.ConvertTimeFromUtc(utcDateTime, TimeZoneInfo.FindSystemTimeZoneById("Europe/London"));
             }
             else if (cultureInfo.Name.Equals("en-US"))
             {
-                return utcDateTime.AddHours(-4.0).AddMinutes(0);
+                return TimeZoneInfo.ConvertTimeFromUtc(utcDateTime, TimeZoneInfo.FindSystemTimeZoneById("America/New_York"));
             }
             else if (cultureInfo.Name.Equals("zh-SG"))
             {
