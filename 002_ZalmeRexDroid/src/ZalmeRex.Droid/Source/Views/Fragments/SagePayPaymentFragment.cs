@@ -65,7 +65,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
 
             _baseViewModel = ZalmeRexApp.Container.Get<BaseViewModel>();
 
-            _webView = rootView.FindViewById<WebView>(2131297403);
+            _webView = rootView.FindViewById<WebView>(Resource.Id.webView);
         }
 
         private void InitializeListeners()
@@ -145,7 +145,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
-            _contentView = inflater.Inflate(2131492965, container, false);
+            _contentView = inflater.Inflate(Resource.Layout.paypal_payment_layout, container, false);
 
             Initialization(_contentView);
 
@@ -159,7 +159,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
             base.OnActivityCreated(savedInstanceState);
 
             SetContentView(_contentView);
-            SetEmptyText(_context.GetString(2131689808));
+            SetEmptyText(_context.GetString(Resource.String.app_empty_text));
             SetContentShown(true);
             SetContentEmpty(false);
 
@@ -179,8 +179,8 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
         {
             (Activity as MainActivity).SetToolbarTitle(ZalmeRexStringResource.PaymentGatewaySagePay);
             (Activity as MainActivity).SetToolbarLogoVisibilityState(false);
-            (Activity as MainActivity).ShowToolbarBackBtn(Resources.GetString(2131689887), Resources.GetString(2131689918));
-            (Activity as MainActivity).SetToolbarTitleIconVisibilityStateAndText(false, Resources.GetString(2131689947));
+            (Activity as MainActivity).ShowToolbarBackBtn(Resources.GetString(Resource.String.back), Resources.GetString(Resource.String.empty));
+            (Activity as MainActivity).SetToolbarTitleIconVisibilityStateAndText(false, Resources.GetString(Resource.String.fontAwesomeFaReceipt));
         }
 
         public void ParseSagePayPaytmentURL(string url)

@@ -336,7 +336,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
                 return;
             }
 
-            var commercialInvoiceSpinnerAdapter = new ArrayAdapter<ListItemDTO>(Activity, 2131492905, _shippingOrderModel.additionalShipment.InvoiceDetails);
+            var commercialInvoiceSpinnerAdapter = new ArrayAdapter<ListItemDTO>(Activity, Resource.Layout.SpinnerLayout, _shippingOrderModel.additionalShipment.InvoiceDetails);
             _commercialInvoiceSpinner.Selected = true;
             commercialInvoiceSpinnerAdapter.SetDropDownViewResource(Resource.Layout.support_simple_spinner_dropdown_item);
             _commercialInvoiceSpinner.Adapter = commercialInvoiceSpinnerAdapter;
@@ -375,7 +375,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
                 return;
             }
 
-            var typeOfExportSpinnerAdapter = new ArrayAdapter<ListItemDTO>(Activity, 2131492905, _shippingOrderModel.additionalShipment.ExportTypes);
+            var typeOfExportSpinnerAdapter = new ArrayAdapter<ListItemDTO>(Activity, Resource.Layout.SpinnerLayout, _shippingOrderModel.additionalShipment.ExportTypes);
             _typeOfExportSpinner.Selected = true;
             typeOfExportSpinnerAdapter.SetDropDownViewResource(Resource.Layout.support_simple_spinner_dropdown_item);
             _typeOfExportSpinner.Adapter = typeOfExportSpinnerAdapter;
@@ -413,7 +413,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
                 return;
             }
 
-            var reasonForExportSpinnerAdapter = new ArrayAdapter<ListItemDTO>(Activity, 2131492905, _shippingOrderModel.additionalShipment.ReasonForExportDetails);
+            var reasonForExportSpinnerAdapter = new ArrayAdapter<ListItemDTO>(Activity, Resource.Layout.SpinnerLayout, _shippingOrderModel.additionalShipment.ReasonForExportDetails);
             _reasonForExportSpinner.Selected = true;
             reasonForExportSpinnerAdapter.SetDropDownViewResource(Resource.Layout.support_simple_spinner_dropdown_item);
             _reasonForExportSpinner.Adapter = reasonForExportSpinnerAdapter;

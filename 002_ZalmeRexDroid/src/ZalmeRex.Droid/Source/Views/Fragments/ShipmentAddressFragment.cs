@@ -210,7 +210,7 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
         {
             ((MainActivity)Activity).SetToolbarTitle(ZalmeRexStringResource.QuickQuoteScreenTitle);
             ((MainActivity)Activity).ShowToolbarBackBtn(Resources.GetString(Resource.String.release), 
-                                                        Resources.GetString(2131689918));
+                                                        Resources.GetString(Resource.String.empty));
         }
 
         void SetSelectedCountryAndState()
