@@ -46,6 +46,9 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
         {
             var fragment = new TrackingCustomerServiceTicketsFragment();
             fragment._trackingsHistoryData = trackingsHistoryData;
+            var args = new Bundle();
+            args.PutString("trackings_history_data", Newtonsoft.Json.JsonConvert.SerializeObject(trackingsHistoryData));
+            fragment.Arguments = args;
             return fragment;
         }
 
@@ -80,6 +83,10 @@ namespace ZalmeRex.Droid.Source.Views.Fragments
         {
             base.OnCreate(savedInstanceState);
             HasOptionsMenu = true;
+            if (_trackingsHistoryData == null && Arguments != null)
+            {
+                _trackingsHistoryData = Newtonsoft.Json.JsonConvert.DeserializeObject<TrackingsHistoryData>(Arguments.GetString("trackings_history_data"));
+            }
         }
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
